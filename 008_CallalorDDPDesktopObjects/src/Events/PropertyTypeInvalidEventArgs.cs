@@ -1,0 +1,21 @@
+using System;
+
+namespace Callalor.DDP.DesktopObjects.Events
+{
+
+  /// <summary>
+  /// Carries no data; the event itself is the message.
+  /// </summary>
+  public class PropertyTypeInvalidEventArgs : System.EventArgs
+  {
+
+    #region Constructors
+
+    protected internal PropertyTypeInvalidEventArgs()
+    {
+    }
+
+    #endregion
+
+  }
+}

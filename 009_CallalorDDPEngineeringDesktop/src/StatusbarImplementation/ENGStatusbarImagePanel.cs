@@ -1,0 +1,18 @@
+namespace Callalor.DDP.EngineeringDesktop.StatusbarImplementation
+{
+	using Callalor.DDP.DesktopFoundationLayer.StatusbarImplementation;
+	#region Documentation
+	#endregion
+	#region STSStatusbarImagePanel
+	/// <remarks>
+	/// <b>Version:</b> 1.0.000<br></br><br></br>
+	/// <b>Creation date:</b> 16th Sep 2004<br></br>
+	/// <b>Short description:</b> Encapsulation of Syncfusion.Windows.Forms.Tools.StatusBarAdvPanel
+	///		in combination with interface IStatusBarImagePanel
+	/// </remarks>
+	public class ENGStatusbarImagePanel :
+		DFLStatusbarImagePanel
+	{
+	}
+	#endregion
+}

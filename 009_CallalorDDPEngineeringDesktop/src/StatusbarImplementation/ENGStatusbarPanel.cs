@@ -1,0 +1,23 @@
+namespace Callalor.DDP.EngineeringDesktop.StatusbarImplementation
+{
+	using Callalor.DDP.DesktopFoundationLayer.StatusbarImplementation;
+
+
+	#region Documentation
+	#endregion
+	#region STSStatusbarPanel
+	/// <remarks>
+	/// <b>Version:</b> 1.0.000<br></br><br></br>
+	/// <b>Creation date:</b> 16th Sep 2004<br></br>
+	/// <b>Short description:</b> Encapsulation of Syncfusion.Windows.Forms.Tools.StatusBarAdvPanel
+	///		in combination with interface I_StatusBarPanel
+	/// </remarks>
+	public class ENGStatusbarPanel :
+		DFLStatusbarPanel
+	{
+
+
+
+	}
+	#endregion
+}
