@@ -4,7 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using NetworkViewControl;
+using NetworkViewSortOrder = OEMFDTContainer.Controls.NetworkViewControl.NetworkViewSortOrder;
 using OEMFDTContainer;
 using OEMFDTContainer.Controls;
 using OEMFDTContainer.Runtime;

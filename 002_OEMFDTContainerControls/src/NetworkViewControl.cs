@@ -10,6 +10,7 @@ using OEMFDTContainer.Controls;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime.Diagnostic;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 
 namespace OEMFDTContainer.Controls
 {

@@ -2,6 +2,7 @@ using OEMFDTContainer;
 using OEMFDTContainer.Controls.Misc;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.DTMCatalogData;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

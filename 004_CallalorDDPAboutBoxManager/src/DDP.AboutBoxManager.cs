@@ -135,7 +135,16 @@ namespace Callalor.DDP.AboutBoxManager
 
             // A location registered as a COM ProgID is resolved through the registry; anything
             // else is taken as a file name relative to BinPath.
-            Type type = Type.GetTypeFromProgID(location);
+            Type type;
+            try
+            {
+                type = Type.GetTypeFromProgID(location);
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no COM and throws here instead of returning null: a plain file entry.
+                type = null;
+            }
 
             DDPComponentInfo component = (type != null ? ProcessProgID(location) : ProcessFilename(location));
 
@@ -272,7 +281,7 @@ namespace Callalor.DDP.AboutBoxManager
 
             if (loadedAssembly != null)
             {
-                result = ProcessAssembly(loadedAssembly, fileName);
+                result = ProcessAssembly(loadedAssembly, fullPath);
             }
             else
             {

@@ -122,25 +122,25 @@ namespace Callalor.DDP.AboutBoxManager
                 // With no advanced components the toggle has nothing to add, so it stays disabled.
                 AdvancedBtn.Enabled = (_advancedComponentInfos.Count > 0);
 
-                DDPAssemblyComponentInfo      component            = _aboutBoxManager.MainComponent;
+                DDPAssemblyComponentInfo      mainComponent            = _aboutBoxManager.MainComponent;
                 string   fourthString = string.Empty;
                 IBrandingManagerService  brandingManagerService;
 
-                if (component != null)
+                if (mainComponent != null)
                 {
                     // alle 4 Infos lesen
                     fourthString = string.Empty;
                     // Four info rows joined by CRLF with no trailing break, e.g. rows a, b, c, d
                     // give "a\r\nb\r\nc\r\nd".
-                    fourthString = fourthString + component.GetAboutBoxInfo(0) + "\r\n";
-                    fourthString = fourthString + component.GetAboutBoxInfo(1) + "\r\n";
-                    fourthString = fourthString + component.GetAboutBoxInfo(2) + "\r\n";
-                    fourthString = fourthString + component.GetAboutBoxInfo(3);
+                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(0) + "\r\n";
+                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(1) + "\r\n";
+                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(2) + "\r\n";
+                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(3);
                     txtPredefined.Text = fourthString;
  
                     // A null legal statement counts as empty and leaves the box for the fallback
                     // text below.
-                    string      str = component.LegalStatement ?? string.Empty;
+                    string      str = mainComponent.LegalStatement ?? string.Empty;
                     if (str != string.Empty)
                     {
                         richTextBox1.Text = str;
@@ -148,7 +148,7 @@ namespace Callalor.DDP.AboutBoxManager
 
                     // Advanced and Copy are hidden when the service under this key is missing or
                     // is not an IBrandingManagerService; this check runs only when a main
-                    // component exists.
+                    // mainComponent exists.
                     brandingManagerService = CoreServiceManager.GetInstance().GetCoreService("{77DCA585-42A4-43be-937D-2659B66C7F11}") as IBrandingManagerService;
                     if (brandingManagerService == null)
                     {
@@ -156,7 +156,7 @@ namespace Callalor.DDP.AboutBoxManager
                         CopyBtn.Visible     = false;
                     }
 
-                    MainCompExtraInfoBtn.Visible = (component.ExtraInfoInstance != null);
+                    MainCompExtraInfoBtn.Visible = (mainComponent.ExtraInfoInstance != null);
                 }
             }
 
@@ -428,8 +428,9 @@ namespace Callalor.DDP.AboutBoxManager
                 componentName    = tempFileInfo.Name;
             }
 
-            productList.Items.Add(componentName);
+            // The component first: Mono draws the new item inside Items.Add.
             _displayedComponentInfos.Add(component);
+            productList.Items.Add(componentName);
         }
 
         /// <summary>
@@ -552,7 +553,13 @@ namespace Callalor.DDP.AboutBoxManager
                     }
                     else
                     {
-                        MessageBox.Show(AboutBoxManager.LoadString("MsInfoMissing"));
+                        // No msinfo32 off Windows (Mono reads no registry paths): the program's
+                        // own system info dialog (WMI stand-in) shows the system instead.
+                        using (DDPSystemInfo systemInfo = new DDPSystemInfo())
+                        {
+                            systemInfo.SetSystemInfoDisplay();
+                            systemInfo.ShowDialog(this);
+                        }
                     }
                 }
                 catch
@@ -646,7 +653,11 @@ namespace Callalor.DDP.AboutBoxManager
             try
             {
                 this.Cursor = Cursors.WaitCursor;
-                progress.CopyInformation(this, null);
+                // The report runs as the job of the progress bar, started when the dialog shows.
+                if (progress.StartProgressBar())
+                {
+                    progress.ShowDialog(this);
+                }
                 this.Cursor = Cursors.Default;
             }
             catch (Exception)
@@ -687,7 +698,7 @@ namespace Callalor.DDP.AboutBoxManager
                 }
             }
 
-            if (l.Items.Count > 0)
+            if (l.Items.Count > 0 && index >= 0)
             {
                 String     myString = l.GetItemText(l.Items[index]);
                 e.DrawBackground();

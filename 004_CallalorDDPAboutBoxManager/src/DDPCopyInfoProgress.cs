@@ -202,7 +202,14 @@ namespace Callalor.DDP.AboutBoxManager
                         writer.Write(this._strBld.ToString());
                     }
                     this.SetFirstBarStep();
-                    Process.Start("notepad.exe", this.lblPath.Tag.ToString());
+                    try
+                    {
+                        Process.Start("notepad.exe", this.lblPath.Tag.ToString());
+                    }
+                    catch (Win32Exception)
+                    {
+                        // No notepad.exe off Windows (Mono): the report stays in the file and on the clipboard.
+                    }
                 }
                 // Marks completion. ThreadCancelled falls back to this flag when no worker is
                 // attached.
@@ -421,7 +428,7 @@ namespace Callalor.DDP.AboutBoxManager
             base.MaximizeBox = false;
             base.MinimizeBox = false;
             this.panelBackground.SuspendLayout();
-            this.pictureBox.BeginInit();
+            ((ISupportInitialize)this.pictureBox).BeginInit();
             base.SuspendLayout();
             this.btnCancel.BackgroundImage = null;
             this.btnCancel.DialogResult = DialogResult.Cancel;
@@ -480,7 +487,7 @@ namespace Callalor.DDP.AboutBoxManager
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
             this.panelBackground.ResumeLayout(false);
-            this.pictureBox.EndInit();
+            ((ISupportInitialize)this.pictureBox).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }

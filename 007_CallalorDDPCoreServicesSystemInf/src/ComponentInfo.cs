@@ -352,6 +352,14 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
         } // eof AddAssociatedFile()
 
         /// <summary>
+        /// Returns the associated files.
+        /// </summary>
+        public string[] GetAssociatedFiles()
+        {
+            return (string[])this.associatedFiles.ToArray(typeof(string));
+        }
+
+        /// <summary>
         /// Overrides the Object.Equals method for the purpose of 
         /// supressing duplicate entries.
         /// </summary>
@@ -405,7 +413,8 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
 		/// </summary>
 		public override string GetFormattedInfo()
 		{
-		    base.OnReportQuantity(this._normalComponentInfos.Count + this._advancedComponentInfos.Count);
+		    // The main component is a step too, so the progress ends at 1.
+		    base.OnReportQuantity(this._normalComponentInfos.Count + this._advancedComponentInfos.Count + (this._mainComponent != null ? 1 : 0));
 
 			StringBuilder strFormatted = new StringBuilder();
 

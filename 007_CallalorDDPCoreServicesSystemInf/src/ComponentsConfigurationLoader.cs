@@ -88,6 +88,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ValidationType = ValidationType.Schema;
                 settings.Schemas = _xsc;
+                settings.ValidationEventHandler += new ValidationEventHandler(XMLValidationEventHandler);
 
                 // Load and validate the xml file.
                 XmlReader reader = XmlReader.Create(fi.FullName, settings);

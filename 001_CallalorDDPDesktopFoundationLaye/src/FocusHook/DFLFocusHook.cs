@@ -211,18 +211,18 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
             // Only HC_ACTION carries a message; every code is still passed down the chain below.
             if (nCode == NativeAPI.HC_ACTION)
 	        {
-	            //get struct
-	            IntPtr hook = new IntPtr(lParam);
-	            int[] data = new int[5];
-	            // CWPRETSTRUCT is laid out as lResult, lParam, wParam, message, hwnd; lResult at
-	            // index 0 is not used.
-	            Marshal.Copy(hook, data, 0, 5);
+	            //get struct (read as a whole: copying it as ints read a 32-bit hwnd only)
+	            CallWndProcRet((NativeAPI.CWPRETSTRUCT)Marshal.PtrToStructure(new IntPtr(lParam), typeof(NativeAPI.CWPRETSTRUCT)));
+	        }
+	        return NativeAPI.CallNextHookEx(_hookIDAfter, nCode, wParam, lParam);
+        }
 
-	            NativeAPI.CWPRETSTRUCT msg;
-	            msg.lParam = data[1];
-	            msg.wParam = data[2];
-	            msg.message = data[3];
-	            msg.hwnd = new IntPtr(data[4]);
+        /// <summary>
+        /// Handles a message after its window procedure ran (WH_CALLWNDPROCRET).
+        /// </summary>
+        internal void CallWndProcRet(NativeAPI.CWPRETSTRUCT msg)
+        {
+	        {
 	            if (msg.message == WM_SHOWWINDOW)
 	            {
 	                // wParam 1 means the window is being shown. Hides and the frame window itself
@@ -262,9 +262,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 	                }
 	            }
 	        }
-
-
-	        return NativeAPI.CallNextHookEx(_hookIDAfter, nCode, wParam, lParam);
         }
 
 		public int HookCallWndProc(int nCode, int wParam, int lParam)
@@ -275,17 +272,16 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			{
 			    return NativeAPI.CallNextHookEx(_hookID, nCode, wParam, lParam);
 			}
-			//get struct
-			IntPtr hook = new IntPtr(lParam);
-			int[] data = new int[4];
-			// CWPSTRUCT is laid out as lParam, wParam, message, hwnd.
-			Marshal.Copy(hook, data, 0, 4);
+			//get struct (read as a whole: copying it as ints read a 32-bit hwnd only)
+			CallWndProc((NativeAPI.CWPSTRUCT)Marshal.PtrToStructure(new IntPtr(lParam), typeof(NativeAPI.CWPSTRUCT)));
+            return NativeAPI.CallNextHookEx(_hookID, nCode, wParam, lParam);
+		}
 
-            NativeAPI.CWPSTRUCT msg;
-			msg.lParam  = data[0];
-			msg.wParam  = data[1];
-			msg.message = data[2];
-			msg.hwnd    = new IntPtr(data[3]);
+        /// <summary>
+        /// Handles a message before its window procedure runs (WH_CALLWNDPROC).
+        /// </summary>
+        internal void CallWndProc(NativeAPI.CWPSTRUCT msg)
+        {
 
 		    // This marks a click that activates the application. It is read and reset by the next
 		    // WM_ACTIVATEAPP for the frame.
@@ -538,8 +534,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			        }
 			    }
 			}	
-
-            return NativeAPI.CallNextHookEx(_hookID, nCode, wParam, lParam);
 		}
 
         /// <summary>

@@ -203,8 +203,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 			try
 			{
 				// The literal "null" in any letter case maps to NoName, which is how GetXml writes
-				// a user key of NoName. key must not be null, since ToLower is called on it
-				// outside the caught exception type.
+				// a user key of NoName.
 				if (key.ToLower() == "null")
 					return System.Windows.Forms.Keys.NoName;
 				else
@@ -214,10 +213,11 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 					return (System.Windows.Forms.Keys) keyTypeConverter.ConvertFromString(key);
 				}
 			}
-			catch (NotSupportedException)
+			catch (Exception)
 			{
 				// A string the converter rejects yields None, meaning no shortcut, rather than the
-				// NoName marker.
+				// NoName marker. (The converter rejects unknown key names with ArgumentException or
+				// FormatException, not only NotSupportedException.)
 				return System.Windows.Forms.Keys.None;
 			}
 		}

@@ -60,7 +60,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
         /// Registers the DocumentWindow with the KeyStrokeManager.
         /// This allows the KeyStrokes defined by the ActionManager to work.
         /// </remarks>
-        protected override void PostCreate()
+        protected internal override void PostCreate()
         {
             // The base creation runs first, so the key stroke manager only receives this window
             // once base creation has finished.
@@ -79,7 +79,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
         ///		Deregisters the DocumentWindow from the KeyStrokeManager
         /// </summary>
         //--------------------------------------------------------------------------------------------------------------
-        protected override void PreDestroy()
+        protected internal override void PreDestroy()
         {
             // Base teardown runs first, so this window stays registered for key strokes until base
             // PreDestroy has returned.

@@ -259,6 +259,13 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             {
                 _defaultActivePerspectiveId = perspectiveGUID;
             }
+            // File names that depend on the exe (i.e. Engineering or Extended runtime); set here so
+            // that the desktops started by StartNewWindow get them too. Example: with "ENG", the
+            // wildcard becomes "DDP.ENGLoadingSequenceFor*.xml".
+            this.EngAppSettingsFile = "DDP." + DesktopConfigurationName + "AppSettings.xml";
+            this.EngConfigFile = "DDP." + DesktopConfigurationName + "Config.xml";
+            this.SpecificLoadingSequenceFile = "DDP." + DesktopConfigurationName + "LoadingSequence.xml";
+            this.SpecificLoadingSequenceWildcard = "DDP." + DesktopConfigurationName + "LoadingSequenceFor*.xml";
             // use Engineering Desktop's Frame Manager
             this._modalFormOwner = this;
             // The frame manager must exist before InitializeComponent runs, because
@@ -311,16 +318,6 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         public ENGFrameWindow()
             : this(MultiDesktopConstants.DefaultDesktopId, null, false)
         { 
-            //
-            // Initialize file names that depend on the exe (i.e. Engineering or Extended runtime)
-            //
-            this.EngAppSettingsFile = "DDP." + DesktopConfigurationName + "AppSettings.xml";
-            // These assignments run after the chained constructor has finished, so
-            // InitializeComponent and the construct thread cannot see them. Example: with "ENG",
-            // the wildcard becomes "DDP.ENGLoadingSequenceFor*.xml".
-            this.EngConfigFile = "DDP." + DesktopConfigurationName + "Config.xml";
-            this.SpecificLoadingSequenceFile = "DDP." + DesktopConfigurationName + "LoadingSequence.xml";
-            this.SpecificLoadingSequenceWildcard = "DDP." + DesktopConfigurationName + "LoadingSequenceFor*.xml";
         }
 
         /// <summary>
@@ -523,6 +520,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             string extSplashImage = commandLineHelper.GetCommandArg("externalSplashImage", true);
 
             bool noSplashInfo = commandLineHelper.ContainsCommandArg("NoSplashScreenInfo", true);
+            ENGSplashScreen.SetImplementationType(typeof(ENGProgressSplashScreen));
             ENGSplashScreen.ShowSplashScreen(extSplashImage, noSplashInfo);
         }
 
@@ -2291,6 +2289,11 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     if (this._windowManager != null)
                     {
                         this._windowManager.SaveFocusedWindows();
+                    }
+                    // The frame settings (MDI style, window state and position) are restored at the next start.
+                    if (!this.IsInStartUpSequence)
+                    {
+                        this.SaveFrameSettings(true);
                     }
                     // Unhooked before the base shutdown unloads applications, so unloading no
                     // longer rewrites layout infos after the layout was saved.

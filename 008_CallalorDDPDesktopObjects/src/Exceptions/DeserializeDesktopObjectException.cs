@@ -1,0 +1,54 @@
+using System;
+using Callalor.DDP.FoundationObjects.Exceptions;
+
+namespace Callalor.DDP.DesktopObjects.Exceptions
+{
+	/// <summary>
+	/// Thrown when a desktop object cannot be read from its XML element.
+	/// </summary>
+	public class DeserializeDesktopObjectException : DDPApplicationException
+	{
+		#region Constructors
+
+		public DeserializeDesktopObjectException(Exception innerException, string objectName, string objectType, string guid, string name)
+			: base("DeserializeDesktopObjectException", innerException)
+		{
+			_objectName = objectName;
+			_objectType = objectType;
+			_guid = guid;
+			_name = name;
+			FormatException();
+		}
+
+		#endregion
+
+		#region Overridden Methods
+
+		protected override void FormatException()
+		{
+			base.FormatException();
+			messageText = "The desktop object \"" + _name + "\" (" + _objectType + ", GUID " + _guid + ") could not be read from XML" + (InnerException != null ? ": " + InnerException.Message : ".");
+		}
+
+		#endregion
+
+		#region Properties
+
+		private readonly string _objectName;
+		private readonly string _objectType;
+		private readonly string _guid;
+		private readonly string _name;
+
+		public string ObjectType
+		{
+			get { return _objectType; }
+		}
+
+		public string ObjectName
+		{
+			get { return _objectName; }
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace Callalor.DDP.DesktopServices.AboutBoxManager
+{
+    /// <summary>
+    /// Assembly attribute giving line 3 of the four about box lines of a component.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = false)]
+    public class AboutInfo3 : Attribute
+    {
+        private readonly string _attributeValue;
+
+        /// <summary>
+        /// Initializes a new instance of the AboutInfo3 class.
+        /// </summary>
+        /// <param name="attributeValue">The text of the line.</param>
+        public AboutInfo3(string attributeValue)
+        {
+            _attributeValue = attributeValue ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Gets the text of the line.
+        /// </summary>
+        public string AttributeValue
+        {
+            get { return _attributeValue; }
+        }
+    }
+}

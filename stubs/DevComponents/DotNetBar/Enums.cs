@@ -1,0 +1,26 @@
+// Stands in for DevComponents DotNetBar (the commercial menu/toolbar library): the enumerations the
+// project uses. Bars and items are drawn by plain WinForms tool strips.
+namespace DevComponents.DotNetBar
+{
+	/// <summary>
+	/// Visual style of the bars. The stand-in draws every style with the system tool-strip renderer.
+	/// </summary>
+	public enum eDotNetBarStyle
+	{
+		OfficeXP,
+		Office2003,
+		VS2005
+	}
+
+	/// <summary>
+	/// The side of the form a bar is docked to.
+	/// </summary>
+	public enum eDockSide
+	{
+		None,
+		Left,
+		Right,
+		Top,
+		Bottom
+	}
+}

@@ -1,0 +1,229 @@
+// Stands in for System.Management (WMI), which has no provider here: the members the about box's
+// system info (DDPSystemInfo) calls. The three WQL queries it makes (Win32_OperatingSystem,
+// Win32_ComputerSystem, Win32_Processor) are answered from this machine's own data (/proc, /etc,
+// /sys and System.Environment); any other query returns no objects.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace System.Management
+{
+    /// <summary>Stand-in for the WMI namespace scope; only its path is kept.</summary>
+    public class ManagementScope
+    {
+        public ManagementScope(string path) { Path = path; }
+        public string Path { get; private set; }
+    }
+
+    /// <summary>Stand-in for a WQL query.</summary>
+    public class ObjectQuery
+    {
+        public ObjectQuery(string queryString) { QueryString = queryString; }
+        public string QueryString { get; private set; }
+    }
+
+    /// <summary>Stand-in for the searcher: Get answers the query from the local machine.</summary>
+    public class ManagementObjectSearcher
+    {
+        private readonly ObjectQuery _query;
+
+        public ManagementObjectSearcher(ManagementScope scope, ObjectQuery query) { _query = query; }
+
+        public ManagementObjectCollection Get()
+        {
+            Match match = Regex.Match(_query.QueryString ?? string.Empty, @"FROM\s+(\w+)", RegexOptions.IgnoreCase);
+            string className = match.Success ? match.Groups[1].Value.ToLowerInvariant() : string.Empty;
+            List<ManagementObject> result = new List<ManagementObject>();
+            switch (className)
+            {
+                case "win32_operatingsystem": result.Add(LocalMachine.OperatingSystem()); break;
+                case "win32_computersystem": result.Add(LocalMachine.ComputerSystem()); break;
+                case "win32_processor": result.Add(LocalMachine.Processor()); break;
+            }
+            return new ManagementObjectCollection(result);
+        }
+    }
+
+    /// <summary>Stand-in for the result collection.</summary>
+    public class ManagementObjectCollection : IEnumerable, IDisposable
+    {
+        private readonly List<ManagementObject> _objects;
+
+        internal ManagementObjectCollection(List<ManagementObject> objects) { _objects = objects; }
+
+        public int Count { get { return _objects.Count; } }
+        public IEnumerator GetEnumerator() { return _objects.GetEnumerator(); }
+        public void Dispose() { }
+    }
+
+    /// <summary>Stand-in for a WMI object: its properties.</summary>
+    public class ManagementObject
+    {
+        private readonly PropertyDataCollection _properties = new PropertyDataCollection();
+
+        public PropertyDataCollection Properties { get { return _properties; } }
+
+        public object this[string propertyName]
+        {
+            get
+            {
+                PropertyData data = _properties.Cast<PropertyData>().FirstOrDefault(p => p.Name == propertyName);
+                return data == null ? null : data.Value;
+            }
+        }
+
+        internal ManagementObject Add(string name, object value)
+        {
+            _properties.Add(new PropertyData(name, value));
+            return this;
+        }
+    }
+
+    /// <summary>Stand-in for the property list of a WMI object.</summary>
+    public class PropertyDataCollection : IEnumerable
+    {
+        private readonly List<PropertyData> _items = new List<PropertyData>();
+
+        public int Count { get { return _items.Count; } }
+        public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
+        internal void Add(PropertyData data) { _items.Add(data); }
+    }
+
+    /// <summary>Stand-in for one property of a WMI object.</summary>
+    public class PropertyData
+    {
+        internal PropertyData(string name, object value) { Name = name; Value = value; }
+
+        public string Name { get; private set; }
+        public object Value { get; private set; }
+        public bool IsArray { get { return Value is Array; } }
+    }
+
+    /// <summary>Reads the local machine's data for the three WMI classes.</summary>
+    internal static class LocalMachine
+    {
+        internal static ManagementObject OperatingSystem()
+        {
+            Dictionary<string, string> release = ReadKeyValues("/etc/os-release", '=');
+            Dictionary<string, string> memory = ReadKeyValues("/proc/meminfo", ':');
+            string caption;
+            release.TryGetValue("PRETTY_NAME", out caption);
+            TimeSpan upTime = TimeSpan.FromSeconds(FirstNumber(ReadText("/proc/uptime")));
+            return new ManagementObject()
+                .Add("Caption", caption ?? Environment.OSVersion.VersionString)
+                .Add("Version", Environment.OSVersion.Version.ToString())
+                .Add("Name", caption ?? Environment.OSVersion.Platform.ToString())
+                .Add("CSName", Environment.MachineName)
+                .Add("OSArchitecture", Environment.Is64BitOperatingSystem ? "64-bit" : "32-bit")
+                .Add("SystemDirectory", Environment.SystemDirectory)
+                .Add("TotalVisibleMemorySize", KiloBytes(memory, "MemTotal"))
+                .Add("FreePhysicalMemory", KiloBytes(memory, "MemFree"))
+                .Add("LastBootUpTime", (DateTime.Now - upTime).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture))
+                .Add("LocalDateTime", DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture))
+                .Add("CurrentTimeZone", (short)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalMinutes)
+                .Add("Locale", CultureInfo.CurrentCulture.Name)
+                .Add("NumberOfProcesses", (uint)CountProcesses())
+                .Add("MUILanguages", new string[] { CultureInfo.CurrentUICulture.Name });
+        }
+
+        internal static ManagementObject ComputerSystem()
+        {
+            Dictionary<string, string> memory = ReadKeyValues("/proc/meminfo", ':');
+            string manufacturer = ReadText("/sys/class/dmi/id/sys_vendor").Trim();
+            string model = ReadText("/sys/class/dmi/id/product_name").Trim();
+            object totalMemory = KiloBytes(memory, "MemTotal");
+            return new ManagementObject()
+                .Add("Name", Environment.MachineName)
+                .Add("Domain", Environment.UserDomainName)
+                .Add("UserName", Environment.UserName)
+                .Add("Manufacturer", manufacturer.Length > 0 ? manufacturer : null)
+                .Add("Model", model.Length > 0 ? model : null)
+                .Add("NumberOfProcessors", (uint)Math.Max(1, CpuInfoValues("physical id").Distinct().Count()))
+                .Add("NumberOfLogicalProcessors", (uint)Environment.ProcessorCount)
+                .Add("SystemType", Environment.Is64BitOperatingSystem ? "x64-based PC" : "X86-based PC")
+                .Add("TotalPhysicalMemory", totalMemory == null ? null : (object)((ulong)totalMemory * 1024));
+        }
+
+        internal static ManagementObject Processor()
+        {
+            string clock = CpuInfoValues("cpu MHz").FirstOrDefault();
+            string cores = CpuInfoValues("cpu cores").FirstOrDefault();
+            return new ManagementObject()
+                .Add("DeviceID", "CPU0")
+                .Add("Name", CpuInfoValues("model name").FirstOrDefault())
+                .Add("Manufacturer", CpuInfoValues("vendor_id").FirstOrDefault())
+                .Add("Description", CpuInfoValues("model name").FirstOrDefault())
+                .Add("CurrentClockSpeed", clock == null ? null : (object)(uint)FirstNumber(clock))
+                .Add("NumberOfCores", cores == null ? null : (object)(uint)FirstNumber(cores))
+                .Add("NumberOfLogicalProcessors", (uint)Environment.ProcessorCount)
+                .Add("AddressWidth", (ushort)(IntPtr.Size * 8))
+                .Add("L2CacheSize", CpuInfoValues("cache size").FirstOrDefault());
+        }
+
+        private static string ReadText(string path)
+        {
+            try
+            {
+                return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return string.Empty;
+            }
+        }
+
+        private static Dictionary<string, string> ReadKeyValues(string path, char separator)
+        {
+            Dictionary<string, string> result = new Dictionary<string, string>();
+            foreach (string line in ReadText(path).Split('\n'))
+            {
+                int index = line.IndexOf(separator);
+                if (index > 0 && !result.ContainsKey(line.Substring(0, index).Trim()))
+                {
+                    result.Add(line.Substring(0, index).Trim(), line.Substring(index + 1).Trim().Trim('"'));
+                }
+            }
+            return result;
+        }
+
+        private static IEnumerable<string> CpuInfoValues(string key)
+        {
+            foreach (string line in ReadText("/proc/cpuinfo").Split('\n'))
+            {
+                int index = line.IndexOf(':');
+                if (index > 0 && line.Substring(0, index).Trim() == key)
+                {
+                    yield return line.Substring(index + 1).Trim();
+                }
+            }
+        }
+
+        private static object KiloBytes(Dictionary<string, string> memory, string key)
+        {
+            string value;
+            return memory.TryGetValue(key, out value) ? (object)(ulong)FirstNumber(value) : null;
+        }
+
+        private static double FirstNumber(string text)
+        {
+            Match match = Regex.Match(text ?? string.Empty, @"\d+(\.\d+)?");
+            return match.Success ? double.Parse(match.Value, CultureInfo.InvariantCulture) : 0;
+        }
+
+        private static int CountProcesses()
+        {
+            try
+            {
+                return Directory.GetDirectories("/proc").Count(d => Path.GetFileName(d).All(char.IsDigit));
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return 0;
+            }
+        }
+    }
+}
