@@ -51,7 +51,15 @@ namespace OEMFDTContainer.Controls
             // panel still fills the client area.
             System.Drawing.Size sizeSpan = Size - m_activeXPanel.Size;
 
-            Type dtmType = Type.GetTypeFromProgID(progId);
+            Type dtmType = null;
+            try
+            {
+                dtmType = Type.GetTypeFromProgID(progId);
+            }
+            catch (NotImplementedException)
+            {
+                // Mono throws here instead of returning null for a ProgID it cannot find.
+            }
             // The control is created from the CLSID string of the registered ProgID. An
             // unregistered ProgID makes GetTypeFromProgID return null, and this line then throws.
             string instanceProgId = dtmType.GUID.ToString();

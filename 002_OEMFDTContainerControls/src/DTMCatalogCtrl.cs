@@ -311,21 +311,17 @@ namespace OEMFDTContainer.Controls
                 DTMCatalogCtrlSetTreeDataEventHandler setDataDelegate = new DTMCatalogCtrlSetTreeDataEventHandler(SetRowDataInTree);
                 if (setDataDelegate != null)
                 { 
-                    IAsyncResult ar = null; 
                     try
                     { 
-                        // Both handlers run on the UI thread, and EndInvoke below waits until the
-                        // delegate has run. The tree is therefore filled before the finally block
-                        // picks the first node and calls EndUpdate.
-                        ar = m_treeSelection.BeginInvoke(setDataDelegate,new object[] {this,index});
+                        // Both handlers run on the UI thread, so the delegate is called directly
+                        // (Mono: EndInvoke on the UI thread for its own BeginInvoke never returns).
+                        // The tree is therefore filled before the finally block picks the first
+                        // node and calls EndUpdate.
+                        setDataDelegate(this, index);
                     }
                     catch (Exception ex)
                     {
                         DisplayError(ex);
-                    }
-                    finally
-                    { 
-                        m_treeSelection.EndInvoke(ar);
                     }
                 }
             }
@@ -446,17 +442,9 @@ namespace OEMFDTContainer.Controls
                     // Clear list
                     m_listViewDeviceType.Items.Clear();
 
-                    IAsyncResult ar = null; 
-                    try
-                    { 
-                        // As with the tree, EndInvoke waits for SetValidListData, so the rows are
-                        // in place before EndUpdate.
-                        ar = m_listViewDeviceType.BeginInvoke(setDataDelegate,new object[] {this,devTypes});
-                    }
-                    finally
-                    { 
-                        m_listViewDeviceType.EndInvoke(ar);
-                    }
+                    // As with the tree, SetValidListData is called directly (Mono: EndInvoke on
+                    // the UI thread never returns), so the rows are in place before EndUpdate.
+                    setDataDelegate(this, devTypes);
                 }
                 finally
                 {

@@ -173,9 +173,9 @@ namespace OEMFDTContainer.Controls
 								// If so, we need to get the code to show the relevant menu for that network -
 								// to do this we need mouse co-ordinates - fake them up here.
 								ListViewItem item = m_channelList.SelectedItems[0];
-								// A key press has no click point, so the current cursor position
-								// stands in for one.
-								Point mousePosition = MousePosition;
+								// A key press has no click point, so the current cursor position,
+								// in the list's client coordinates, stands in for one.
+								Point mousePosition = m_channelList.PointToClient(MousePosition);
 								
 								ShowChannelMenu(mousePosition.X, mousePosition.Y, item);
 							}

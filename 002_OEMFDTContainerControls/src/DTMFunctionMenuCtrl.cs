@@ -632,7 +632,9 @@ namespace OEMFDTContainer.Controls {
 		private bool RemoveUnnecessarySubmenus( Menu menu ) {
 			bool ret = false;
 
-			foreach (DTMMenuItem item in menu.MenuItems ) {
+			// Enumerates a copy, because items are removed inside the loop (Mono throws, and .NET
+			// skipped the item after a removed one).
+			foreach (DTMMenuItem item in new ArrayList( menu.MenuItems ) ) {
 				if ( item.Text == "-" ) {
 					continue;
 				}

@@ -1831,6 +1831,8 @@ namespace OEMFDTContainer.Controls
 		{
 			bool busy = dtmProxy.DTMState == DTMStateEnum.Busy;
 
+			// Re-enables the items a busy DTM's menu disabled before.
+			this.EnableAllMenuItems(true, nodeMenu);
 			this.m_nodeMenuOnline.Enabled       = dtmProxy.DTMState < DTMStateEnum.DialogOpen;
 			this.m_nodeMenuOffline.Enabled      = !this.m_nodeMenuOnline.Enabled;
 
@@ -2270,7 +2272,7 @@ namespace OEMFDTContainer.Controls
 		/// <summary>
 		/// Builds a fresh menu from the standard node menu and inserts the device function items
 		/// before the entry whose text matches the Channels item. deviceMenu.MenuItems[0] is taken
-		/// on each pass because adding a MenuItem to another menu detaches it from its old one. The
+		/// and removed on each pass (Mono does not detach an item added to another menu). The
 		/// source therefore shrinks by one each time, so its count must be read before the loop.
 		/// </summary>
 		private ContextMenu InsertDeviceMenuToStandardMenu(ContextMenu deviceMenu)
@@ -2282,6 +2284,7 @@ namespace OEMFDTContainer.Controls
 			for (int i = 0, limit = deviceMenu.MenuItems.Count; i < limit; i++)
 			{
 				MenuItem subMenu = deviceMenu.MenuItems[0];
+				deviceMenu.MenuItems.RemoveAt(0);
 				menuItems.Add(insertIndex, subMenu);
 				insertIndex++;
 			}
@@ -2679,17 +2682,18 @@ namespace OEMFDTContainer.Controls
 						// Store the device menu
 						ContextMenu deviceMenu;
 
+						// Customize the menu before it is merged: on Mono the merged copies do
+						// not follow later changes of their sources.
+						CustomizeNodeMenu(dtmProxy, m_dtmNodeContextMenu);
+
+						CustomizeAdditionalDocumentationMenu(node.DtmItem, m_dtmNodeContextMenu);
+
 						// The function menu is disposed at the end of this block, after its items
 						// have been moved into deviceMenu.
 						using (ContextMenu menu = this.GetMenuFromDevice(dtmProxy))
 						{
 							deviceMenu = this.InsertDeviceMenuToStandardMenu(menu);
 						}
-
-						// Customize the menu
-						CustomizeNodeMenu(dtmProxy, deviceMenu);
-
-						CustomizeAdditionalDocumentationMenu(node.DtmItem, deviceMenu);
 
 						// Assign new custom menu
 						m_networkView.ContextMenu = deviceMenu;
@@ -3072,7 +3076,8 @@ namespace OEMFDTContainer.Controls
 				if (isNetworkNodeBusy == false)
 				{
 					DTMImportExportData importExportData = this.m_frameProject.DTMs.ExportDTM(networkNode.DtmId);
-					Clipboard.SetDataObject (importExportData);
+					// Mono hands custom objects back only when they are set under their type's name.
+					Clipboard.SetDataObject (new DataObject(typeof(DTMImportExportData).FullName, importExportData));
 				}
 			}
 		}
@@ -3086,8 +3091,11 @@ namespace OEMFDTContainer.Controls
 				if (isNetworkNodeBusy == false)
 				{
 					DTMImportExportData importExportData = this.m_frameProject.DTMs.ExportDTM(networkNode.DtmId);
-					Clipboard.SetDataObject (importExportData);
-					this.RemoveDTMNode (networkNode);
+					// As in CopyDeviceToClipboard; the node is removed only once the clipboard holds
+					// it, so a failed copy never loses the DTM.
+					Clipboard.SetDataObject (new DataObject(typeof(DTMImportExportData).FullName, importExportData));
+					if (Clipboard.GetDataObject().GetDataPresent(typeof(DTMImportExportData)))
+						this.RemoveDTMNode (networkNode);
 				}
 			}
 		}

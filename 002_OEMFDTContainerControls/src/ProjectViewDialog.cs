@@ -385,6 +385,7 @@ namespace OEMFDTContainer.Controls
         private void UnregisterFromProjectEvents()
         {
             this.m_frameProject.Events.Progress  -= new  ProgressEventHandler(OnFrameProjectProgress);
+            ((DTMProxyEvents)this.m_frameProject.DTMs.Events).DTMError -= new DTMErrorEventHandler(this.DTMError);
          }
 
          public INetworkViewControl NetworkViewControl

@@ -502,7 +502,13 @@ namespace Callalor.DDP.BaseConfigLoader
 			    using (StreamWriter writer = new StreamWriter(fileName, false)) {
 			        writer.Write(text);
 			    }
-			    Process.Start("notepad.exe", fileName);
+			    // notepad.exe exists only on Windows; elsewhere the file is opened with the
+			    // desktop's default program for text files.
+			    if (Environment.OSVersion.Platform == PlatformID.Unix) {
+			        Process.Start(fileName);
+			    } else {
+			        Process.Start("notepad.exe", fileName);
+			    }
 			}
 			catch(Exception ex) {
 				MessageBox.Show(this, ex.Message, null, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -326,9 +326,9 @@ namespace Callalor.DDP.DesktopObjects
 				if (guidString != null)
 				{
 					// A missing GUID attribute keeps the current GUID. A present one is stored in
-					// brace form ("B" format), and a malformed one throws FormatException, which
-					// is then wrapped.
-					this._guid = new Guid(guidString).ToString("B");
+					// the normalised form the GUID setter and the GlobalObjectManager keys use, and
+					// a malformed one throws FormatException, which is then wrapped.
+					this._guid = GuidHelper.NormalizeGUID(new Guid(guidString).ToString("B"));
 				}
 
 				// activate the desktop object

@@ -13,6 +13,7 @@ namespace Callalor.DDP.EngineeringDesktop
 	using Callalor.DDP.DesktopFoundationLayer.DesktopFrameManagerImplementation;
 	using Callalor.DDP.DesktopFoundationLayer.Exceptions;
 	using Callalor.DDP.DesktopFoundationLayer.PersistenceManagerImplementation;
+	using Callalor.DDP.DesktopFoundationLayer.StatusbarManagerImplementation;
 	using Callalor.DDP.DesktopObjects;
 	using Callalor.DDP.DesktopObjects.Actions;
 	using Callalor.DDP.DesktopObjects.DesktopObjectPools;
@@ -52,7 +53,6 @@ namespace Callalor.DDP.EngineeringDesktop
 		private const string FullScreenActionName = "ViewFullScreen";
 		private const string NewDesktopWindowActionName = "WindowNewDesktopWindow";
 		private const string ShowFloatingWindowsActionName = "WindowShowFloatingWindows";
-		private const string AboutActionName = "HelpAbout";
 
 		#endregion constants
 
@@ -158,6 +158,16 @@ namespace Callalor.DDP.EngineeringDesktop
 				_desktopObjectPools.Add(desktopObjectPool);
 			}
 
+			// The status bars are shown by the status bar manager at the end of the start-up.
+			DFLStatusbarManager statusbarManager = ServiceManager.GetInstance().QueryService(DFLStatusbarManager.GUID) as DFLStatusbarManager;
+			if (statusbarManager != null)
+			{
+				foreach (DesktopObjectPool desktopObjectPool in _desktopObjectPools)
+				{
+					statusbarManager.AddStatusbars(desktopObjectPool);
+				}
+			}
+
 			ConnectFrameActions();
 			RestoreFrameSettings();
 		}
@@ -174,7 +184,7 @@ namespace Callalor.DDP.EngineeringDesktop
 			{
 				foreach (DesktopObjectPool desktopObjectPool in _desktopObjectPools)
 				{
-					foreach (DesktopObject child in desktopObjectPool.Children)
+					foreach (DesktopObject child in desktopObjectPool)
 					{
 						ActionGroup actionGroup = child as ActionGroup;
 						if (actionGroup == null)

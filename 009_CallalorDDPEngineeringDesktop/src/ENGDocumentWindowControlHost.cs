@@ -129,12 +129,12 @@ namespace Callalor.DDP.EngineeringDesktop
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			base.OnFormClosing(e);
-			if (e.Cancel || _closingByManager || _windowManager == null)
+			// When the frame closes, it asks all documents itself (CanDocumentsClose).
+			if (e.Cancel || _closingByManager || _windowManager == null || e.CloseReason == CloseReason.MdiFormClosing)
 			{
 				return;
 			}
-			bool shutdown = e.CloseReason == CloseReason.MdiFormClosing || e.CloseReason == CloseReason.ApplicationExitCall;
-			if (!_windowManager.QueryCloseDocumentWindow(_documentWindow, shutdown))
+			if (!_windowManager.QueryCloseDocumentWindow(_documentWindow, e.CloseReason == CloseReason.ApplicationExitCall))
 			{
 				e.Cancel = true;
 			}

@@ -2,20 +2,24 @@ namespace Callalor.DDP.EngineeringDesktop
 {
 	using System;
 	using System.Drawing;
-	using System.Reflection;
+	using System.Threading;
 	using System.Windows.Forms;
 
 	/// <summary>
-	/// The splash screen of the Engineering Desktop: the splash image with the version and the
-	/// progress text of the start-up below it. ENGFrameWindow registers this type with
+	/// The splash screen of the Engineering Desktop: the splash image with the progress text of
+	/// the start-up below it. ENGFrameWindow registers this type with
 	/// ENGSplashScreen.SetImplementationType before the splash is shown.
 	/// </summary>
 	public class ENGProgressSplashScreen : ENGSplashScreen
 	{
 		#region Private fields
 
+		/// <summary>
+		/// Set once the splash screen has been shown.
+		/// </summary>
+		private static readonly ManualResetEvent _shownEvent = new ManualResetEvent(false);
+
 		private Panel _imagePanel;
-		private Label _versionLabel;
 		private Label _progressLabel;
 
 		#endregion
@@ -32,7 +36,32 @@ namespace Callalor.DDP.EngineeringDesktop
 
 		#endregion
 
+		#region Internal methods
+
+		/// <summary>
+		/// Waits until the splash screen has been shown (at most the given time). Mono's
+		/// libgdiplus crashes when two threads set up their fonts at the same time, so the
+		/// starting thread lets the splash screen thread finish its setup first.
+		/// </summary>
+		/// <param name="millisecondsTimeout">The longest wait.</param>
+		internal static bool WaitUntilShown(int millisecondsTimeout)
+		{
+			return _shownEvent.WaitOne(millisecondsTimeout);
+		}
+
+		#endregion
+
 		#region Overridden methods
+
+		/// <summary>
+		/// Signals that the splash screen is shown.
+		/// </summary>
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			_progressLabel.Update();
+			_shownEvent.Set();
+		}
 
 		/// <summary>
 		/// Shows the progress text of the start-up (called on the splash screen thread).
@@ -51,7 +80,6 @@ namespace Callalor.DDP.EngineeringDesktop
 		private void InitializeComponent()
 		{
 			this._imagePanel = new Panel();
-			this._versionLabel = new Label();
 			this._progressLabel = new Label();
 			this.SuspendLayout();
 			//
@@ -60,15 +88,7 @@ namespace Callalor.DDP.EngineeringDesktop
 			this._imagePanel.BackColor = Color.FromArgb(0, 70, 130);
 			this._imagePanel.Location = new Point(0, 0);
 			this._imagePanel.Name = "_imagePanel";
-			this._imagePanel.Size = new Size(500, 340);
-			//
-			// _versionLabel
-			//
-			this._versionLabel.Font = new Font("Microsoft Sans Serif", 11.25F);
-			this._versionLabel.Location = new Point(12, 346);
-			this._versionLabel.Name = "_versionLabel";
-			this._versionLabel.Size = new Size(476, 24);
-			this._versionLabel.Text = "Version " + Assembly.GetExecutingAssembly().GetName().Version;
+			this._imagePanel.Size = new Size(500, 370);
 			//
 			// _progressLabel
 			//
@@ -81,7 +101,6 @@ namespace Callalor.DDP.EngineeringDesktop
 			//
 			this.BackColor = Color.White;
 			this.Controls.Add(this._imagePanel);
-			this.Controls.Add(this._versionLabel);
 			this.Controls.Add(this._progressLabel);
 			this.Name = "ENGProgressSplashScreen";
 			this.ResumeLayout(false);

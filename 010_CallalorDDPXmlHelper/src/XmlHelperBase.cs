@@ -334,7 +334,12 @@ namespace Callalor.DDP.XmlHelper
                         converted = converted.Substring(0, index);
                     }
 
-                    keyTable.Add(key, converted);
+                    // Set under a lock, not Add: two threads converting the same key at once (e.g. two
+                    // desktops loading their configurations) made Add throw and the key read as None.
+                    lock (keyTable.SyncRoot)
+                    {
+                        keyTable[key] = converted;
+                    }
                 }
                 catch (NotSupportedException)
                 {

@@ -39,11 +39,6 @@ namespace Callalor.DDP.BarInterface
 		void RemoveBar(ActionGroup actionGroup);
 
 		/// <summary>
-		/// Builds a context menu from an action group.
-		/// </summary>
-		ContextMenuStrip CreateContextMenu(ActionGroup actionGroup);
-
-		/// <summary>
 		/// Lays out the dock sites again.
 		/// </summary>
 		void RefreshDockSites();

@@ -167,6 +167,10 @@ namespace Callalor.DDP.ProgressBar
         /// </summary>
         private void RunOnControlThread(MethodInvoker update)
         {
+            if (IsDisposed || Disposing)
+            {
+                return;
+            }
             if (!InvokeRequired)
             {
                 update();

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
+using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Exceptions;
 
 namespace Callalor.DDP.ProgressBar
@@ -18,6 +19,7 @@ namespace Callalor.DDP.ProgressBar
         private ProgressBarJobEventHandler _progressBarJob;
         private BackgroundWorker _worker;
         private bool _startPending;
+        private string _childThreadId;
 
         #endregion
 
@@ -105,15 +107,25 @@ namespace Callalor.DDP.ProgressBar
             _worker.WorkerSupportsCancellation = true;
             _worker.DoWork += Worker_DoWork;
             _worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
+            // The job works for the desktop of this (UI) thread.
+            _childThreadId = MultiDesktopServiceInstancesManager.GenerateIdForChildThread();
             _worker.RunWorkerAsync();
         }
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
             ProgressBarJobEventHandler job = _progressBarJob;
-            if (job != null)
+            MultiDesktopServiceInstancesManager.AttachChildThreadId(_childThreadId);
+            try
             {
-                job(this, new ProgressBarThreadData((BackgroundWorker)sender));
+                if (job != null)
+                {
+                    job(this, new ProgressBarThreadData((BackgroundWorker)sender));
+                }
+            }
+            finally
+            {
+                MultiDesktopServiceInstancesManager.DetachChildThreadId(_childThreadId);
             }
         }
 

@@ -15,8 +15,8 @@ namespace OEMFDTContainer.Runtime
     /// </summary>
     internal class DTMListItem : IDTMListItem
     {
-        private const int c_transferStep = 10;
-        private const int c_transferIntervalMilliseconds = 100;
+        private const int c_transferStep = 5;
+        private const int c_transferIntervalMilliseconds = 150;
 
         private readonly FrameProject m_project;
         private readonly CustomAttributes m_attributes = new CustomAttributes();
@@ -213,7 +213,7 @@ namespace OEMFDTContainer.Runtime
                 if (disposable != null)
                     disposable.Dispose();
                 WindowClosed();
-                ReportError(exc.Message);
+                ReportError("The user interface of " + DTMDeviceTypeInfo.Name + " could not be opened: " + exc.Message);
                 return false;
             }
         }
@@ -270,7 +270,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>
-    /// The stand-in DTM's own user interface: its device type and an editable TAG.
+    /// The stand-in DTM's own user interface: its device type, an editable TAG and Close.
     /// </summary>
     internal class DtmParameterControl : UserControl
     {
@@ -297,7 +297,22 @@ namespace OEMFDTContainer.Runtime
             apply.Size = new Size(80, 24);
             apply.Text = "Apply";
             apply.Click += new EventHandler(Apply_Click);
-            Controls.AddRange(new Control[] { info, tagLabel, m_tagBox, apply });
+            Button close = new Button();
+            close.Location = new Point(220, 96);
+            close.Size = new Size(80, 24);
+            close.Text = "Close";
+            close.Click += new EventHandler(Close_Click);
+            Controls.AddRange(new Control[] { info, tagLabel, m_tagBox, apply, close });
+        }
+
+        /// <summary>
+        /// Closes the window through the frame, which asks the DTM (CloseRequest).
+        /// </summary>
+        private void Close_Click(object sender, EventArgs e)
+        {
+            Form window = FindForm();
+            if (window != null)
+                window.Close();
         }
 
         private void Apply_Click(object sender, EventArgs e)

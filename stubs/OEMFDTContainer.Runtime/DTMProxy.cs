@@ -73,14 +73,15 @@ namespace OEMFDTContainer.Runtime
             get
             {
                 string online = XmlBool(m_item.DTMState == DTMStateEnum.Online);
+                string idle = XmlBool(m_item.DTMState != DTMStateEnum.Busy);
                 StringBuilder xml = new StringBuilder();
                 xml.Append("<FDT xmlns=\"").Append(FunctionsNamespace).Append("\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\" xmlns:appId=\"x-schema:FDTApplicationIdSchema.xml\">");
                 xml.Append("<Functions label=\"Functions\" fdt:name=\"functions\" help=\"\">");
-                AppendStandardFunction(xml, "Offline parameter", "Parameter", "fdtOfflineParameterize", "1");
+                AppendStandardFunction(xml, "Offline parameter", "Parameter", "fdtOfflineParameterize", idle);
                 AppendStandardFunction(xml, "Online parameter", "OnlineParameter", "fdtOnlineParameterize", online);
                 AppendFunction(xml, "Diagnosis", "Diagnosis", online);
                 xml.Append("<Functions label=\"Additional functions\" fdt:name=\"additional\" help=\"\">");
-                AppendFunction(xml, "Identification", "Identify", "1");
+                AppendFunction(xml, "Identification", "Identify", idle);
                 xml.Append("</Functions></Functions></FDT>");
                 return xml.ToString();
             }

@@ -142,6 +142,13 @@ namespace OEMFDTContainer.Runtime
             Form form = new Form();
             form.Text = Label;
             form.Size = new System.Drawing.Size(420, 300);
+            form.StartPosition = FormStartPosition.CenterScreen;
+            Button close = new Button();
+            close.Text = "Close";
+            close.Dock = DockStyle.Bottom;
+            close.Click += delegate { form.Close(); };
+            form.CancelButton = close;
+            form.Controls.Add(close);
             TextBox textBox = new TextBox();
             textBox.Multiline = true;
             textBox.ReadOnly = true;

@@ -10,12 +10,12 @@ namespace OEMFDTContainer.Runtime
     /// </summary>
     public class RuntimeFrame : IRuntimeFrame
     {
-        /// <summary>The catalogue file shipped with the runtime.</summary>
+        /// <summary>The catalogue file shipped with the runtime, beside its assembly (not a shadow copy).</summary>
         public const string CatalogFileName = "FdtDeviceCatalog.xml";
         private readonly string m_catalogFile;
 
         public RuntimeFrame()
-            : this(Path.Combine(Path.GetDirectoryName(typeof(RuntimeFrame).Assembly.Location), CatalogFileName))
+            : this(Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(RuntimeFrame).Assembly.CodeBase).LocalPath), CatalogFileName))
         {
         }
 

@@ -1,6 +1,6 @@
 // Stands in for the FDT frame runtime's topology (OEMFDTContainer.Runtime): DTMs placed under the
 // channels of their parent DTMs, fitted by the protocols the child requires and the channel
-// supports. Top-level DTMs need no protocol, or sit on one of the environment's channels.
+// supports. Top-level DTMs need no protocol, or use one of the environment's channels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -235,7 +235,8 @@ namespace OEMFDTContainer.Runtime
         /// <summary>
         /// Whether a DTM of this type fits under the parent DTM (null: the top level), and where:
         /// the parent node and, when none is given, the first channel supporting a required
-        /// protocol. A top-level DTM that requires protocols goes onto an environment channel.
+        /// protocol. A top-level DTM may require a protocol that one of the environment's channels
+        /// supports; it stays a top-level DTM (a root node) using that channel.
         /// </summary>
         internal bool FindPlace(DTMDeviceTypeInfo deviceTypeInfo, string parentDtmId, ref string channelId, out DTMTopologyNode parent)
         {
@@ -249,7 +250,6 @@ namespace OEMFDTContainer.Runtime
                 {
                     if (Intersects(required, channel.SupportedProtocols))
                     {
-                        parent = channel;
                         channelId = channel.NodeID;
                         return true;
                     }
@@ -295,16 +295,11 @@ namespace OEMFDTContainer.Runtime
         }
 
         /// <summary>
-        /// The parent DTM by ID, or for null the environment channel the node sits on (if any).
+        /// The parent DTM by ID; null for the top level.
         /// </summary>
         private DTMTopologyNode GetParent(DTMTopologyNode node, string parentId)
         {
-            if (parentId != null)
-                return GetDTMNode(parentId);
-            foreach (DTMTopologyNode channel in m_environmentChannels)
-                if (node.Parents.Find(channel.NodeID) != null)
-                    return channel;
-            return null;
+            return parentId != null ? GetDTMNode(parentId) : null;
         }
 
         private bool IsRoot(DTMTopologyNode node)
@@ -364,8 +359,7 @@ namespace OEMFDTContainer.Runtime
                 foreach (ITopologyNode parent in dtmNode.Parents)
                 {
                     channelId = dtmNode.GetCommChannelID(parent.NodeID);
-                    if (!m_nodes[parent.NodeID].IsChannel)
-                        parentId = parent.NodeID;
+                    parentId = parent.NodeID;
                 }
                 placements.Add(new string[] { node.NodeID, parentId, channelId });
             }

@@ -6,6 +6,7 @@ using System.Xml;
 using Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementation;
 using Callalor.DDP.DesktopFoundationLayer.PersistenceManagerImplementation;
 using Callalor.DDP.DesktopServices.ConfigurationFileManager;
+using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Services;
 using Xunit;
 
@@ -21,14 +22,17 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 	}
 
 	/// <summary>
-	/// Points the application data folder to a fresh temporary directory while a test runs.
+	/// Points the application data folder to a fresh temporary directory while a test runs, and
+	/// gives the calling thread a desktop of its own (its own services).
 	/// </summary>
 	internal sealed class TemporaryUserFolder : IDisposable
 	{
 		private readonly string _previous;
+		private readonly string _desktopId = "dfltest-" + Guid.NewGuid().ToString("N");
 
 		public TemporaryUserFolder()
 		{
+			MultiDesktopServiceInstancesManager.RegisterThreadId(_desktopId);
 			Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dfl-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path);
 			_previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
@@ -37,8 +41,15 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 
 		public string Path { get; private set; }
 
+		public string DesktopId
+		{
+			get { return _desktopId; }
+		}
+
 		public void Dispose()
 		{
+			MultiDesktopServiceInstancesManager.ReleaseManagers(_desktopId);
+			MultiDesktopServiceInstancesManager.UnRegisterThreadId(_desktopId);
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _previous);
 			try
 			{
@@ -97,8 +108,10 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 				string userDirectory = Path.Combine(Path.Combine(Path.Combine(folder.Path, "Callalor"), "DDP"), "DFLTest");
 				Assert.Equal(userDirectory, manager.UserDirectoryPath);
 				Assert.Equal(Path.Combine(userDirectory, "Config"), manager.UserConfigDirectoryPath);
+				// A desktop other than the default one keeps its layouts below Desktops/<id>.
+				string desktopDirectory = Path.Combine(Path.Combine(manager.UserConfigDirectoryPath, "Desktops"), folder.DesktopId);
+				Assert.Equal(Path.Combine(desktopDirectory, "layouts"), manager.LayoutDirectoryPath);
 				Assert.True(Directory.Exists(manager.LayoutDirectoryPath));
-				Assert.True(manager.LayoutDirectoryPath.StartsWith(manager.UserConfigDirectoryPath));
 				Assert.Equal(manager.BinPath, manager.ConfigDirectoryPath);
 				Assert.Null(manager.GetAppSetting("NativeExceptionHandling"));
 

@@ -66,6 +66,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
         private bool _activatedByMouseClick;
 
         private bool _dialogOpened;
+        private DFLFocusHookMessageSource _messageSource;
         /// <summary>
         /// This flag is static, so it is shared by every instance and guarded by one lock.
         /// </summary>
@@ -188,10 +189,22 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
             // 12 is WH_CALLWNDPROCRET: it sees messages after the target window has processed
             // them.
             _hookIDAfter = NativeAPI.SetWindowsHookEx(12, _hookProcAfter, IntPtr.Zero, NativeAPI.GetCurrentThreadId());
+            // Where these hooks cannot be installed, the messages are taken from the forms of the
+            // thread instead.
+            if (_hookID == 0)
+            {
+                _messageSource = new DFLFocusHookMessageSource(this);
+            }
         }
 
         public void UnHook()
         {
+            if (_messageSource != null)
+            {
+                _messageSource.Dispose();
+                _messageSource = null;
+            }
+
             //unhook before
             if (_hookIDAfter != 0)
             {

@@ -312,6 +312,12 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 				return;
 			}
 			this._startUpSequenceCalled = true;
+			if (this.desktopFrameManager != null)
+			{
+				// The session may end without the frame being closed: the layout is saved first.
+				this.desktopFrameManager.OSUserLogOff += new EventHandler(this.DesktopFrameManager_SessionEnding);
+				this.desktopFrameManager.OSShutdown += new EventHandler(this.DesktopFrameManager_SessionEnding);
+			}
 			try
 			{
 				this.StartUpSequence();
@@ -468,10 +474,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 			{
 				this.keyboardHook.UnHook();
 			}
-			if (this.statusBarManager != null)
-			{
-				this.statusBarManager.FullScreenMode = false;
-			}
 			if (this.desktopObjectPoolManager != null && this.frameWindowDesktopObjectPool != null)
 			{
 				this.desktopObjectPoolManager.DestroyDesktopObjectPool(this.frameWindowDesktopObjectPool);
@@ -526,6 +528,26 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 			catch (Exception exception)
 			{
 				ExceptionReport.DoReport(exception);
+			}
+		}
+
+		private void DesktopFrameManager_SessionEnding(object sender, EventArgs e)
+		{
+			if (this.IsFrameClosing() || this.startingUp)
+			{
+				return;
+			}
+			try
+			{
+				this.SaveCurrentLayout();
+				if (this.persistenceManager != null)
+				{
+					this.persistenceManager.Flush();
+				}
+			}
+			catch (Exception exception)
+			{
+				Trace.WriteLine(exception.ToString());
 			}
 		}
 

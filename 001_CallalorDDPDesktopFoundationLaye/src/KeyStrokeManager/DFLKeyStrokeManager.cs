@@ -214,7 +214,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 			Action action = desktopObject as Action;
 			if (action != null)
 			{
-				if (!action.GetType().IsSubclassOf(typeof(CommandAction)) && !action.GetType().IsSubclassOf(typeof(ToggleStateAction)))
+				if (!(action is CommandAction) && !(action is ToggleStateAction))
 				{
 					return;
 				}

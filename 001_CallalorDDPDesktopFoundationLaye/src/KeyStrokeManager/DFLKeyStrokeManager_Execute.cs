@@ -94,9 +94,10 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 		/// <returns></returns>
 		public override int Fire()
 		{
-			// IsSubclassOf is false for the exact type, so only derived types match. Anything not
-			// handled, including disabled actions, ends in the base and returns 0.
-			if (action.GetType().IsSubclassOf(typeof(CommandAction)))
+			// The model's own action types are live types too (e.g. ToggleStateAction), so the
+			// type test includes them (IsSubclassOf left them out). Anything not handled,
+			// including disabled actions, ends in the base and returns 0.
+			if (action is CommandAction)
 			{
 				CommandActionImpl localCommandAction = action as CommandActionImpl;
 				if (localCommandAction != null && localCommandAction.Enabled)
@@ -112,7 +113,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 				}
 			}
 
-			if (action.GetType().IsSubclassOf(typeof(ToggleStateAction)))
+			if (action is ToggleStateAction)
 			{
 				ToggleStateAction localCommandAction = action as ToggleStateAction;
 				if (localCommandAction != null && localCommandAction.Enabled)
@@ -259,12 +260,12 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 		/// </remarks>
 		private void GetActionKeyStroke(Action action)
 		{
-			if (action.GetType().IsSubclassOf(typeof(CommandAction)))
+			if (action is CommandAction)
 			{
 				CommandAction commandAction = (CommandAction)action;
 				_keyStroke = commandAction.Key;
 			}
-			else if (action.GetType().IsSubclassOf(typeof(ToggleStateAction)))
+			else if (action is ToggleStateAction)
 			{
 				ToggleStateAction switchAction = (ToggleStateAction)action;
 				_keyStroke = switchAction.Key;

@@ -2,13 +2,10 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 
+using Callalor.DDP.DesktopServices.ThreadSafeEventManager;
+
 namespace Callalor.DDP.DesktopFoundationLayer.ThreadSafeEventManagerImplementation
 {
-	/// <summary>
-	/// Handler of a message delivered by the windows messenger on the UI thread.
-	/// </summary>
-	public delegate void DFLWindowsMessageHandler(int id, IntPtr args);
-
 	/// <summary>
 	/// Small control of the frame window that carries messages from any thread to the UI thread
 	/// of the frame: each posted message is delivered, in posting order, to the MessageReceived
@@ -28,7 +25,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.ThreadSafeEventManagerImplementati
 		/// <summary>
 		/// Raised on the UI thread for each posted message.
 		/// </summary>
-		public event DFLWindowsMessageHandler MessageReceived;
+		public event MessageRecievedHandler MessageReceived;
 		#endregion
 
 		#region construction
@@ -60,7 +57,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.ThreadSafeEventManagerImplementati
 			}
 			try
 			{
-				target.BeginInvoke(new DFLWindowsMessageHandler(this.DeliverMessage), new object[] { id, args });
+				target.BeginInvoke(new MessageRecievedHandler(this.DeliverMessage), new object[] { id, args });
 			}
 			catch (InvalidOperationException)
 			{
@@ -72,7 +69,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.ThreadSafeEventManagerImplementati
 		#region private methods
 		private void DeliverMessage(int id, IntPtr args)
 		{
-			DFLWindowsMessageHandler handler = this.MessageReceived;
+			MessageRecievedHandler handler = this.MessageReceived;
 			if (handler != null)
 			{
 				handler(id, args);

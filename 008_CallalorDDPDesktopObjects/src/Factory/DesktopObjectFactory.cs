@@ -106,9 +106,18 @@ namespace Callalor.DDP.DesktopObjects.Factory
         /// </summary>
         private static void FillXmlElementTypes()
         {
-            foreach (Type type in typeof(DesktopObject).Assembly.GetTypes())
+            Type[] types;
+            try
             {
-                if (type.IsAbstract || !typeof(DesktopObject).IsAssignableFrom(type)
+                types = typeof(DesktopObject).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types;
+            }
+            foreach (Type type in types)
+            {
+                if (type == null || type.IsAbstract || !typeof(DesktopObject).IsAssignableFrom(type)
                     || type.Namespace == null || !type.Namespace.StartsWith("Callalor.DDP.DesktopObjects"))
                     continue;
                 if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,

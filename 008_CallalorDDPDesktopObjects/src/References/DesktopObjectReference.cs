@@ -174,13 +174,18 @@ namespace Callalor.DDP.DesktopObjects.References
         {
             base.OnObjectCreated();
             // The target may come later in the tree: then it is looked up once the pool is created.
-            if (!Resolve() && FailureHandler != null && !FailureHandler.IsCreated && FailureHandler != this)
+            if (!Resolve() && FailureHandler != null && !FailureHandler.IsCreated && (object)FailureHandler != this)
                 FailureHandler.Created += new EventHandler(PoolCreated);
         }
 
+        /// <summary>
+        /// The reference itself goes: it lets go of its target without raising ReferenceInvalid.
+        /// </summary>
         protected internal override void PreDestroy()
         {
-            SetTarget(null);
+            if (_target != null)
+                _target.Destroying -= new EventHandler(TargetDestroying);
+            _target = null;
             base.PreDestroy();
         }
 

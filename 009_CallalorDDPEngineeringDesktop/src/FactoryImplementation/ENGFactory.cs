@@ -10,17 +10,15 @@ namespace Callalor.DDP.EngineeringDesktop.FactoryImplementation
 	using Callalor.DDP.DesktopObjects.DesktopObjectPools;
 	using Callalor.DDP.DesktopObjects.Factory;
 	using Callalor.DDP.DesktopObjects.HostedControls;
-	using Callalor.DDP.DesktopObjects.Statusbar;
 	using Callalor.DDP.DesktopObjects.Windows;
 	using Callalor.DDP.EngineeringDesktop.DesktopObjectPools;
 	using Callalor.DDP.EngineeringDesktop.FrameWindow;
-	using Callalor.DDP.EngineeringDesktop.StatusbarImplementation;
 	using Callalor.DDP.EngineeringDesktop.WindowsImplementation;
 
 	/// <summary>
 	/// The desktop-object factory of the Engineering Desktop. For the model types that the
 	/// desktop implements it creates the live types: the DFL implementations of the foundation
-	/// layer and the ENG windows, status bar and pool of this desktop. Every other type is created
+	/// layer and the ENG windows and pool of this desktop. Every other type is created
 	/// as it is.
 	/// </summary>
 	public class ENGFactory : DesktopObjectFactory
@@ -73,6 +71,7 @@ namespace Callalor.DDP.EngineeringDesktop.FactoryImplementation
 			Dictionary<Type, Type> types = new Dictionary<Type, Type>();
 			// Desktop Foundation Layer
 			types.Add(typeof(CommandAction), typeof(CommandActionImpl));
+			types.Add(typeof(DynamicSubListAction), typeof(DynamicSubListActionImpl));
 			types.Add(typeof(HostedUserControlDescription), typeof(DFLHostedUserControlDescription));
 			types.Add(typeof(HostedURIDescription), typeof(DFLHostedURIDescription));
 			types.Add(typeof(HostedCOMControlDescription), typeof(DFLHostedCOMControlDescription));
@@ -81,10 +80,6 @@ namespace Callalor.DDP.EngineeringDesktop.FactoryImplementation
 			types.Add(typeof(DocumentWindow), typeof(ENGDocumentWindow));
 			types.Add(typeof(ToolWindow), typeof(ENGToolWindow));
 			types.Add(typeof(ModalForm), typeof(ENGModalForm));
-			types.Add(typeof(Statusbar), typeof(ENGStatusbar));
-			types.Add(typeof(StatusbarTextPanel), typeof(ENGStatusbarTextPanel));
-			types.Add(typeof(StatusbarImagePanel), typeof(ENGStatusbarImagePanel));
-			types.Add(typeof(StatusbarControlPanel), typeof(ENGStatusbarControlPanel));
 			return types;
 		}
 

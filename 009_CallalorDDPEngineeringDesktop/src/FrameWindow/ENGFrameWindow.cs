@@ -38,6 +38,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
     using Callalor.DDP.DesktopFoundationLayer.KeyboardHookImplementation;
     using Callalor.DDP.DesktopFoundationLayer.DesktopApplicationManagerImplementation;
     using Callalor.DDP.DesktopFoundationLayer.DesktopObjectPoolManagerImplementation;
+    using Callalor.DDP.DesktopFoundationLayer.AssembliesManagerImplementation;
+    using Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementation;
 
 	using Callalor.DDP.DesktopObjects.Factory;
 	using Callalor.DDP.DesktopObjects.Windows;
@@ -442,7 +444,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             this.Controls.SetChildIndex(this.barRightDockSite, 0);
             this.Controls.SetChildIndex(this.barLeftDockSite, 0);
             this.Controls.SetChildIndex(this.dflWindowsMessenger, 0);
-            this.OnCreateControl();
+            // Not called under Mono: there it raises Load before the form is shown, and the form
+            // is never shown afterwards (.NET does nothing here before the form is shown).
+            // this.OnCreateControl();
             this.ResumeLayout(false);
         }
         #endregion Windows Form Designer generated code
@@ -522,6 +526,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             bool noSplashInfo = commandLineHelper.ContainsCommandArg("NoSplashScreenInfo", true);
             ENGSplashScreen.SetImplementationType(typeof(ENGProgressSplashScreen));
             ENGSplashScreen.ShowSplashScreen(extSplashImage, noSplashInfo);
+            // Mono: libgdiplus crashes when the splash thread and this one set up fonts at once.
+            ENGProgressSplashScreen.WaitUntilShown(10000);
         }
 
         private static void HandleCommandLineException(Exception ex)
@@ -808,7 +814,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 // Dictionary.Add throws on a duplicate key, so each desktop id may have at most
                 // one live handle. A recreated handle can be added only because OnHandleDestroyed
                 // removed the old entry first.
-                _ddpMainWindowHandles.Add(this._desktopId, this.Handle);
+                // Mono raises OnHandleCreated for a recreated handle before OnHandleDestroyed of
+                // the old one, so the entry is set, not added.
+                _ddpMainWindowHandles[this._desktopId] = this.Handle;
             }
         }
 
@@ -822,7 +830,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             {
                 // Removing the entry lets a recreated handle be added again. It also makes the id
                 // free for StartNewDDMainWindow, which treats every id without an entry as free.
-                _ddpMainWindowHandles.Remove(this._desktopId);
+                if (!this.RecreatingHandle)
+                {
+                    _ddpMainWindowHandles.Remove(this._desktopId);
+                }
             }
         }
 

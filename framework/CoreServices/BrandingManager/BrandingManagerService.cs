@@ -44,7 +44,9 @@ namespace Callalor.DDP.CoreServices.BrandingManager
         /// </summary>
         public Bitmap GetBitmap(string key)
         {
-            return _resources.GetObject(key) as Bitmap;
+            // A copy: on Mono a bitmap read from resources is not always drawn on screen.
+            Bitmap bitmap = _resources.GetObject(key) as Bitmap;
+            return bitmap == null ? null : new Bitmap(bitmap);
         }
 
         /// <summary>

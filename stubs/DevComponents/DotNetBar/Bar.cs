@@ -106,7 +106,7 @@ namespace DevComponents.DotNetBar
 			foreach (BaseItem item in _items)
 			{
 				item.ReleaseStripItem();
-				item.AddStripItemTo(_strip.Items, !_menuBar);
+				item.AddStripItemTo(_strip.Items, !_menuBar, _strip.Items.Count);
 			}
 		}
 
@@ -127,7 +127,7 @@ namespace DevComponents.DotNetBar
 		#region items
 		internal void OnItemAdded(BaseItem item, int index)
 		{
-			item.AddStripItemTo(_strip.Items, !_menuBar);
+			item.AddStripItemTo(_strip.Items, !_menuBar, BaseItem.GetStripIndex(_items, index, _strip.Items));
 			RecalcLayout();
 		}
 
@@ -135,19 +135,6 @@ namespace DevComponents.DotNetBar
 		{
 			item.ReleaseStripItem();
 			RecalcLayout();
-		}
-
-		/// <summary>
-		/// True while a menu or drop-down of one of the items is open.
-		/// </summary>
-		internal bool HasExpandedItem()
-		{
-			foreach (BaseItem item in _items)
-			{
-				if (item.Expanded)
-					return true;
-			}
-			return false;
 		}
 		#endregion
 	}

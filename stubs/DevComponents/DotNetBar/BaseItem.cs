@@ -31,6 +31,10 @@ namespace DevComponents.DotNetBar
 		private ToolStripSeparator _separator;
 
 		public event EventHandler Click;
+		/// <summary>
+		/// Raised before the menu of this item opens.
+		/// </summary>
+		public event EventHandler PopupOpen;
 
 		protected BaseItem()
 		{
@@ -138,14 +142,6 @@ namespace DevComponents.DotNetBar
 		}
 		#endregion
 
-		/// <summary>
-		/// Raises Click as if the user clicked the item.
-		/// </summary>
-		public void RaiseClick()
-		{
-			OnClick(EventArgs.Empty);
-		}
-
 		protected virtual void OnClick(EventArgs e)
 		{
 			EventHandler handler = Click;
@@ -178,27 +174,46 @@ namespace DevComponents.DotNetBar
 			stripItem.Available = _visible;
 		}
 
-		internal void AddStripItemTo(ToolStripItemCollection target, bool onToolbar)
+		/// <summary>
+		/// Places the strip item (after its separator) at this index of the target.
+		/// </summary>
+		internal void AddStripItemTo(ToolStripItemCollection target, bool onToolbar, int stripIndex)
 		{
 			ReleaseStripItem();
 			_stripItem = CreateStripItem(onToolbar);
 			UpdateStripItem(_stripItem);
 			_stripItem.Click += new EventHandler(StripItem_Click);
-			if (_beginGroup && target.Count > 0)
+			if (_beginGroup && stripIndex > 0)
 			{
 				_separator = new ToolStripSeparator();
 				_separator.Available = _visible;
-				target.Add(_separator);
+				target.Insert(stripIndex++, _separator);
 			}
-			target.Add(_stripItem);
+			target.Insert(stripIndex, _stripItem);
 			ToolStripDropDownItem dropDownItem = _stripItem as ToolStripDropDownItem;
 			if (dropDownItem != null)
 			{
+				dropDownItem.DropDownOpening += new EventHandler(StripItem_DropDownOpening);
 				foreach (BaseItem subItem in _subItems)
 				{
-					subItem.AddStripItemTo(dropDownItem.DropDownItems, false);
+					subItem.AddStripItemTo(dropDownItem.DropDownItems, false, dropDownItem.DropDownItems.Count);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The strip index for the item at this index of the collection: right after the strip
+		/// item of the item before it.
+		/// </summary>
+		internal static int GetStripIndex(SubItemsCollection items, int index, ToolStripItemCollection target)
+		{
+			for (int i = index - 1; i >= 0; i--)
+			{
+				ToolStripItem previous = items[i].StripItem;
+				if (previous != null && target.Contains(previous))
+					return target.IndexOf(previous) + 1;
+			}
+			return 0;
 		}
 
 		internal void ReleaseStripItem()
@@ -210,6 +225,8 @@ namespace DevComponents.DotNetBar
 			if (_stripItem != null)
 			{
 				_stripItem.Click -= new EventHandler(StripItem_Click);
+				if (_stripItem is ToolStripDropDownItem)
+					((ToolStripDropDownItem)_stripItem).DropDownOpening -= new EventHandler(StripItem_DropDownOpening);
 				if (_stripItem.Owner != null)
 					_stripItem.Owner.Items.Remove(_stripItem);
 				_stripItem = null;
@@ -226,12 +243,24 @@ namespace DevComponents.DotNetBar
 		{
 			ToolStripDropDownItem dropDownItem = _stripItem as ToolStripDropDownItem;
 			if (dropDownItem != null)
-				item.AddStripItemTo(dropDownItem.DropDownItems, false);
+				item.AddStripItemTo(dropDownItem.DropDownItems, false, GetStripIndex(_subItems, index, dropDownItem.DropDownItems));
 		}
 
 		internal void OnSubItemRemoved(BaseItem item)
 		{
 			item.ReleaseStripItem();
+		}
+
+		protected virtual void OnPopupOpen(EventArgs e)
+		{
+			EventHandler handler = PopupOpen;
+			if (handler != null)
+				handler(this, e);
+		}
+
+		private void StripItem_DropDownOpening(object sender, EventArgs e)
+		{
+			OnPopupOpen(e);
 		}
 
 		private void StripItem_Click(object sender, EventArgs e)

@@ -48,6 +48,19 @@ namespace DevComponents.DotNetBar
 			return List.Add(item);
 		}
 
+		/// <summary>
+		/// Inserts the item at this position.
+		/// </summary>
+		public void Insert(int index, BaseItem item)
+		{
+			List.Insert(index, item);
+		}
+
+		public int IndexOf(BaseItem item)
+		{
+			return List.IndexOf(item);
+		}
+
 		public void Remove(BaseItem item)
 		{
 			List.Remove(item);

@@ -682,7 +682,7 @@ namespace Syncfusion.Windows.Forms.Tools
         {
             private readonly DockingManager _manager;
             private readonly Label _caption;
-            private readonly Button _floatButton;
+            private readonly Label _floatButton;
 
             public DockInfo(DockingManager manager, Control control)
             {
@@ -710,7 +710,7 @@ namespace Syncfusion.Windows.Forms.Tools
                 _caption.DoubleClick += delegate { ToggleFloating(); };
                 _caption.MouseDown += Caption_MouseDown;
 
-                Button closeButton = CreateCaptionButton("x");
+                Label closeButton = CreateCaptionButton("x");
                 closeButton.Click += delegate { _manager.HideFromCaption(this); };
                 _floatButton = CreateCaptionButton("^");
                 _floatButton.Click += delegate { ToggleFloating(); };
@@ -743,14 +743,15 @@ namespace Syncfusion.Windows.Forms.Tools
             public DockSide Side { get; set; }
             public FloatingForm FloatForm { get; set; }
 
-            private static Button CreateCaptionButton(string text)
+            private static Label CreateCaptionButton(string text)
             {
-                Button button = new Button();
+                Label button = new Label();
                 button.Text = text;
                 button.Dock = DockStyle.Right;
-                button.Width = 20;
-                button.FlatStyle = FlatStyle.Flat;
-                button.TabStop = false;
+                button.Width = 18;
+                button.TextAlign = ContentAlignment.MiddleCenter;
+                button.BorderStyle = BorderStyle.FixedSingle;
+                button.Cursor = Cursors.Hand;
                 return button;
             }
 

@@ -1,7 +1,7 @@
 // Stand-in for Syncfusion.Windows.Forms.Tools.TabbedMDIManager (Syncfusion Essential Tools, not available here):
 // shows the MDI children of a form as tabs in one or more tab groups, with plain WinForms panels.
-// While attached, the MdiClient is hidden and each child form is shown, borderless and not top-level,
-// inside a TabPageAdv of a TabHost.
+// While attached, the MdiClient is hidden; each child form is kept hidden and its controls are shown
+// in a TabPageAdv of a TabHost.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -33,7 +33,6 @@ namespace Syncfusion.Windows.Forms.Tools
         private TabHost _activeHost;
         private Orientation _groupOrientation = Orientation.Horizontal;
         private readonly Dictionary<Form, TabPageAdv> _pages = new Dictionary<Form, TabPageAdv>();
-        private readonly Dictionary<Form, FormBorderStyle> _borderStyles = new Dictionary<Form, FormBorderStyle>();
         private int _lockCount;
         private KeyFilter _keyFilter;
         private ParentBarItem _contextMenu;
@@ -207,34 +206,64 @@ namespace Syncfusion.Windows.Forms.Tools
 
         private void MdiClient_ControlAdded(object sender, ControlEventArgs e)
         {
+            // Called from inside the MdiParent setter of the form, which must finish first: the
+            // form is taken into a tab afterwards.
             Form form = e.Control as Form;
-            if (form != null && _mdiContainer != null)
+            if (form != null && _mdiContainer != null && _mdiContainer.IsHandleCreated)
+            {
+                _mdiContainer.BeginInvoke(new MethodInvoker(delegate
+                {
+                    if (_mdiContainer != null && form.MdiParent == _mdiContainer)
+                    {
+                        AddForm(form);
+                    }
+                }));
+            }
+        }
+
+        /// <summary>
+        /// Shows a form (not yet an MDI child) as a tab of the active group at once.
+        /// </summary>
+        public void AttachMdiChild(Form form)
+        {
+            if (_mdiContainer != null)
             {
                 AddForm(form);
             }
         }
 
+        /// <summary>
+        /// Takes a form into a tab of the active group. The form itself stays hidden; its controls
+        /// are shown in the tab page until the form leaves the tabs again.
+        /// </summary>
         private void AddForm(Form form)
         {
             if (_pages.ContainsKey(form))
             {
                 return;
             }
-            bool visible = form.Visible;
-            _borderStyles[form] = form.FormBorderStyle;
-            form.MdiParent = null;
-            form.TopLevel = false;
-            form.FormBorderStyle = FormBorderStyle.None;
-            form.WindowState = FormWindowState.Normal;
-            form.Dock = DockStyle.Fill;
+            if (form.IsMdiChild)
+            {
+                form.Visible = false;
+                form.MdiParent = null;
+            }
+            form.Visible = false;
+            // With a handle, Close raises the closing events of the hidden form.
+            IntPtr handle = form.Handle;
 
             TabPageAdv page = new TabPageAdv(form.Text);
             page.Tag = form;
-            page.Controls.Add(form);
+            Control[] controls = new Control[form.Controls.Count];
+            form.Controls.CopyTo(controls, 0);
+            Array.Reverse(controls);
+            foreach (Control control in controls)
+            {
+                page.Controls.Add(control);
+            }
             _pages[form] = page;
             form.TextChanged += Form_TextChanged;
             form.Disposed += Form_Disposed;
-            form.VisibleChanged += Form_VisibleChanged;
+            page.Enter += Page_Enter;
 
             if (_activeHost == null)
             {
@@ -242,15 +271,14 @@ namespace Syncfusion.Windows.Forms.Tools
             }
             _activeHost.MDITabPanel.TabPages.Add(page);
             _activeHost.MDITabPanel.SelectedTab = page;
-            if (visible)
-            {
-                form.Visible = true;
-            }
             UpdateActiveGroup();
             OnActiveTabFormChanged();
         }
 
-        /// <summary>Takes a form out of its tab; back to an MDI child when restore is true.</summary>
+        /// <summary>
+        /// Takes a form out of its tab: its controls go back into it and, when restore is true, it
+        /// becomes a shown MDI child again.
+        /// </summary>
         private void ReleaseForm(Form form, bool restore)
         {
             TabPageAdv page;
@@ -260,7 +288,7 @@ namespace Syncfusion.Windows.Forms.Tools
             }
             form.TextChanged -= Form_TextChanged;
             form.Disposed -= Form_Disposed;
-            form.VisibleChanged -= Form_VisibleChanged;
+            page.Enter -= Page_Enter;
             _pages.Remove(form);
             MDITabPanel panel = page.TabControl;
             if (panel != null)
@@ -269,23 +297,27 @@ namespace Syncfusion.Windows.Forms.Tools
             }
             if (restore && !form.IsDisposed)
             {
-                bool visible = form.Visible;
-                page.Controls.Remove(form);
-                form.Dock = DockStyle.None;
-                form.TopLevel = true;
-                FormBorderStyle borderStyle;
-                if (_borderStyles.TryGetValue(form, out borderStyle))
+                Control[] controls = new Control[page.Controls.Count];
+                page.Controls.CopyTo(controls, 0);
+                Array.Reverse(controls);
+                foreach (Control control in controls)
                 {
-                    form.FormBorderStyle = borderStyle;
+                    form.Controls.Add(control);
                 }
                 form.MdiParent = _mdiContainer;
-                if (visible)
-                {
-                    form.Visible = true;
-                }
+                form.Show();
             }
-            _borderStyles.Remove(form);
             page.Dispose();
+        }
+
+        private void Page_Enter(object sender, EventArgs e)
+        {
+            // The focus went into the content of a tab: its form becomes the active one.
+            Form form = ((TabPageAdv)sender).Tag as Form;
+            if (form != null && form != ActiveTabForm)
+            {
+                ActivateTab(form);
+            }
         }
 
         private void Form_TextChanged(object sender, EventArgs e)
@@ -295,16 +327,6 @@ namespace Syncfusion.Windows.Forms.Tools
             if (_pages.TryGetValue(form, out page))
             {
                 page.Text = form.Text;
-            }
-        }
-
-        private void Form_VisibleChanged(object sender, EventArgs e)
-        {
-            Form form = (Form)sender;
-            TabPageAdv page;
-            if (form.Visible && _pages.TryGetValue(form, out page) && page.TabControl != null)
-            {
-                page.TabControl.SelectedTab = page;
             }
         }
 
@@ -412,10 +434,6 @@ namespace Syncfusion.Windows.Forms.Tools
             page.TabControl.TabPages.Remove(page);
             target.MDITabPanel.TabPages.Add(page);
             target.MDITabPanel.SelectedTab = page;
-            if (form.Visible)
-            {
-                page.Visible = true;
-            }
             _activeHost = target;
             RemoveEmptyGroups();
             UpdateActiveGroup();
@@ -524,10 +542,9 @@ namespace Syncfusion.Windows.Forms.Tools
                 UpdateActiveGroup();
                 OnActiveTabFormChanged();
             }
-            Form form = e.Page.Tag as Form;
-            if (form != null && form.CanFocus)
+            if (e.Page.Controls.Count > 0 && e.Page.Controls[0].CanFocus)
             {
-                form.Focus();
+                e.Page.Controls[0].Focus();
             }
             if (e.Button == MouseButtons.Right)
             {
@@ -574,14 +591,30 @@ namespace Syncfusion.Windows.Forms.Tools
 
         private void ShowContextMenu(MDITabPanel panel, TabPageAdv page, Point location)
         {
+            ParentBarItem menu = GetContextMenu((Form)page.Tag);
+            if (menu != null)
+            {
+                menu.ShowPopup(panel, location);
+            }
+        }
+
+        /// <summary>
+        /// Prepares the tab popup menu for the tab of a form (the form's tab is selected and
+        /// ContextMenu_BeforePopup runs). Returns null when the popup was cancelled.
+        /// </summary>
+        public ParentBarItem GetContextMenu(Form form)
+        {
+            TabPageAdv page = GetTabPageAdvFromForm(form);
+            if (page == null)
+            {
+                return null;
+            }
+            ActivateTab(form);
             _contextPage = page;
             ParentBarItem menu = ContextMenuItem;
             CancelEventArgs args = new CancelEventArgs();
             ContextMenu_BeforePopup(menu, args);
-            if (!args.Cancel)
-            {
-                menu.ShowPopup(panel, location);
-            }
+            return args.Cancel ? null : menu;
         }
 
         /// <summary>
@@ -789,12 +822,7 @@ namespace Syncfusion.Windows.Forms.Tools
                 TabHost host = AddHost(_hosts.Count);
                 foreach (Form form in groups[i])
                 {
-                    TabPageAdv page = _pages[form];
-                    host.MDITabPanel.TabPages.Add(page);
-                    if (form.Visible)
-                    {
-                        page.Visible = page == host.MDITabPanel.SelectedTab;
-                    }
+                    host.MDITabPanel.TabPages.Add(_pages[form]);
                 }
                 object selected = serializer.DeserializeObject("TabGroups." + i + ".Selected");
                 if (selected != null)

@@ -1,0 +1,4 @@
+// Namespace that ENGDesktopObjectPool.cs names in a using directive although it uses no type of it.
+namespace Callalor.DDP.InternalInterfaces.DesktopObjectPools
+{
+}

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+using Callalor.DDP.DesktopFoundationLayer.DescriptionsImplementation;
+using Callalor.DDP.DesktopFoundationLayer.Exceptions;
+using Callalor.DDP.DesktopFoundationLayer.StatusbarImplementation;
+using Callalor.DDP.DesktopFoundationLayer.StatusbarManagerImplementation;
+using Callalor.DDP.DesktopFoundationLayer.WindowsImplementation;
+using Callalor.DDP.DesktopObjects;
+using Callalor.DDP.DesktopObjects.Factory;
+using Callalor.DDP.DesktopObjects.Statusbar;
+using Callalor.DDP.FoundationObjects.Exceptions;
+using Xunit;
+
+namespace Callalor.DDP.Tests.DflBars
+{
+    public class StatusbarAndHostTests
+    {
+        private static T Create<T>(string name) where T : DesktopObject
+        {
+            T desktopObject = (T)DesktopObjectFactory.CreateInstance(typeof(T));
+            desktopObject.Name = name;
+            return desktopObject;
+        }
+
+        [Fact]
+        public void StatusbarShowsTextImageAndControlPanels()
+        {
+            string iconFile = Path.Combine(Path.GetTempPath(), "dflbars-" + Guid.NewGuid().ToString("N") + ".ico");
+            using (FileStream stream = File.Create(iconFile))
+                SystemIcons.Information.Save(stream);
+
+            StatusbarTextPanel message = Create<StatusbarTextPanel>("Message");
+            message.Text.Text = "Ready";
+            message.Width = 200;
+            StatusbarImagePanel state = Create<StatusbarImagePanel>("State");
+            state.Image.File = iconFile;
+            state.Alignment = StatusbarPanelAlignment.center;
+            StatusbarControlPanel progress = Create<StatusbarControlPanel>("Progress");
+            DFLHostedUserControlDescription description = new DFLHostedUserControlDescription();
+            description.AssemblyName = typeof(System.Windows.Forms.ProgressBar).Assembly.FullName;
+            description.ControlTypeName = typeof(System.Windows.Forms.ProgressBar).FullName;
+            progress.HostedControl.SetByObject(description);
+            Statusbar statusbar = Create<Statusbar>("MainStatusbar");
+            statusbar.Add(message);
+            statusbar.Add(state);
+            statusbar.Add(progress);
+
+            using (Form frame = new Form())
+            {
+                DFLStatusbarManager manager = new DFLStatusbarManager();
+                string key = manager.AddStatusbar(statusbar);
+                Assert.Null(manager.GetStatusbarControl(key));
+                manager.Finalize(frame);
+                frame.Show();
+
+                DFLStatusbar control = manager.GetStatusbarControl(key);
+                Assert.Same(frame, control.Parent);
+                Assert.Equal(DockStyle.Bottom, control.Dock);
+                IList<DFLStatusbarPanel> cells = control.Panels;
+                DFLStatusbarTextPanel text = Assert.IsType<DFLStatusbarTextPanel>(cells[0]);
+                DFLStatusbarImagePanel image = Assert.IsType<DFLStatusbarImagePanel>(cells[1]);
+                DFLStatusbarControlPanel hosted = Assert.IsType<DFLStatusbarControlPanel>(cells[2]);
+
+                Assert.Equal("Ready", text.Text);
+                Assert.Equal(200, text.Width);
+                message.Text.Text = "Loading";
+                Assert.Equal("Loading", text.Text);
+                Assert.NotNull(image.ImagePanelControl.Image);
+                Assert.Equal(StatusbarPanelAlignment.center, image.ImagePanelControl.Alignment);
+                Assert.IsType<System.Windows.Forms.ProgressBar>(hosted.ControlHost.HostedControl);
+                Assert.True(image.Left >= text.Right && hosted.Left >= image.Right);
+
+                manager.FullScreenMode = true;
+                Assert.False(control.Visible);
+                manager.FullScreenMode = false;
+                Assert.True(control.Visible);
+
+                Assert.True(manager.RemoveStatusbar(key));
+                Assert.True(control.IsDisposed);
+            }
+            File.Delete(iconFile);
+        }
+
+        [Fact]
+        public void ComControlFailsWithItsOwnExceptionAndIsReported()
+        {
+            DFLHostedCOMControlDescription description = new DFLHostedCOMControlDescription();
+            description.ProgID = "Callalor.NoSuchControl.1";
+            List<Exception> reported = new List<Exception>();
+            ExceptionReportEventHandler handler = args => reported.Add(args.Exception);
+            ExceptionReport.ReportExceptionEvent += handler;
+            try
+            {
+                using (DFLControlHost host = new DFLControlHost())
+                {
+                    int created = 0;
+                    host.ControlCreated += delegate { created++; };
+                    host.CreateHostedControl(description);
+
+                    Assert.Null(host.HostedControl);
+                    Assert.Equal(0, created);
+                }
+            }
+            finally
+            {
+                ExceptionReport.ReportExceptionEvent -= handler;
+            }
+            HostedCOMControlCreateControlException exception = Assert.IsType<HostedCOMControlCreateControlException>(Assert.Single(reported));
+            Assert.NotNull(exception.InnerException);
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using Callalor.DDP.DesktopServices.DesktopLayoutManager;
+using Callalor.DDP.DesktopServices.DesktopPerspectiveManager;
+using Callalor.DDP.DesktopServices.DocumentWindowManager;
+using Callalor.DDP.EngineeringDesktop;
+using Callalor.DDP.EngineeringDesktop.DesktopLayoutManagerImplementation;
+using Callalor.DDP.EngineeringDesktop.FrameWindow;
+using Callalor.DDP.EngineeringDesktop.WindowsImplementation;
+using Xunit;
+
+namespace Callalor.DDP.Tests.EngineeringWindows
+{
+    /// <summary>
+    /// Layouts, full-screen mode and new desktop windows of the running desktop.
+    /// </summary>
+    [Collection("EngineeringWindows")]
+    public class LayoutTests
+    {
+        [Fact]
+        public void SavedLayoutAppliedAgainMovesToolWindowBackAndResetReturnsToDefault()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGDesktopLayoutManager layoutManager = frame.DesktopLayoutManager;
+                ENGToolWindow output = DesktopRunner.Find<ENGToolWindow>(frame, "Output");
+                ENGToolWindow properties = DesktopRunner.Find<ENGToolWindow>(frame, "Properties");
+                ENGDockingManager dockingManager = frame.WindowManager.DockingManager;
+                Assert.True(layoutManager.CheckIfLayoutExists(ENGDesktopLayoutManager.DefaultLayoutID, true, true));
+
+                ((IDesktopLayoutManager)layoutManager).SaveCurrentLayout("TestLayout");
+                dockingManager.FloatControl(output.Creator.ControlHost, new Rectangle(50, 60, 320, 240));
+                Assert.False(output.Docked);
+                Assert.True(layoutManager.ApplyLayout("TestLayout"));
+                Assert.True(output.Docked);
+                Assert.Equal(DockStyle.Bottom, output.DockStyle);
+
+                // The reset returns to the layout saved at the start.
+                dockingManager.FloatControl(output.Creator.ControlHost, new Rectangle(50, 60, 320, 240));
+                properties.Visible = false;
+                ((IDesktopLayoutManager)layoutManager).ResetToolWindowLayout();
+                Assert.True(output.Docked);
+                Assert.True(properties.Visible);
+                Assert.Equal(DockStyle.Right, properties.DockStyle);
+            });
+        }
+
+        [Fact]
+        public void FullScreenOnAndOffRestoresToolbarsToolWindowsAndMdiStyle()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                ENGToolWindow properties = DesktopRunner.Find<ENGToolWindow>(frame, "Properties");
+                windowManager.MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
+                int toolbars = CountVisibleToolbars(frame);
+                Assert.True(toolbars > 0);
+
+                frame.FullScreen = true;
+                DesktopRunner.Pump();
+                Assert.True(frame.InFullScreenMode);
+                Assert.Equal(0, CountVisibleToolbars(frame));
+                Assert.False(properties.Active);
+                Assert.True(windowManager.FullScreenToolbar.Visible);
+                // A style chosen in full-screen mode belongs to the full-screen layout.
+                windowManager.MDIStyle = DocumentWindowMDIStyle.TabbedMDI;
+
+                frame.FullScreen = false;
+                DesktopRunner.Pump();
+                Assert.False(frame.InFullScreenMode);
+                Assert.Equal(toolbars, CountVisibleToolbars(frame));
+                Assert.True(properties.Active);
+                Assert.False(windowManager.FullScreenToolbar.Visible);
+                Assert.Equal(DocumentWindowMDIStyle.SimpleMDI, windowManager.MDIStyle);
+
+                frame.FullScreen = true;
+                DesktopRunner.Pump();
+                Assert.Equal(DocumentWindowMDIStyle.TabbedMDI, windowManager.MDIStyle);
+                frame.FullScreen = false;
+            });
+        }
+
+        [Fact]
+        public void NewDesktopGetsLowestFreeIdAndItsOwnCopiedFiles()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                string desktopsDirectory = Path.Combine(DesktopRunner.UserConfigDirectory, "Desktops");
+                // A directory left by an earlier desktop 1 keeps its files; the new desktop copies nothing over them.
+                string newId = ENGFrameWindow.StartNewDDMainWindow(null);
+                Assert.Equal("1", newId);
+                string desktopDirectory = Path.Combine(desktopsDirectory, "1");
+                Assert.NotEmpty(Directory.GetFiles(desktopDirectory));
+                string layouts = Path.Combine(Path.Combine(desktopDirectory, "layouts"), PerspectivesConstants.DefaultPerspectiveID);
+                Assert.True(File.Exists(Path.Combine(layouts, ENGDesktopLayoutManager.DefaultLayoutID + ".xml")));
+
+                // The new desktop runs on its own thread; it is closed again.
+                IntPtr handle = IntPtr.Zero;
+                Assert.True(DesktopRunner.PumpUntil(delegate { return TryGetHandle("1", out handle); }, 60000), "the new desktop did not start");
+                Form newFrame = (Form)Control.FromHandle(handle);
+                DesktopRunner.PumpUntil(delegate { return ((ENGFrameWindow)newFrame).IsStartupFinished; }, 60000);
+                newFrame.BeginInvoke(new MethodInvoker(newFrame.Close));
+                Assert.True(DesktopRunner.PumpUntil(delegate { return !TryGetHandle("1", out handle); }, 60000), "the new desktop did not close");
+                Assert.Equal(frame.Handle, ENGFrameWindow.GetHandleFromId("0"));
+            });
+        }
+
+        private static bool TryGetHandle(string desktopId, out IntPtr handle)
+        {
+            try
+            {
+                handle = ENGFrameWindow.GetHandleFromId(desktopId);
+                return true;
+            }
+            catch (System.Collections.Generic.KeyNotFoundException)
+            {
+                handle = IntPtr.Zero;
+                return false;
+            }
+        }
+
+        private static int CountVisibleToolbars(ENGFrameWindow frame)
+        {
+            int count = 0;
+            foreach (Bar bar in frame.DotNetBarManager.Bars)
+            {
+                if (!bar.MenuBar && bar.Visible)
+                {
+                    count++;
+                }
+            }
+            return count;
+        }
+    }
+}

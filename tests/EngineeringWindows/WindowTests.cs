@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Resources;
+using System.Windows.Forms;
+using Callalor.DDP.DesktopObjects.Windows;
+using Callalor.DDP.DesktopServices.DesktopLayoutManager;
+using Callalor.DDP.DesktopServices.DocumentWindowManager;
+using Callalor.DDP.EngineeringDesktop;
+using Callalor.DDP.EngineeringDesktop.DesktopLayoutManagerImplementation;
+using Callalor.DDP.EngineeringDesktop.FrameWindow;
+using Callalor.DDP.EngineeringDesktop.WindowsImplementation;
+using Syncfusion.Windows.Forms.Tools;
+using Syncfusion.Windows.Forms.Tools.XPMenus;
+using Xunit;
+
+namespace Callalor.DDP.Tests.EngineeringWindows
+{
+    /// <summary>
+    /// Document and tool windows of the running desktop (shipped configuration: the documents
+    /// StartPage and Notes are open, Web is closed; the tool window Output is docked at the bottom).
+    /// </summary>
+    [Collection("EngineeringWindows")]
+    public class WindowTests
+    {
+        [Fact]
+        public void DocumentIsOpenedActivatedAndClosedOnlyWithoutVeto()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                ENGDocumentWindow startPage = DesktopRunner.Find<ENGDocumentWindow>(frame, "StartPage");
+                ENGDocumentWindow web = DesktopRunner.Find<ENGDocumentWindow>(frame, "Web");
+                List<string> events = new List<string>();
+                windowManager.Events.DocumentWindowOpened += delegate(object s, DocumentWindowManagerEventArgs a) { events.Add("Opened " + a.Source.Name); };
+                windowManager.Events.DocumentWindowClosed += delegate(object s, DocumentWindowManagerEventArgs a) { events.Add("Closed " + a.Source.Name); };
+                windowManager.Events.DocumentWindowActivated += delegate(object s, DocumentWindowManagerEventArgs a) { events.Add("Activated " + a.Source.Name); };
+
+                web.Opened = true;
+                Assert.True(web.Opened);
+                Assert.Same(web, windowManager.ActiveDocument);
+                Assert.Equal(new[] { "Opened Web", "Activated Web" }, events.ToArray());
+
+                windowManager.ActiveDocument = startPage;
+                Assert.True(startPage.IsActiveDocumentWindow);
+                Assert.False(web.IsActiveDocumentWindow);
+
+                // The window itself refuses, then a listener of the manager refuses.
+                QueryCloseDocumentWindowEventHandler windowVeto = delegate(object s, QueryCloseDocumentWindowEventArgs a) { a.CancelClose = true; };
+                web.QueryCloseDocument += windowVeto;
+                web.Opened = false;
+                Assert.True(web.Opened);
+                web.QueryCloseDocument -= windowVeto;
+                DocumentWindowManagerQueryCloseEventHandler managerVeto = delegate(object s, DocumentWindowManagerQueryCloseEventArgs a) { a.Close = CloseDocumentWindow.No; };
+                windowManager.Events.DocumentWindowQueryClose += managerVeto;
+                web.Opened = false;
+                Assert.True(web.Opened);
+                Assert.DoesNotContain("Closed Web", events);
+                windowManager.Events.DocumentWindowQueryClose -= managerVeto;
+
+                windowManager.ActiveDocument = web;
+                events.Clear();
+                web.Opened = false;
+                Assert.False(web.Opened);
+                Assert.Null(web.GetHostedControl());
+                Assert.Equal("Closed Web", events[0]);
+                Assert.NotSame(web, windowManager.ActiveDocument);
+                Assert.NotNull(windowManager.ActiveDocument);
+            });
+        }
+
+        [Fact]
+        public void TabContextMenuMovesTabToNewGroupAndBack()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                windowManager.MDIStyle = DocumentWindowMDIStyle.TabbedMDI;
+                ENGDocumentWindow startPage = DesktopRunner.Find<ENGDocumentWindow>(frame, "StartPage");
+                ENGDocumentWindow notes = DesktopRunner.Find<ENGDocumentWindow>(frame, "Notes");
+                ENGTabbedMDIManager tabbedMDIManager = windowManager.TabbedMDIManager;
+                Form notesHost = notes.ControlHost;
+                Assert.Equal(0, tabbedMDIManager.GetTabGroupIndex(notesHost));
+                Assert.Equal(0, tabbedMDIManager.GetTabGroupIndex(startPage.ControlHost));
+
+                ResourceManager texts = new ResourceManager("LanguageResources.LanguageResources", typeof(ENGFrameWindow).Assembly);
+                ClickMenuItem(tabbedMDIManager.GetContextMenu(notesHost), texts.GetString("DocumentWindowNewVerticalTabGroup"));
+                Assert.Equal(2, tabbedMDIManager.TabGroupHosts.Length);
+                Assert.Equal(1, tabbedMDIManager.GetTabGroupIndex(notesHost));
+                Assert.Equal(0, tabbedMDIManager.GetTabGroupIndex(startPage.ControlHost));
+                Assert.Same(notes, windowManager.ActiveDocument);
+
+                // In the new group there is no next group, but a previous one.
+                ParentBarItem menu = tabbedMDIManager.GetContextMenu(notesHost);
+                Assert.False(FindItem(menu, texts.GetString("DocumentWindowMoveToNextTabGroup")).Visible);
+                ClickMenuItem(menu, texts.GetString("DocumentWindowMoveToPreviousTabGroup"));
+                Assert.Single(tabbedMDIManager.TabGroupHosts);
+                Assert.Equal(0, tabbedMDIManager.GetTabGroupIndex(notesHost));
+
+                // Ctrl+Tab and Ctrl+Shift+Tab go through the documents.
+                Assert.True(tabbedMDIManager.ProcessCmdKey(Keys.Control | Keys.Tab, false));
+                Assert.Same(startPage, windowManager.ActiveDocument);
+                Assert.True(tabbedMDIManager.ProcessCmdKey(Keys.Control | Keys.Shift | Keys.Tab, false));
+                Assert.Same(notes, windowManager.ActiveDocument);
+            });
+        }
+
+        [Fact]
+        public void ToolWindowIsFloatedHiddenWithFloatingWindowsAndDockedBack()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                ENGToolWindow output = DesktopRunner.Find<ENGToolWindow>(frame, "Output");
+                ENGDockingManager dockingManager = windowManager.DockingManager;
+                Control host = output.Creator.ControlHost;
+                Assert.True(output.Docked);
+                Assert.True(output.Active);
+                Assert.Same(frame, host.FindForm());
+
+                dockingManager.FloatControl(host, new Rectangle(100, 100, 300, 200));
+                Assert.False(output.Docked);
+                Form floatingForm = host.FindForm();
+                Assert.NotSame(frame, floatingForm);
+                Assert.True(floatingForm.Visible);
+
+                frame.ShowFloatingWindows(false);
+                Assert.False(floatingForm.Visible);
+                Assert.True(output.Visible);
+                frame.ShowFloatingWindows(true);
+                Assert.True(floatingForm.Visible);
+
+                // Closing the floating window hides the tool window.
+                floatingForm.Close();
+                DesktopRunner.Pump();
+                Assert.False(output.Visible);
+                output.Visible = true;
+
+                dockingManager.RedockControl(host);
+                Assert.True(output.Docked);
+                Assert.Equal(DockStyle.Bottom, output.DockStyle);
+                Assert.Same(frame, host.FindForm());
+                Assert.True(host.Visible);
+            });
+        }
+
+        private static BarItem FindItem(ParentBarItem menu, string text)
+        {
+            Assert.NotNull(menu);
+            for (int i = 0; i < menu.Items.Count; i++)
+            {
+                if (menu.Items[i].Text == text)
+                {
+                    return menu.Items[i];
+                }
+            }
+            throw new InvalidOperationException("no menu item " + text);
+        }
+
+        private static void ClickMenuItem(ParentBarItem menu, string text)
+        {
+            BarItem item = FindItem(menu, text);
+            Assert.True(item.Visible);
+            item.PerformClick();
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+
+using Callalor.DDP.BaseConfigLoader;
+using Callalor.DDP.FoundationObjects.Exceptions;
+using Xunit;
+
+namespace Callalor.DDP.Tests.Foundation
+{
+    public class ExceptionReportTests
+    {
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// Throws a nested exception so that every level has a call stack.
+        /// </summary>
+        private static Exception Nested()
+        {
+            try
+            {
+                try
+                {
+                    throw new InvalidOperationException("root cause\nsecond line");
+                }
+                catch (Exception inner)
+                {
+                    throw new ApplicationException("outer failure", inner);
+                }
+            }
+            catch (Exception outer)
+            {
+                return outer;
+            }
+        }
+
+        [Fact]
+        public void ReportedExceptionShowsWholeChainInExceptionDialog()
+        {
+            // No frame window listens, so the report opens the exception dialog itself.
+            FieldInfo eventField = typeof(ExceptionReport).GetField("ReportExceptionEvent", BindingFlags.Static | BindingFlags.NonPublic);
+            object listeners = eventField.GetValue(null);
+            eventField.SetValue(null, null);
+
+            Exception exception = Nested();
+            string firstDescription = null, firstStack = null, outerDescription = null, extra = null, source = null;
+            bool previousAtStart = false, nextAtStart = true, nextAfterPrevious = false, previousAfterPrevious = true, backToInner = false;
+            bool seen = false;
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                ExceptionDialog dialog = null;
+                foreach (Form form in Application.OpenForms)
+                {
+                    dialog = dialog ?? form as ExceptionDialog;
+                }
+                if (dialog == null || !dialog.Visible)
+                {
+                    return;
+                }
+                timer.Stop();
+                seen = true;
+                try
+                {
+                    Button previous = Find<Button>(dialog, "_btnPrevious");
+                    Button next = Find<Button>(dialog, "_btnNext");
+                    firstDescription = Find<TextBox>(dialog, "_lblDescription").Text;
+                    firstStack = Find<TextBox>(dialog, "_lblCallStack").Text;
+                    extra = Find<TextBox>(dialog, "_textBoxExtra").Text;
+                    source = Find<Label>(dialog, "_lblSource").Text;
+                    previousAtStart = previous.Enabled;
+                    nextAtStart = next.Enabled;
+                    previous.PerformClick();
+                    outerDescription = Find<TextBox>(dialog, "_lblDescription").Text;
+                    nextAfterPrevious = next.Enabled;
+                    previousAfterPrevious = previous.Enabled;
+                    next.PerformClick();
+                    backToInner = Find<TextBox>(dialog, "_lblDescription").Text == firstDescription;
+                }
+                finally
+                {
+                    dialog.Close();
+                }
+            };
+            try
+            {
+                timer.Start();
+                ExceptionReport.DoReport(exception, "while testing");
+            }
+            finally
+            {
+                timer.Dispose();
+                eventField.SetValue(null, listeners);
+            }
+
+            Assert.True(seen);
+            // The innermost exception is shown first, its message line by line.
+            Assert.Equal("root cause\r\nsecond line", firstDescription.Replace("\r\n", "\n").Replace("\n", "\r\n"));
+            Assert.Contains("Nested", firstStack);
+            Assert.Equal("while testing", extra);
+            Assert.False(string.IsNullOrEmpty(source));
+            Assert.True(previousAtStart);
+            Assert.False(nextAtStart);
+            Assert.Equal("outer failure", outerDescription);
+            Assert.True(nextAfterPrevious);
+            Assert.False(previousAfterPrevious);
+            Assert.True(backToInner);
+        }
+
+        [Theory]
+        [InlineData(true, false, false, "ex")]
+        [InlineData(false, true, false, "title")]
+        [InlineData(false, false, true, "extra")]
+        public void DoReportNamesTheNullArgument(bool nullException, bool nullTitle, bool nullExtra, string parameter)
+        {
+            Exception exception = nullException ? null : new Exception("x");
+            ArgumentNullException thrown = Assert.Throws<ArgumentNullException>(() =>
+                BaseConfigLoader.BaseConfigLoader.DoReport(exception, nullTitle ? null : "t", nullExtra ? null : "e"));
+            Assert.Equal(parameter, thrown.ParamName);
+        }
+
+        [Fact]
+        public void ReportGoesToTheSubscribedReporter()
+        {
+            ExceptionReportEventArgs received = null;
+            ExceptionReportEventHandler handler = delegate (ExceptionReportEventArgs args) { received = args; };
+            ExceptionReport.ReportExceptionEvent += handler;
+            try
+            {
+                ExceptionReport.DoReport(new DDPApplicationException("Config File Exception"));
+            }
+            finally
+            {
+                ExceptionReport.ReportExceptionEvent -= handler;
+            }
+            Assert.Equal("Config File Exception", received.Exception.Message);
+            Assert.Equal(string.Empty, received.ExtraText);
+        }
+    }
+}
