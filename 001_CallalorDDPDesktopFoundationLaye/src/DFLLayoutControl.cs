@@ -278,8 +278,8 @@ namespace Callalor.DDP.DesktopFoundationLayer
             SaveOriginalValue(showToolTips.Name, showToolTips.Checked);
             SaveOriginalValue(showShortCutKeys.Name, showShortCutKeys.Checked);
             SaveOriginalValue(animation.Name, GetSelectedAnimationStyle());
-            //save item doc document list menu item
-            SaveOriginalValue(textBoxItemsWindowMenu.Name, itemsPerDocumentWindowMenu);
+            //save item doc document list menu item (as text, as TextBoxItemsWindowMenu_TextChanged reports it)
+            SaveOriginalValue(textBoxItemsWindowMenu.Name, itemsPerDocumentWindowMenu.ToString());
         }
 
         #endregion ...save...
@@ -375,6 +375,8 @@ namespace Callalor.DDP.DesktopFoundationLayer
             // ========================================
             // animation box
             resources.ApplyResources(animation, "animation");
+            // Clearing the items drops the selection; it is selected again below.
+            int selectedAnimation = animation.SelectedIndex;
             animation.Items.Clear();
             // Item order must stay in step with GetSelectedAnimationStyle and SetAnimationIndex.
             animation.Items.AddRange(new object[] {
@@ -384,6 +386,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
 			resources.GetString("animation.Items3"),
 			resources.GetString("animation.Items4"),
 			resources.GetString("animation.Items5")});
+            animation.SelectedIndex = selectedAnimation;
             // ========================================
             resources.ApplyResources(resetAll, "resetAll");
             resources.ApplyResources(resetWindows, "resetWindows");

@@ -148,7 +148,7 @@ namespace Callalor.DDP.AboutBoxManager
 
                     // Advanced and Copy are hidden when the service under this key is missing or
                     // is not an IBrandingManagerService; this check runs only when a main
-                    // mainComponent exists.
+                    // component exists.
                     brandingManagerService = CoreServiceManager.GetInstance().GetCoreService("{77DCA585-42A4-43be-937D-2659B66C7F11}") as IBrandingManagerService;
                     if (brandingManagerService == null)
                     {

@@ -35,11 +35,13 @@ namespace Callalor.DDP.Tests.DflBars
 
             StatusbarTextPanel message = Create<StatusbarTextPanel>("Message");
             message.Text.Text = "Ready";
-            message.Width = 200;
+            message.Width = 120;
             StatusbarImagePanel state = Create<StatusbarImagePanel>("State");
             state.Image.File = iconFile;
             state.Alignment = StatusbarPanelAlignment.center;
             StatusbarControlPanel progress = Create<StatusbarControlPanel>("Progress");
+            progress.Alignment = StatusbarPanelAlignment.right;
+            progress.Width = 80;
             DFLHostedUserControlDescription description = new DFLHostedUserControlDescription();
             description.AssemblyName = typeof(System.Windows.Forms.ProgressBar).Assembly.FullName;
             description.ControlTypeName = typeof(System.Windows.Forms.ProgressBar).FullName;
@@ -49,7 +51,7 @@ namespace Callalor.DDP.Tests.DflBars
             statusbar.Add(state);
             statusbar.Add(progress);
 
-            using (Form frame = new Form())
+            using (Form frame = new Form { ClientSize = new Size(400, 200) })
             {
                 DFLStatusbarManager manager = new DFLStatusbarManager();
                 string key = manager.AddStatusbar(statusbar);
@@ -66,13 +68,16 @@ namespace Callalor.DDP.Tests.DflBars
                 DFLStatusbarControlPanel hosted = Assert.IsType<DFLStatusbarControlPanel>(cells[2]);
 
                 Assert.Equal("Ready", text.Text);
-                Assert.Equal(200, text.Width);
+                Assert.Equal(120, text.Width);
                 message.Text.Text = "Loading";
                 Assert.Equal("Loading", text.Text);
                 Assert.NotNull(image.ImagePanelControl.Image);
                 Assert.Equal(StatusbarPanelAlignment.center, image.ImagePanelControl.Alignment);
                 Assert.IsType<System.Windows.Forms.ProgressBar>(hosted.ControlHost.HostedControl);
-                Assert.True(image.Left >= text.Right && hosted.Left >= image.Right);
+                // Left panels sit at the left edge, right ones against the right edge, center ones
+                // in the middle between.
+                Assert.True(text.Left < 5 && hosted.Right > control.ClientSize.Width - 5);
+                Assert.True(image.Left > text.Right && image.Right < hosted.Left);
 
                 manager.FullScreenMode = true;
                 Assert.False(control.Visible);

@@ -18,7 +18,9 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 {
 	/// <summary>
 	/// The Engineering Desktop started in process as its Main starts it (without splash), from the
-	/// shipped configuration, under a temporary user folder.
+	/// shipped configuration, under a temporary user folder. Each start runs in an application
+	/// domain of its own, so that the desktop finds its files beside its assembly (there is no
+	/// entry assembly there) and starts with fresh static state.
 	/// </summary>
 	[Collection("DFL user folder")]
 	public class StartUpTests
@@ -28,21 +30,10 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 		{
 			using (new TemporaryUserFolder())
 			{
-				List<string> menuTexts = new List<string>();
-				RunDesktop(delegate(ENGFrameWindow frame)
-				{
-					Assert.NotNull(frame.WindowManager);
-					Assert.NotNull(frame.DesktopLayoutManager);
-					Assert.NotNull(frame.CustomiseManager);
-					Assert.NotNull(frame.DefaultPerspective);
-					ENGConfigurationFileLoader loader = Assert.IsType<ENGConfigurationFileLoader>(frame.ConfigurationFileLoader);
-					Assert.True(loader.RestoreLayout);
-					Assert.Equal(FormWindowState.Maximized, loader.DefaultMDIWindowState);
-					Assert.True(frame.Visible);
-					CollectMenuTexts(frame, menuTexts);
-				}, null);
+				List<string> seen = Run(DesktopCheck.Managers);
 
-				Assert.Equal(new[] { "&File", "&View", "&Tools", "&Window", "&Help" }, menuTexts);
+				Assert.Equal(new[] { "managers", "loader RestoreLayout=True Maximized", "visible",
+					"&File", "&View", "&Tools", "&Window", "&Help", "closed" }, seen);
 			}
 		}
 
@@ -51,82 +42,72 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 		{
 			using (new TemporaryUserFolder())
 			{
-				Rectangle bounds = new Rectangle(40, 30, 700, 500);
-				RunDesktop(delegate(ENGFrameWindow frame)
-				{
-					frame.WindowState = FormWindowState.Normal;
-					frame.Bounds = bounds;
-					DocumentWindowManager(frame).MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
-				}, null);
+				Run(DesktopCheck.SetFrameSettings);
 
-				RunDesktop(delegate(ENGFrameWindow frame)
-				{
-					Assert.Equal(FormWindowState.Normal, frame.WindowState);
-					Assert.Equal(bounds, frame.Bounds);
-					Assert.Equal(DocumentWindowMDIStyle.SimpleMDI, DocumentWindowManager(frame).MDIStyle);
-				}, null);
+				List<string> seen = Run(DesktopCheck.ReadFrameSettings);
+
+				Assert.Equal(new[] { "Normal {X=40,Y=30,Width=700,Height=500} SimpleMDI", "closed" }, seen);
 			}
 		}
 
 		[Fact]
 		public void BadCommandLineTickcountIsReportedAndTheDesktopStarts()
 		{
-			FieldInfo instanceField = typeof(CommandLineHelper).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
-			object previousInstance = instanceField.GetValue(null);
-			instanceField.SetValue(null, new CommandLineHelper(new string[] { "-tickcount=NotHex" }));
-			try
+			using (new TemporaryUserFolder())
 			{
-				using (new TemporaryUserFolder())
-				{
-					bool reported = false;
-					RunDesktop(delegate(ENGFrameWindow frame)
-					{
-						Assert.Equal(frame._ddpMainTickCount, frame._ddpStartTickCount);
-						Assert.False(CommandLineHelper.GetInstance().ContainsCommandArg("tickcount", true));
-					}, delegate
-					{
-						// The message box comes before the frame is shown: close it.
-						Form messageBox = FindOpenForm("Arguments Error");
-						if (messageBox != null)
-						{
-							reported = true;
-							messageBox.BeginInvoke(new MethodInvoker(messageBox.Close));
-						}
-					});
-					Assert.True(reported);
-				}
-			}
-			finally
-			{
-				instanceField.SetValue(null, previousInstance);
+				List<string> seen = Run(DesktopCheck.BadTickcount, "-tickcount=NotHex");
+
+				Assert.Equal(new[] { "reported: Arguments Error", "start tick = main tick", "argument removed", "closed" }, seen);
 			}
 		}
 
 		#region helpers
 
 		/// <summary>
-		/// Runs ENGFrameWindow.MainImplementation(false) on an STA thread. When the desktop has
-		/// started, <paramref name="started"/> runs on its UI thread and the frame is closed;
-		/// <paramref name="poll"/> runs every 100 ms on the test thread meanwhile.
+		/// Starts the desktop in a new application domain and returns what the check saw.
 		/// </summary>
-		private static void RunDesktop(Action<ENGFrameWindow> started, ThreadStart poll)
+		private static List<string> Run(DesktopCheck check, params string[] commandLine)
 		{
+			AppDomainSetup setup = new AppDomainSetup();
+			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+			AppDomain domain = AppDomain.CreateDomain("ENG desktop " + check, null, setup);
+			DesktopRunner runner = (DesktopRunner)domain.CreateInstanceAndUnwrap(typeof(DesktopRunner).Assembly.FullName, typeof(DesktopRunner).FullName);
+			return new List<string>(runner.Run(check, commandLine));
+		}
+
+		#endregion
+	}
+
+	/// <summary>
+	/// What the desktop run checks on its UI thread once the desktop has started.
+	/// </summary>
+	public enum DesktopCheck
+	{
+		Managers,
+		SetFrameSettings,
+		ReadFrameSettings,
+		BadTickcount
+	}
+
+	/// <summary>
+	/// Runs ENGFrameWindow.MainImplementation(false) in its application domain on an STA thread.
+	/// When the desktop has started, the check runs on its UI thread and the frame is closed.
+	/// </summary>
+	public sealed class DesktopRunner : MarshalByRefObject
+	{
+		private readonly List<string> _seen = new List<string>();
+
+		public string[] Run(DesktopCheck check, string[] commandLine)
+		{
+			FieldInfo instanceField = typeof(CommandLineHelper).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+			instanceField.SetValue(null, new CommandLineHelper(commandLine));
 			Exception failure = null;
-			bool ran = false;
-			MultiDesktopServiceInstancesManager.DesktopStartMethod onStarted = delegate(string desktopId)
+			MultiDesktopServiceInstancesManager.DesktopStarted += delegate(string desktopId)
 			{
-				ENGFrameWindow frame = null;
-				foreach (Form form in Application.OpenForms)
-				{
-					if (form is ENGFrameWindow && !form.InvokeRequired)
-					{
-						frame = (ENGFrameWindow)form;
-					}
-				}
+				ENGFrameWindow frame = FindFrame();
 				try
 				{
-					started(frame);
-					ran = true;
+					Check(check, frame);
 				}
 				catch (Exception e)
 				{
@@ -134,64 +115,111 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 				}
 				frame.BeginInvoke(new MethodInvoker(frame.Close));
 			};
-			MultiDesktopServiceInstancesManager.DesktopStarted += onStarted;
-			try
+
+			Thread thread = new Thread(delegate() { ENGFrameWindow.MainImplementation(false); });
+			thread.SetApartmentState(ApartmentState.STA);
+			thread.IsBackground = true;
+			thread.Start();
+			DateTime end = DateTime.Now.AddSeconds(90);
+			while (!thread.Join(100))
 			{
-				Thread thread = new Thread(delegate() { ENGFrameWindow.MainImplementation(false); });
-				thread.SetApartmentState(ApartmentState.STA);
-				thread.IsBackground = true;
-				thread.Start();
-				DateTime end = DateTime.Now.AddSeconds(120);
-				while (!thread.Join(100))
+				if (DateTime.Now > end)
 				{
-					Assert.True(DateTime.Now < end, "The desktop did not end in time.");
-					if (poll != null)
-					{
-						poll();
-					}
+					throw new TimeoutException("The desktop did not end in time: " + string.Join(", ", _seen.ToArray()));
 				}
-			}
-			finally
-			{
-				MultiDesktopServiceInstancesManager.DesktopStarted -= onStarted;
+				if (check == DesktopCheck.BadTickcount)
+				{
+					CloseMessageBox("Arguments Error");
+				}
 			}
 			if (failure != null)
 			{
-				throw new Exception("Check at start-up failed", failure);
+				throw new InvalidOperationException(failure.ToString());
 			}
-			Assert.True(ran, "The desktop did not start.");
+			_seen.Add("closed");
+			return _seen.ToArray();
 		}
 
-		private static IDocumentWindowManager DocumentWindowManager(ENGFrameWindow frame)
+		private void Check(DesktopCheck check, ENGFrameWindow frame)
 		{
-			return (IDocumentWindowManager)ServiceManager.GetInstance().QueryService(DocumentWindowManagerService.GUID);
+			IDocumentWindowManager documentWindowManager = (IDocumentWindowManager)ServiceManager.GetInstance().QueryService(DocumentWindowManagerService.GUID);
+			switch (check)
+			{
+				case DesktopCheck.Managers:
+					if (frame.WindowManager != null && frame.DesktopLayoutManager != null && frame.CustomiseManager != null && frame.DefaultPerspective != null)
+					{
+						_seen.Add("managers");
+					}
+					ENGConfigurationFileLoader loader = (ENGConfigurationFileLoader)frame.ConfigurationFileLoader;
+					_seen.Add("loader RestoreLayout=" + loader.RestoreLayout + " " + loader.DefaultMDIWindowState);
+					if (frame.Visible)
+					{
+						_seen.Add("visible");
+					}
+					CollectMenuTexts(frame);
+					break;
+				case DesktopCheck.SetFrameSettings:
+					frame.WindowState = FormWindowState.Normal;
+					frame.Bounds = new Rectangle(40, 30, 700, 500);
+					documentWindowManager.MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
+					break;
+				case DesktopCheck.ReadFrameSettings:
+					_seen.Add(frame.WindowState + " " + frame.Bounds + " " + documentWindowManager.MDIStyle);
+					break;
+				case DesktopCheck.BadTickcount:
+					if (frame._ddpStartTickCount == frame._ddpMainTickCount)
+					{
+						_seen.Add("start tick = main tick");
+					}
+					if (!CommandLineHelper.GetInstance().ContainsCommandArg("tickcount", true))
+					{
+						_seen.Add("argument removed");
+					}
+					break;
+			}
 		}
 
-		private static void CollectMenuTexts(Control control, List<string> texts)
+		private static ENGFrameWindow FindFrame()
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form is ENGFrameWindow && !form.InvokeRequired)
+				{
+					return (ENGFrameWindow)form;
+				}
+			}
+			return null;
+		}
+
+		private void CollectMenuTexts(Control control)
 		{
 			MenuStrip menuStrip = control as MenuStrip;
 			if (menuStrip != null)
 			{
 				foreach (ToolStripItem item in menuStrip.Items)
 				{
-					texts.Add(item.Text);
+					_seen.Add(item.Text);
 				}
 			}
 			foreach (Control child in control.Controls)
 			{
-				CollectMenuTexts(child, texts);
+				CollectMenuTexts(child);
 			}
 		}
 
-		private static Form FindOpenForm(string text)
+		/// <summary>
+		/// Closes the message box of the given caption when it is open (polled from the test thread).
+		/// </summary>
+		private void CloseMessageBox(string caption)
 		{
 			try
 			{
 				foreach (Form form in Application.OpenForms)
 				{
-					if (form.Text == text && form.IsHandleCreated && !form.IsDisposed)
+					if (form.Text == caption && form.IsHandleCreated && !form.IsDisposed && !_seen.Contains("reported: " + caption))
 					{
-						return form;
+						_seen.Add("reported: " + caption);
+						form.BeginInvoke(new MethodInvoker(form.Close));
 					}
 				}
 			}
@@ -199,9 +227,6 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 			{
 				// The UI thread changed the list meanwhile: look again at the next poll.
 			}
-			return null;
 		}
-
-		#endregion
 	}
 }

@@ -57,8 +57,15 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                         if (frame != null && !frame.IsDisposed)
                         {
                             frame.Close();
-                            Pump();
                             frame.Dispose();
+                        }
+                        // Mono may still hand out messages of the closed frame once.
+                        try
+                        {
+                            Pump();
+                        }
+                        catch (ObjectDisposedException)
+                        {
                         }
                     }
                     catch (Exception e)
@@ -84,11 +91,27 @@ namespace Callalor.DDP.Tests.EngineeringWindows
             catch (IOException)
             {
             }
-            Assert.True(ended, "the desktop thread did not end");
+            Assert.True(ended, "the desktop thread did not end; open forms: " + OpenFormTexts());
             if (failure != null)
             {
                 throw new Exception("Failure on the desktop thread", failure);
             }
+        }
+
+        private static string OpenFormTexts()
+        {
+            System.Text.StringBuilder texts = new System.Text.StringBuilder();
+            try
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    texts.Append(form.GetType().Name).Append(" '").Append(form.Text).Append("' ");
+                }
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            return texts.ToString();
         }
 
         /// <summary>The user configuration directory of the default desktop.</summary>

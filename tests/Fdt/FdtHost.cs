@@ -152,6 +152,7 @@ namespace OEMFDTContainer.Tests
         private readonly Timer m_timer = new Timer();
         private readonly string m_typeName;
         private readonly Action<Form> m_answer;
+        private readonly List<Form> m_answered = new List<Form>();
 
         public ModalAnswer(string typeName, Action<Form> answer)
         {
@@ -172,6 +173,13 @@ namespace OEMFDTContainer.Tests
             {
                 if (form.GetType().Name == m_typeName && form.Visible && form.Modal)
                 {
+                    // A form the answer did not close is cancelled, so a test fails instead of hanging.
+                    if (m_answered.Contains(form))
+                    {
+                        form.DialogResult = DialogResult.Cancel;
+                        return;
+                    }
+                    m_answered.Add(form);
                     SeenText = TextOf(form);
                     Count++;
                     m_answer(form);
@@ -183,6 +191,14 @@ namespace OEMFDTContainer.Tests
         private static string TextOf(Control control)
         {
             string text = control.Text;
+            // Mono's message box draws its text itself; it keeps it in a field.
+            foreach (System.Reflection.FieldInfo field in control.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+                if (field.FieldType == typeof(string))
+                    text += "\n" + field.GetValue(control);
+            ListView list = control as ListView;
+            if (list != null)
+                foreach (ListViewItem item in list.Items)
+                    text += "\n" + item.Text;
             foreach (Control child in control.Controls)
                 text += "\n" + TextOf(child);
             return text;

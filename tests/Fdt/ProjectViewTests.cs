@@ -112,10 +112,8 @@ namespace OEMFDTContainer.Tests
         {
             using (FdtHost host = new FdtHost(FdtHost.ThreeLevels))
             using (new ModalAnswer("MessageBoxForm", ModalAnswer.Result(DialogResult.OK)))
-            using (new ModalAnswer("DTMChannelSelectionDialog", ModalAnswer.Pick("m_channelList", "Channel 1", "btnOK")))
+            using (new ModalAnswer("DTMChannelSelectionDialog", ModalAnswer.Pick("m_channelList", "Slot 1", "btnOK")))
             {
-                host.Tree.SelectedNode = host.Node("[Channel 2]");
-                host.Network.CopyDeviceToClipboard();
                 host.Tree.SelectedNode = host.Node("[Slot 1]");
                 Assert.True(host.Network.ValidateNetworkNodeForCut());
                 host.Network.CutDeviceToClipboard();
@@ -123,8 +121,9 @@ namespace OEMFDTContainer.Tests
                 host.Tree.SelectedNode = host.Node("[Channel 2]");
                 Assert.True(host.Network.ValidateClipboardDataForPaste());
                 host.Network.PasteDeviceFromClipboard();
-                FdtHost.Pump();
-                Assert.NotNull(host.Find("[Slot 1] - Pressure Transmitter - PT1"));
+                Assert.Null(host.Project.DTMs["DTM3"]);
+                Assert.Equal("PT1", host.Project.DTMs["DTM4"].TAG);
+                Assert.Equal("Slot 1", ((IDTMTopologyNode)host.Project.Topology.AllNodes["DTM4"]).GetCommChannelID("DTM2"));
             }
         }
 

@@ -4,6 +4,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Callalor.DDP.BaseUtils.NativeImplementation;
+using Callalor.DDP.DesktopServices.DesktopFrameManager;
+using Callalor.DDP.FoundationObjects.Services;
+using Callalor.DDP.DesktopFoundationLayer.DesktopFrameManagerImplementation;
 
 namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 {
@@ -23,6 +26,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 		private const int WM_CLOSE = 0x0010;
 
 		private readonly DFLFocusHook _focusHook;
+		private readonly DFLDesktopFrameManager _desktopFrameManager;
 		private readonly Thread _thread;
 		private readonly List<Form> _knownForms = new List<Form>();
 		private readonly EventHandler _idleHandler;
@@ -40,6 +44,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 		public DFLFocusHookMessageSource(DFLFocusHook focusHook)
 		{
 			_focusHook = focusHook;
+			_desktopFrameManager = ServiceManager.GetInstance().QueryService(DesktopFrameManagerService.GUID) as DFLDesktopFrameManager;
 			_thread = Thread.CurrentThread;
 			_idleHandler = new EventHandler(this.Watch);
 			Application.Idle += _idleHandler;
@@ -84,9 +89,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			{
 				return;
 			}
-			// Once the frame is gone there is nothing to track (as the hook procedure checks).
-			Control frame = Control.FromHandle(_focusHook.frameHWND);
-			if (frame == null || frame.IsDisposed)
+			Control frame = LiveFrame();
+			if (frame == null)
 			{
 				return;
 			}
@@ -113,7 +117,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 				if (applicationActive != _applicationActive)
 				{
 					_applicationActive = applicationActive;
-					CallWndProc((int)NativeAPI.MessageID.WM_ACTIVATEAPP, _focusHook.frameHWND, applicationActive ? 1 : 0);
+					CallWndProc((int)NativeAPI.MessageID.WM_ACTIVATEAPP, frame.Handle, applicationActive ? 1 : 0);
 				}
 
 				IntPtr focus = NativeAPI.GetFocus();
@@ -141,10 +145,24 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			}
 		}
 
+		/// <summary>
+		/// The frame while it has its window; once it is gone there is nothing to track (as the
+		/// hook procedure checks), and its window must not be created again by asking for it.
+		/// </summary>
+		private Control LiveFrame()
+		{
+			Control frame = (_desktopFrameManager != null) ? _desktopFrameManager.FrameWindow : null;
+			if (frame == null || frame.IsDisposed || !frame.IsHandleCreated)
+			{
+				return null;
+			}
+			return frame;
+		}
+
 		private void Form_VisibleChanged(object sender, EventArgs e)
 		{
 			Form form = (Form)sender;
-			if (!_disposed && form.IsHandleCreated)
+			if (!_disposed && form.IsHandleCreated && LiveFrame() != null)
 			{
 				CallWndProcRet(WM_SHOWWINDOW, form.Handle, form.Visible ? 1 : 0);
 			}
@@ -156,7 +174,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			form.VisibleChanged -= new EventHandler(this.Form_VisibleChanged);
 			form.FormClosed -= new FormClosedEventHandler(this.Form_FormClosed);
 			_knownForms.Remove(form);
-			if (!_disposed && form.IsHandleCreated)
+			if (!_disposed && form.IsHandleCreated && LiveFrame() != null)
 			{
 				CallWndProc(WM_CLOSE, form.Handle, 0);
 				CallWndProc(WM_DESTROY, form.Handle, 0);

@@ -143,6 +143,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 		private bool _fullScreen;
 		private FormBorderStyle _fullScreenPreviousBorderStyle;
 		private FormWindowState _fullScreenPreviousWindowState;
+		private System.Drawing.Rectangle _fullScreenPreviousBounds;
 		private readonly EventHandler _enterThreadModalHandler;
 		private readonly EventHandler _leaveThreadModalHandler;
 		#endregion
@@ -293,25 +294,32 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 		#endregion
 
 		#region start-up
+		/// <summary>
+		/// The first time the frame is to be shown (by Application.Run), the start-up sequence is
+		/// started instead; it shows the frame when the desktop is set up.
+		/// </summary>
 		protected override void SetVisibleCore(bool value)
 		{
+			if (value && !this._startUpSequenceCalled)
+			{
+				this._startUpSequenceCalled = true;
+				// Run from the message loop, not inside the creation of the window: the sequence
+				// re-creates the window (ShowInTaskbar), which Mono cannot do while creating it.
+				if (!this.IsHandleCreated)
+				{
+					this.CreateHandle();
+				}
+				this.BeginInvoke(new MethodInvoker(this.RunStartUpSequence));
+				return;
+			}
 			base.SetVisibleCore(value && !this._shouldHideTheFrame);
 		}
 
 		/// <summary>
-		/// Runs the start-up sequence once, when the window is first loaded for showing.
+		/// Runs the start-up sequence; a failure is reported as a crash and closes the frame.
 		/// </summary>
-		protected override void OnLoad(EventArgs e)
+		private void RunStartUpSequence()
 		{
-			base.OnLoad(e);
-			// Mono also raises Load when a handle is created or recreated (from InitializeComponent
-			// and from ShowInTaskbar changes): the sequence runs only once, on the first load of the
-			// visible frame.
-			if (this._startUpSequenceCalled || !this.Visible)
-			{
-				return;
-			}
-			this._startUpSequenceCalled = true;
 			if (this.desktopFrameManager != null)
 			{
 				// The session may end without the frame being closed: the layout is saved first.
@@ -326,12 +334,13 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 			{
 				this._crashOnLoadMethod = true;
 				NotifyCrashed(exception);
-				this.BeginInvoke(new MethodInvoker(this.Close));
+				this.Close();
 			}
 		}
 
 		/// <summary>
-		/// Builds the managers and sets up the desktop. Overridden by the derived frame.
+		/// Builds the managers, sets up the desktop and shows the frame. Overridden by the derived
+		/// frame.
 		/// </summary>
 		protected virtual void StartUpSequence()
 		{
@@ -339,6 +348,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 			this.CreateFactory();
 			this.CreateManagers();
 			this.startingUp = false;
+			this.Show();
 		}
 
 		/// <summary>
@@ -578,7 +588,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 
 		/// <summary>
 		/// Switches full-screen mode: the frame loses its border and covers the screen, or gets
-		/// back the border and window state it had.
+		/// back the border, bounds and window state it had.
 		/// </summary>
 		private void SetFullScreen(bool fullScreen)
 		{
@@ -595,14 +605,17 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 				{
 					this._fullScreenPreviousBorderStyle = base.FormBorderStyle;
 					this._fullScreenPreviousWindowState = this.WindowState;
+					this._fullScreenPreviousBounds = (this.WindowState == FormWindowState.Normal) ? this.Bounds : this.RestoreBounds;
 					this.WindowState = FormWindowState.Normal;
 					this.ApplyFormBorderStyle(FormBorderStyle.None);
-					this.WindowState = FormWindowState.Maximized;
+					// The bounds of the screen rather than Maximized: without a window manager a
+					// maximized window keeps its size.
+					this.Bounds = Screen.FromControl(this).Bounds;
 				}
 				else
 				{
-					this.WindowState = FormWindowState.Normal;
 					this.ApplyFormBorderStyle(this._fullScreenPreviousBorderStyle);
+					this.Bounds = this._fullScreenPreviousBounds;
 					this.WindowState = this._fullScreenPreviousWindowState;
 				}
 				this._fullScreen = fullScreen;

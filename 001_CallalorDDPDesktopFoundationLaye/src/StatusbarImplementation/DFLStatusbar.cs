@@ -101,10 +101,29 @@ using Callalor.DDP.DesktopObjects.Statusbar;
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
 			base.OnLayout(levent);
-			// Cells from left to right, each as wide as its panel asks, over the full height.
-			int left = cellSpacing;
+			// Each cell is as wide as its panel asks. The panel's alignment also says where the cell
+			// sits: left cells from the left edge, right cells against the right edge (in their
+			// order), center cells in the middle of the room between them.
 			int height = ClientSize.Height - 2;
+			List<DFLStatusbarPanel>[] groups = new List<DFLStatusbarPanel>[] { new List<DFLStatusbarPanel>(), new List<DFLStatusbarPanel>(), new List<DFLStatusbarPanel>() };
+			int[] widths = new int[3];
 			foreach (DFLStatusbarPanel cell in panels)
+			{
+				int group = (int)cell.Alignment;
+				groups[group].Add(cell);
+				widths[group] += cell.GetPreferredSize(new Size(0, height)).Width + cellSpacing;
+			}
+			int leftEnd = cellSpacing + widths[(int)StatusbarPanelAlignment.left];
+			int rightStart = Math.Max(leftEnd, ClientSize.Width - widths[(int)StatusbarPanelAlignment.right]);
+			int centerStart = Math.Max(leftEnd, leftEnd + (rightStart - leftEnd - widths[(int)StatusbarPanelAlignment.center]) / 2);
+			PlaceCells(groups[(int)StatusbarPanelAlignment.left], cellSpacing, height);
+			PlaceCells(groups[(int)StatusbarPanelAlignment.center], centerStart, height);
+			PlaceCells(groups[(int)StatusbarPanelAlignment.right], rightStart, height);
+		}
+
+		private static void PlaceCells(List<DFLStatusbarPanel> cells, int left, int height)
+		{
+			foreach (DFLStatusbarPanel cell in cells)
 			{
 				int width = cell.GetPreferredSize(new Size(0, height)).Width;
 				cell.SetBounds(left, 1, width, height);

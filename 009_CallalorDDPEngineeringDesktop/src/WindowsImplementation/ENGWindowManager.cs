@@ -12,6 +12,9 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 	using Callalor.DDP.Constants;
 	using Callalor.DDP.DesktopFoundationLayer.FocusHook;
 	using Callalor.DDP.DesktopFoundationLayer.WindowsImplementation;
+	using Callalor.DDP.DesktopObjects;
+	using Callalor.DDP.DesktopObjects.Actions;
+	using Callalor.DDP.DesktopObjects.DesktopObjectPools;
 	using Callalor.DDP.DesktopObjects.Windows;
 	using Callalor.DDP.DesktopServices.DocumentWindowManager;
 	using Callalor.DDP.DesktopServices.PersistenceManager;
@@ -1191,7 +1194,33 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 
 		private void CloseFullScreen_Click(object sender, EventArgs e)
 		{
+			// Through the full-screen action of the View menu, so that its state follows.
+			ToggleStateAction fullScreenAction = FindFrameAction(FullScreenActionName) as ToggleStateAction;
+			if (fullScreenAction != null && fullScreenAction.CurrentState)
+			{
+				fullScreenAction.SetCurrentState(false);
+			}
 			_frameWindow.FullScreen = false;
+		}
+
+		/// <summary>
+		/// Finds an action of the frame's desktop objects by name; null when there is none.
+		/// </summary>
+		private DesktopObject FindFrameAction(string name)
+		{
+			ENGConfigurationFileLoader configurationFileLoader = _frameWindow.ConfigurationFileLoader as ENGConfigurationFileLoader;
+			if (configurationFileLoader != null)
+			{
+				foreach (DesktopObjectPool desktopObjectPool in configurationFileLoader.DesktopObjectPools)
+				{
+					DesktopObject action = desktopObjectPool.FindChild(name);
+					if (action != null)
+					{
+						return action;
+					}
+				}
+			}
+			return null;
 		}
 
 		private void FrameWindow_MdiChildActivate(object sender, EventArgs e)
@@ -1261,6 +1290,11 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 		/// Persistence section of the tool windows; it holds their default visibility.
 		/// </summary>
 		internal const string ToolWindowSectionID = "{027ACB65-CAFD-41a7-8D2F-0759E3BECACC}";
+
+		/// <summary>
+		/// Name of the full-screen action of the frame (View menu).
+		/// </summary>
+		private const string FullScreenActionName = "ViewFullScreen";
 
 		/// <summary>
 		/// Windows created before the window manager of their desktop was initialized, by desktop id.

@@ -621,6 +621,15 @@ namespace Syncfusion.Windows.Forms.Tools
             }
         }
 
+        internal void OnControlDeactivated(DockInfo info)
+        {
+            if (_activeControl == info.Control)
+            {
+                _activeControl = null;
+                info.SetActiveCaption(false);
+            }
+        }
+
         private void OnDockStateChanged(Control control, bool floating)
         {
             EventHandler<DockStateChangeEventArgs> handler = DockStateChanged;
@@ -723,6 +732,7 @@ namespace Syncfusion.Windows.Forms.Tools
                 Host.Controls.Add(control);
                 Host.Controls.Add(captionBar);
                 control.Enter += delegate { _manager.OnControlActivated(this); };
+                control.Leave += delegate { _manager.OnControlDeactivated(this); };
                 UpdateCaption();
             }
 

@@ -435,6 +435,10 @@ namespace Syncfusion.Windows.Forms.Tools
             target.MDITabPanel.TabPages.Add(page);
             target.MDITabPanel.SelectedTab = page;
             _activeHost = target;
+            if (page.Controls.Count > 0 && page.Controls[0].CanFocus)
+            {
+                page.Controls[0].Focus();
+            }
             RemoveEmptyGroups();
             UpdateActiveGroup();
             OnActiveTabFormChanged();
