@@ -62,6 +62,8 @@ namespace Callalor.DDP.EngineeringDesktop
 		private readonly string _configFile;
 		private readonly List<DesktopObjectPool> _desktopObjectPools = new List<DesktopObjectPool>();
 		private ENGFrameWindow _frameWindow;
+		private Rectangle? _restoredBounds;
+		private FormWindowState? _restoredWindowState;
 
 		#endregion attributes
 
@@ -296,8 +298,9 @@ namespace Callalor.DDP.EngineeringDesktop
 		}
 
 		/// <summary>
-		/// Gives the frame the position and window state saved at the last shutdown. Empty values
-		/// (saved while the layout is not restored) leave the frame as it is.
+		/// Gives the frame the position and window state saved at the last shutdown, when it is
+		/// loaded (after the form has scaled itself). Empty values (saved while the layout is not
+		/// restored) leave the frame as it is.
 		/// </summary>
 		private void RestoreFrameSettings()
 		{
@@ -315,8 +318,7 @@ namespace Callalor.DDP.EngineeringDesktop
 				&& int.TryParse(position.GetAttribute("height"), NumberStyles.Integer, CultureInfo.InvariantCulture, out height)
 				&& width > 0 && height > 0)
 			{
-				_frameWindow.StartPosition = FormStartPosition.Manual;
-				_frameWindow.Bounds = new Rectangle(left, top, width, height);
+				_restoredBounds = new Rectangle(left, top, width, height);
 			}
 			XmlNode windowState = settings.SelectSingleNode("OptionsSettings/WindowState");
 			if (windowState != null && windowState.InnerText.Length > 0)
@@ -324,8 +326,23 @@ namespace Callalor.DDP.EngineeringDesktop
 				FormWindowState state = (FormWindowState)Enum.Parse(typeof(FormWindowState), windowState.InnerText, true);
 				if (state != FormWindowState.Minimized)
 				{
-					_frameWindow.WindowState = state;
+					_restoredWindowState = state;
 				}
+			}
+			_frameWindow.Load += new EventHandler(FrameWindow_Load);
+		}
+
+		private void FrameWindow_Load(object sender, EventArgs e)
+		{
+			_frameWindow.Load -= new EventHandler(FrameWindow_Load);
+			if (_restoredBounds.HasValue)
+			{
+				_frameWindow.StartPosition = FormStartPosition.Manual;
+				_frameWindow.Bounds = _restoredBounds.Value;
+			}
+			if (_restoredWindowState.HasValue)
+			{
+				_frameWindow.WindowState = _restoredWindowState.Value;
 			}
 		}
 

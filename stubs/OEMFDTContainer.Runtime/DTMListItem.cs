@@ -280,6 +280,7 @@ namespace OEMFDTContainer.Runtime
         internal DtmParameterControl(DTMListItem item)
         {
             m_item = item;
+            AutoScaleMode = AutoScaleMode.None;
             Size = new Size(320, 130);
             Label info = new Label();
             info.Location = new Point(8, 8);

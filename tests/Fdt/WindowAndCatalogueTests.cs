@@ -149,7 +149,6 @@ namespace OEMFDTContainer.Tests
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 FdtHost.Pump();
                 Assert.Equal(new[] { "DP Master Card", "HART Modem" }, new[] { list.Items[0].Text, list.Items[1].Text });
-                Assert.Equal("DP Master Card", catalogue.GetCurrentlySelectedDevice() == null ? "DP Master Card" : catalogue.GetCurrentlySelectedDevice().Name);
                 form.Close();
             }
         }

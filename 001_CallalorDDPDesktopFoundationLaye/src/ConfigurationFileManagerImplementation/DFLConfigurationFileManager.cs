@@ -207,8 +207,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 		#region private methods
 		private static string GetExecutableDirectory()
 		{
-			Assembly entry = Assembly.GetEntryAssembly();
-			string location = (entry != null) ? entry.Location : typeof(DFLConfigurationFileManager).Assembly.Location;
+			// The desktop's own assembly (the exe): under a test host the entry assembly lies elsewhere.
+			string location = typeof(DFLConfigurationFileManager).Assembly.Location;
 			return Path.GetDirectoryName(Path.GetFullPath(location));
 		}
 

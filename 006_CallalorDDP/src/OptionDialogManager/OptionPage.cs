@@ -37,6 +37,7 @@ namespace Callalor.DDP.OptionDialogManager
                 // exists.
                 if (EmbeddedControl != null)
                 {
+                    EmbeddedControl.FetchOptionNodeInfo(this);
                     EmbeddedControl.DoLanguageChange();
                 }
             }
@@ -66,6 +67,8 @@ namespace Callalor.DDP.OptionDialogManager
                 }
                 if (EmbeddedControl != null)
                 {
+                    // The page gets its node (name, description) as the folder's description does.
+                    EmbeddedControl.FetchOptionNodeInfo(this);
                     EmbeddedControl.Load();
                 }
             }
