@@ -117,12 +117,20 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 
 				// A file of the bin directory is found there, the user's copy wins over it, and an
 				// unknown file gives null.
-				string binFile = Path.GetFileName(typeof(DFLConfigurationFileManager).Assembly.Location);
-				Assert.Equal(Path.Combine(manager.BinPath, binFile), manager.GetConfigurationFile(binFile));
-				string userCopy = Path.Combine(manager.UserConfigDirectoryPath, binFile);
-				File.WriteAllText(userCopy, string.Empty);
-				Assert.Equal(userCopy, manager.GetConfigurationFile(binFile));
-				Assert.Null(manager.GetConfigurationFile("DDP.NoSuchFile.xml"));
+				string binFile = "DDP.DFLTest" + Guid.NewGuid().ToString("N") + ".xml";
+				File.WriteAllText(Path.Combine(manager.BinPath, binFile), string.Empty);
+				try
+				{
+					Assert.Equal(Path.Combine(manager.BinPath, binFile), manager.GetConfigurationFile(binFile));
+					string userCopy = Path.Combine(manager.UserConfigDirectoryPath, binFile);
+					File.WriteAllText(userCopy, string.Empty);
+					Assert.Equal(userCopy, manager.GetConfigurationFile(binFile));
+					Assert.Null(manager.GetConfigurationFile("DDP.NoSuchFile.xml"));
+				}
+				finally
+				{
+					File.Delete(Path.Combine(manager.BinPath, binFile));
+				}
 			}
 		}
 
@@ -131,7 +139,7 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 		{
 			using (TemporaryUserFolder folder = new TemporaryUserFolder())
 			{
-				string binPath = Path.GetDirectoryName(typeof(DFLConfigurationFileManager).Assembly.Location);
+				string binPath = new DFLConfigurationFileManager("DDP.DFLSettingsTestAppSettings.xml").BinPath;
 				string settingsFile = Path.Combine(binPath, "DDP.DFLSettingsTestAppSettings.xml");
 				string userDirectory = Path.Combine(folder.Path, "own");
 				File.WriteAllText(settingsFile,

@@ -106,12 +106,26 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 foreach (Form form in Application.OpenForms)
                 {
                     texts.Append(form.GetType().Name).Append(" '").Append(form.Text).Append("' ");
+                    AppendTexts(form, texts);
                 }
             }
             catch (InvalidOperationException)
             {
             }
             return texts.ToString();
+        }
+
+        /// <summary>Adds the texts of the text boxes of a form (e.g. an exception dialog).</summary>
+        private static void AppendTexts(Control control, System.Text.StringBuilder texts)
+        {
+            if (control is TextBoxBase)
+            {
+                texts.Append(" [").Append(control.Text).Append("]");
+            }
+            foreach (Control child in control.Controls)
+            {
+                AppendTexts(child, texts);
+            }
         }
 
         /// <summary>The user configuration directory of the default desktop.</summary>

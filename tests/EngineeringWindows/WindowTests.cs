@@ -4,7 +4,10 @@ using System.Drawing;
 using System.IO;
 using System.Resources;
 using System.Windows.Forms;
+using Callalor.DDP.BarImplementation.APILayer;
 using Callalor.DDP.DesktopObjects.Windows;
+using Callalor.DDP.DesktopServices.PersistenceManager;
+using Callalor.DDP.FoundationObjects.Services;
 using Callalor.DDP.DesktopServices.DesktopLayoutManager;
 using Callalor.DDP.DesktopServices.DocumentWindowManager;
 using Callalor.DDP.EngineeringDesktop;
@@ -67,6 +70,30 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 Assert.Equal("Closed Web", events[0]);
                 Assert.NotSame(web, windowManager.ActiveDocument);
                 Assert.NotNull(windowManager.ActiveDocument);
+            });
+        }
+
+        [Fact]
+        public void WindowMenuListsOpenDocumentsAndActivatesTheChosenOne()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                DynamicSubListActionImpl documentList = DesktopRunner.Find<DynamicSubListActionImpl>(frame, "WindowDocumentList");
+                ENGDocumentWindow startPage = DesktopRunner.Find<ENGDocumentWindow>(frame, "StartPage");
+                // An option below the minimum of 4 entries counts as 4.
+                IPersistenceManager persistenceManager = (IPersistenceManager)ServiceManager.GetInstance().QueryService(PersistenceManagerService.GUID);
+                persistenceManager.SaveParameterInfo("DocWindowList", "DisplayedWindowsInMenu", 1);
+                DesktopRunner.Find<ENGDocumentWindow>(frame, "Web").Opened = true;
+
+                documentList.FireBeforeExpand();
+                Assert.Equal(3, documentList.SubItemsList.Count);
+                Assert.Equal("&1 Start Page", documentList.SubItemsList[0]);
+                Assert.Equal("&3 * Web Page", documentList.SubItemsList[2]);
+
+                documentList.FireSubItemClicked(0);
+                Assert.Same(startPage, windowManager.ActiveDocument);
+                Assert.Equal("Start Page", frame.Text.Substring(frame.Text.Length - "Start Page".Length));
             });
         }
 

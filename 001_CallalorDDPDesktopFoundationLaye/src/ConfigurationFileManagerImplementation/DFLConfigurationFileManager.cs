@@ -207,8 +207,9 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 		#region private methods
 		private static string GetExecutableDirectory()
 		{
-			// The desktop's own assembly (the exe): under a test host the entry assembly lies elsewhere.
-			string location = typeof(DFLConfigurationFileManager).Assembly.Location;
+			// The desktop's own assembly (the exe), where it was loaded from: under a test host the
+			// entry assembly lies elsewhere and the assembly may run from a shadow copy.
+			string location = new Uri(typeof(DFLConfigurationFileManager).Assembly.CodeBase).LocalPath;
 			return Path.GetDirectoryName(Path.GetFullPath(location));
 		}
 

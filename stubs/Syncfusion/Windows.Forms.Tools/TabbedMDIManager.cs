@@ -129,10 +129,11 @@ namespace Syncfusion.Windows.Forms.Tools
             _groupContainer.Dock = DockStyle.Fill;
             _groupContainer.BackColor = SystemColors.AppWorkspace;
             mdiContainer.Controls.Add(_groupContainer);
+            // Docked controls are laid out from the last one to the first: the filling group
+            // container comes first, so it gets the space the bars and docked windows leave.
+            _groupContainer.BringToFront();
             if (_mdiClient != null)
             {
-                // The group container takes the place of the MdiClient in the docking order.
-                mdiContainer.Controls.SetChildIndex(_groupContainer, mdiContainer.Controls.GetChildIndex(_mdiClient));
                 _mdiClient.Visible = false;
             }
             _activeHost = AddHost(0);
@@ -242,11 +243,8 @@ namespace Syncfusion.Windows.Forms.Tools
             {
                 return;
             }
-            if (form.IsMdiChild)
-            {
-                form.Visible = false;
-                form.MdiParent = null;
-            }
+            // An MDI child stays one, hidden in the hidden MdiClient (taking it out of the MDI
+            // client would make it a top-level window of its own).
             form.Visible = false;
             // With a handle, Close raises the closing events of the hidden form.
             IntPtr handle = form.Handle;
@@ -304,7 +302,10 @@ namespace Syncfusion.Windows.Forms.Tools
                 {
                     form.Controls.Add(control);
                 }
-                form.MdiParent = _mdiContainer;
+                if (form.MdiParent != _mdiContainer)
+                {
+                    form.MdiParent = _mdiContainer;
+                }
                 form.Show();
             }
             page.Dispose();
