@@ -20,6 +20,14 @@ namespace Callalor.DDP.Tests.DesktopObjects
     /// </summary>
     public class DesktopObjectPoolTests
     {
+        /// <summary>
+        /// The model's own factory: a desktop started by an earlier test leaves its factory installed.
+        /// </summary>
+        public DesktopObjectPoolTests()
+        {
+            Callalor.DDP.DesktopObjects.Factory.DesktopObjectFactory.Instance = null;
+        }
+
         private static string NewGuid()
         {
             return Guid.NewGuid().ToString("B").ToUpperInvariant();

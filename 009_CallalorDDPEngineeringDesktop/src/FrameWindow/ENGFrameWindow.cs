@@ -330,6 +330,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             // Errors while disposing are only traced, so this method does not throw.
             try
             {
+                // A disposed frame can no longer show reports: later ones go to the other desktops.
+                ExceptionReport.ReportExceptionEvent -= new ExceptionReportEventHandler(this.DoReportException);
                 // The field is cleared after disposing, so a second Dispose skips the bar manager.
                 if ((_dotNetBarManager != null) && !_dotNetBarManager.IsDisposed)
                 {
