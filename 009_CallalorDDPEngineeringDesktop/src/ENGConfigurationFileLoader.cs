@@ -36,6 +36,7 @@ namespace Callalor.DDP.EngineeringDesktop
 	/// <remarks>
 	/// <code>
 	/// &lt;ENGConfig RestoreLayout="true" DefaultMDIWindowState="Maximized"&gt;
+	///   &lt;OptionsSettings&gt; ... frame settings of a first start ... &lt;/OptionsSettings&gt;
 	///   &lt;DesktopObjectPool Name="..."&gt; ... desktop objects ... &lt;/DesktopObjectPool&gt;
 	/// &lt;/ENGConfig&gt;
 	/// </code>
@@ -62,6 +63,7 @@ namespace Callalor.DDP.EngineeringDesktop
 		private readonly string _configFile;
 		private readonly List<DesktopObjectPool> _desktopObjectPools = new List<DesktopObjectPool>();
 		private ENGFrameWindow _frameWindow;
+		private XmlElement _defaultFrameSettings;
 		private Rectangle? _restoredBounds;
 		private FormWindowState? _restoredWindowState;
 
@@ -141,6 +143,7 @@ namespace Callalor.DDP.EngineeringDesktop
 			{
 				this.DefaultMDIWindowState = (FormWindowState)Enum.Parse(typeof(FormWindowState), root.GetAttribute("DefaultMDIWindowState"), true);
 			}
+			_defaultFrameSettings = root.SelectSingleNode("OptionsSettings") as XmlElement;
 
 			IDesktopObjectPoolManager desktopObjectPoolManager = ServiceManager.GetInstance().QueryService(DesktopObjectPoolManagerService.GUID) as IDesktopObjectPoolManager;
 			foreach (XmlNode node in root.ChildNodes)
@@ -283,14 +286,19 @@ namespace Callalor.DDP.EngineeringDesktop
 		#region frame settings
 
 		/// <summary>
-		/// Reads the frame settings saved at the last shutdown, or null when there are none.
+		/// Reads the frame settings saved at the last shutdown; before any was saved (first start)
+		/// those of the configuration file, or null when it has none.
 		/// </summary>
 		private XmlDocument ReadFrameSettings()
 		{
 			string settings = ((IPersistenceManager)_persistenceManager).RestoreXMLInfo(FrameSettingsSection);
 			if (string.IsNullOrEmpty(settings))
 			{
-				return null;
+				if (_defaultFrameSettings == null)
+				{
+					return null;
+				}
+				settings = _defaultFrameSettings.OuterXml;
 			}
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(settings);

@@ -50,6 +50,17 @@ namespace Callalor.DDP.Tests.EngineeringWindows
         }
 
         [Fact]
+        public void FirstStartGivesTheFrameTheSettingsOfTheConfiguration()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                // No frame settings are saved yet: DDP.ENGConfig.xml gives 1024 x 768, maximized.
+                Rectangle bounds = (frame.WindowState == FormWindowState.Normal) ? frame.Bounds : frame.RestoreBounds;
+                Assert.Equal(new Size(1024, 768), bounds.Size);
+            });
+        }
+
+        [Fact]
         public void FullScreenOnAndOffRestoresToolbarsToolWindowsAndMdiStyle()
         {
             DesktopRunner.Run(delegate(ENGFrameWindow frame)
