@@ -4,15 +4,17 @@ using System.IO;
 using System.Reflection;
 using System.Xml;
 
+using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Misc;
 
 namespace Callalor.DDP.CoreServices
 {
     /// <summary>
-    /// Process wide registry of the core services. A core service is created on first request
+    /// Registry of the core services, one per desktop. A core service is created on first request
     /// from the type that the file DDP.CoreServices.xml beside the executable names for its GUID:
     /// <code>&lt;CoreServices&gt;&lt;CoreService GUID="{..}" Type="Full.Type.Name" /&gt;&lt;/CoreServices&gt;</code>
-    /// Every core service exists at most once per process, shared by all desktops.
+    /// Every core service exists at most once per desktop, so that the services it registers
+    /// (e.g. the progress bar manager) are found in the desktop that loaded it.
     /// </summary>
     public class CoreServiceManager
     {
@@ -24,7 +26,6 @@ namespace Callalor.DDP.CoreServices
         #endregion
 
         #region Fields
-        private static CoreServiceManager _instance;
         private static readonly object _lock = new object();
 
         /// <summary>The loaded services, keyed by normalized GUID.</summary>
@@ -39,18 +40,11 @@ namespace Callalor.DDP.CoreServices
         }
 
         /// <summary>
-        /// Returns the one and only instance.
+        /// Returns the registry of the calling thread's desktop.
         /// </summary>
         public static CoreServiceManager GetInstance()
         {
-            lock (_lock)
-            {
-                if (_instance == null)
-                {
-                    _instance = new CoreServiceManager();
-                }
-                return _instance;
-            }
+            return MultiDesktopServiceInstancesManager.GetManager(() => new CoreServiceManager());
         }
         #endregion
 

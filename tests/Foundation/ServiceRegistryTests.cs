@@ -4,6 +4,7 @@ using Callalor.DDP.CoreServices;
 using Callalor.DDP.CoreServices.BrandingManager;
 using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Services;
+using Callalor.DDP.ProgressBar;
 using Xunit;
 
 namespace Callalor.DDP.Tests.Foundation
@@ -19,6 +20,28 @@ namespace Callalor.DDP.Tests.Foundation
             Assert.Same(branding, manager.GetCoreService("77dca585-42a4-43be-937d-2659b66c7f11"));
             // Not named in DDP.CoreServices.xml: the frame window then shows reports itself.
             Assert.Null(manager.LoadCoreService(ExceptionReportService.GUID));
+        }
+
+        [Fact]
+        public void ACoreServiceLoadedInASecondDesktopRegistersItsServicesThere()
+        {
+            CoreServiceManager.GetInstance().LoadCoreService(ProgressBarCoreService.GUID);
+            object first = ServiceManager.GetInstance().QueryService(ProgressBarService.guid);
+            object second = null;
+            Thread desktop = new Thread(delegate ()
+            {
+                MultiDesktopServiceInstancesManager.RegisterThreadId("9");
+                // As the copy info dialog of a new desktop window loads it.
+                CoreServiceManager.GetInstance().LoadCoreService(ProgressBarCoreService.GUID);
+                second = ServiceManager.GetInstance().QueryService(ProgressBarService.guid);
+                MultiDesktopServiceInstancesManager.ReleaseManagers("9");
+                MultiDesktopServiceInstancesManager.UnRegisterThreadId("9");
+            });
+            desktop.Start();
+            desktop.Join();
+
+            Assert.IsAssignableFrom<IProgressBarManager>(second);
+            Assert.NotSame(first, second);
         }
 
         [Fact]
