@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 
 using Callalor.DDP.BaseConfigLoader;
+using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Exceptions;
 using Xunit;
 
@@ -41,9 +44,10 @@ namespace Callalor.DDP.Tests.Foundation
         public void ReportedExceptionShowsWholeChainInExceptionDialog()
         {
             // No frame window listens, so the report opens the exception dialog itself.
-            FieldInfo eventField = typeof(ExceptionReport).GetField("ReportExceptionEvent", BindingFlags.Static | BindingFlags.NonPublic);
-            object listeners = eventField.GetValue(null);
-            eventField.SetValue(null, null);
+            IDictionary listeners = (IDictionary)typeof(ExceptionReport).GetField("_listeners", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            string desktopId = MultiDesktopServiceInstancesManager.GetCurrentDesktopId();
+            object frameListeners = listeners[desktopId];
+            listeners.Remove(desktopId);
 
             Exception exception = Nested();
             string firstDescription = null, firstStack = null, outerDescription = null, extra = null, source = null;
@@ -94,7 +98,7 @@ namespace Callalor.DDP.Tests.Foundation
             finally
             {
                 timer.Dispose();
-                eventField.SetValue(null, listeners);
+                listeners[desktopId] = frameListeners;
             }
 
             Assert.True(seen);
@@ -139,6 +143,32 @@ namespace Callalor.DDP.Tests.Foundation
             }
             Assert.Equal("Config File Exception", received.Exception.Message);
             Assert.Equal(string.Empty, received.ExtraText);
+        }
+
+        [Fact]
+        public void AReportReachesOnlyTheReporterOfItsOwnDesktop()
+        {
+            List<string> heard = new List<string>();
+            ExceptionReportEventHandler first = delegate { heard.Add("first"); };
+            ExceptionReportEventHandler second = delegate { heard.Add("second"); };
+            void InDesktop(string desktopId, Action action)
+            {
+                System.Threading.Thread thread = new System.Threading.Thread(delegate ()
+                {
+                    MultiDesktopServiceInstancesManager.RegisterThreadId(desktopId);
+                    action();
+                    MultiDesktopServiceInstancesManager.UnRegisterThreadId(desktopId);
+                });
+                thread.Start();
+                thread.Join();
+            }
+            // Two frame windows, each subscribed on its own desktop's thread.
+            InDesktop("61", () => ExceptionReport.ReportExceptionEvent += first);
+            InDesktop("62", () => ExceptionReport.ReportExceptionEvent += second);
+            InDesktop("62", () => ExceptionReport.DoReport(new DDPApplicationException("in the second desktop")));
+            ExceptionReport.ReportExceptionEvent -= first;
+            ExceptionReport.ReportExceptionEvent -= second;
+            Assert.Equal(new[] { "second" }, heard);
         }
     }
 }

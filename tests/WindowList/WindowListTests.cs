@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using Callalor.DDP.DesktopObjects.Windows;
 using Callalor.DDP.EngineeringDesktop.FrameWindow;
 using Callalor.DDP.EngineeringDesktop.WindowsImplementation;
+using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Exceptions;
 using Callalor.DDP.Tests.EngineeringWindows;
 using Callalor.DDP.WindowListControlLibrary;
@@ -116,10 +118,11 @@ namespace Callalor.DDP.Tests.WindowList
                 // Values read before the bad one stay; the failure is reported with its cause.
                 File.WriteAllText(file, "<WindowListControlLibrary><MaximumWindowsShown>3</MaximumWindowsShown>" +
                     "<ItemsWidthPercentage>wide</ItemsWidthPercentage><ActiveColor>Red</ActiveColor></WindowListControlLibrary>");
-                FieldInfo eventField = typeof(ExceptionReport).GetField("ReportExceptionEvent", BindingFlags.Static | BindingFlags.NonPublic);
-                object listeners = eventField.GetValue(null);
+                IDictionary listeners = (IDictionary)typeof(ExceptionReport).GetField("_listeners", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                string desktopId = MultiDesktopServiceInstancesManager.GetCurrentDesktopId();
+                object frameListeners = listeners[desktopId];
                 List<Exception> reported = new List<Exception>();
-                eventField.SetValue(null, new ExceptionReportEventHandler(delegate(ExceptionReportEventArgs a) { reported.Add(a.Exception); }));
+                listeners[desktopId] = new ExceptionReportEventHandler(delegate(ExceptionReportEventArgs a) { reported.Add(a.Exception); });
                 try
                 {
                     using (WindowListControl list = new WindowListControl())
@@ -130,7 +133,7 @@ namespace Callalor.DDP.Tests.WindowList
                 }
                 finally
                 {
-                    eventField.SetValue(null, listeners);
+                    listeners[desktopId] = frameListeners;
                 }
                 Exception failure = Assert.Single(reported);
                 Assert.Contains("window list", failure.Message);

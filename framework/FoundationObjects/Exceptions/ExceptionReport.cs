@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Callalor.DDP.FoundationObjects.Exceptions
 {
@@ -47,14 +48,43 @@ namespace Callalor.DDP.FoundationObjects.Exceptions
     /// <summary>
     /// Central place to report an exception to the user. The reporters (the frame window, or the
     /// exception report core service) subscribe to <see cref="ReportExceptionEvent"/>; while nobody
-    /// is subscribed (e.g. during start up) the exception dialog is shown directly.
+    /// of the reporting thread's desktop is subscribed (e.g. during start up) the exception dialog
+    /// is shown directly.
     /// </summary>
     public static class ExceptionReport
     {
+        private static readonly object _lock = new object();
+        /// <summary>The listeners of each desktop, keyed by desktop id.</summary>
+        private static readonly Dictionary<string, ExceptionReportEventHandler> _listeners = new Dictionary<string, ExceptionReportEventHandler>();
+
         /// <summary>
-        /// Raised for each reported exception.
+        /// Raised for each exception reported in the desktop of the subscribing thread, so that
+        /// each frame window hears only the reports of its own desktop.
         /// </summary>
-        public static event ExceptionReportEventHandler ReportExceptionEvent;
+        public static event ExceptionReportEventHandler ReportExceptionEvent
+        {
+            add
+            {
+                lock (_lock)
+                {
+                    string desktopId = MultiDesktopServiceInstancesManager.GetCurrentDesktopId();
+                    ExceptionReportEventHandler listeners;
+                    _listeners.TryGetValue(desktopId, out listeners);
+                    _listeners[desktopId] = listeners + value;
+                }
+            }
+            remove
+            {
+                // Taken from every desktop, whichever thread unsubscribes.
+                lock (_lock)
+                {
+                    foreach (string desktopId in new List<string>(_listeners.Keys))
+                    {
+                        _listeners[desktopId] -= value;
+                    }
+                }
+            }
+        }
 
         /// <summary>
         /// Reports an exception.
@@ -76,7 +106,11 @@ namespace Callalor.DDP.FoundationObjects.Exceptions
             {
                 throw new ArgumentNullException("ex");
             }
-            ExceptionReportEventHandler handler = ReportExceptionEvent;
+            ExceptionReportEventHandler handler;
+            lock (_lock)
+            {
+                _listeners.TryGetValue(MultiDesktopServiceInstancesManager.GetCurrentDesktopId(), out handler);
+            }
             if (handler != null)
             {
                 handler(new ExceptionReportEventArgs(ex, extraText));
