@@ -98,20 +98,32 @@ namespace Callalor.DDP.Tests.AboutBox
         }
 
         [Fact]
-        public void CopyInfo_WritesTheReportWithItsSections()
+        public void CopyInfo_WritesTheReportWithItsSections_AndPutsItOnTheClipboard()
         {
             using (AboutBoxEnvironment env = new AboutBoxEnvironment())
             {
                 env.WriteConfig("DDP.ENGAbout.xml", AboutBoxEnvironment.AboutXml(env.ExePath, new[] { env.StubsPath }, new[] { "Missing.dll", "true" }));
+                string reportPath = Path.Combine(env.UserDir, "Temp", "VersionInfo.txt");
                 using (DDPAboutBox box = new DDPAboutBox(new AboutManager()))
                 {
                     box.Show();
                     bool shown = false;
-                    // The dialog runs the report as its progress bar job and closes itself.
-                    AboutBoxEnvironment.WhileModal(f => f is DDPCopyInfoProgress, dialog => shown = true, () => Click(box, "CopyBtn_Click"));
+                    // The dialog runs the report as its progress bar job and closes itself; the UI
+                    // thread stays busy meanwhile, as on a desktop in use.
+                    AboutBoxEnvironment.WhileModal(f => f is DDPCopyInfoProgress, dialog =>
+                    {
+                        shown = true;
+                        DateTime until = DateTime.Now.AddSeconds(60);
+                        while (!File.Exists(reportPath) && DateTime.Now < until)
+                        {
+                            Application.DoEvents();
+                        }
+                    }, () => Click(box, "CopyBtn_Click"));
                     Assert.True(shown);
                 }
-                string report = File.ReadAllText(Path.Combine(env.UserDir, "Temp", "VersionInfo.txt"));
+                string report = File.ReadAllText(reportPath);
+                // A paste gets the report.
+                Assert.Equal(report, Clipboard.GetText());
                 string[] headers = { "Main Component", "Products and Components", "Win32_ComputerSystem", "Win32_Processor",
                     "Win32_OperatingSystem", "Files in " + env.ConfigDir, "Files in " + env.BinPath };
                 int[] positions = headers.Select(h => report.IndexOf(h + "\r\n" + new string('=', h.Length) + "\r\n", StringComparison.Ordinal)).ToArray();
