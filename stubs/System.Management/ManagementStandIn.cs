@@ -1,13 +1,16 @@
 // Stands in for System.Management (WMI), which has no provider here: the members the about box's
 // system info (DDPSystemInfo) calls. The three WQL queries it makes (Win32_OperatingSystem,
 // Win32_ComputerSystem, Win32_Processor) are answered from this machine's own data (/proc, /etc,
-// /sys and System.Environment); any other query returns no objects.
+// /sys, lscpu and System.Environment); any other query returns no objects.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 
 namespace System.Management
@@ -108,8 +111,8 @@ namespace System.Management
     {
         internal static ManagementObject OperatingSystem()
         {
-            Dictionary<string, string> release = ReadKeyValues("/etc/os-release", '=');
-            Dictionary<string, string> memory = ReadKeyValues("/proc/meminfo", ':');
+            Dictionary<string, string> release = ReadKeyValues(ReadText("/etc/os-release"), '=');
+            Dictionary<string, string> memory = ReadKeyValues(ReadText("/proc/meminfo"), ':');
             string caption;
             release.TryGetValue("PRETTY_NAME", out caption);
             TimeSpan upTime = TimeSpan.FromSeconds(FirstNumber(ReadText("/proc/uptime")));
@@ -132,7 +135,7 @@ namespace System.Management
 
         internal static ManagementObject ComputerSystem()
         {
-            Dictionary<string, string> memory = ReadKeyValues("/proc/meminfo", ':');
+            Dictionary<string, string> memory = ReadKeyValues(ReadText("/proc/meminfo"), ':');
             string manufacturer = ReadText("/sys/class/dmi/id/sys_vendor").Trim();
             string model = ReadText("/sys/class/dmi/id/product_name").Trim();
             object totalMemory = KiloBytes(memory, "MemTotal");
@@ -144,7 +147,8 @@ namespace System.Management
                 .Add("Model", model.Length > 0 ? model : null)
                 .Add("NumberOfProcessors", (uint)Math.Max(1, CpuInfoValues("physical id").Distinct().Count()))
                 .Add("NumberOfLogicalProcessors", (uint)Environment.ProcessorCount)
-                .Add("SystemType", Environment.Is64BitOperatingSystem ? "x64-based PC" : "X86-based PC")
+                // WMI's names: "X86-based PC", "x64-based PC", "ARM64-based PC".
+                .Add("SystemType", RuntimeInformation.OSArchitecture == Architecture.X64 ? "x64-based PC" : RuntimeInformation.OSArchitecture.ToString().ToUpperInvariant() + "-based PC")
                 .Add("TotalPhysicalMemory", totalMemory == null ? null : (object)((ulong)totalMemory * 1024));
         }
 
@@ -152,11 +156,15 @@ namespace System.Management
         {
             string clock = CpuInfoValues("cpu MHz").FirstOrDefault();
             string cores = CpuInfoValues("cpu cores").FirstOrDefault();
+            // An arm64 /proc/cpuinfo has no model name and no vendor_id; lscpu names both there.
+            Dictionary<string, string> lscpu = ReadKeyValues(RunText("lscpu"), ':');
+            string name = CpuInfoValues("model name").FirstOrDefault() ?? (lscpu.ContainsKey("Model name") ? lscpu["Model name"] : null);
+            string vendor = CpuInfoValues("vendor_id").FirstOrDefault() ?? (lscpu.ContainsKey("Vendor ID") ? lscpu["Vendor ID"] : null);
             return new ManagementObject()
                 .Add("DeviceID", "CPU0")
-                .Add("Name", CpuInfoValues("model name").FirstOrDefault())
-                .Add("Manufacturer", CpuInfoValues("vendor_id").FirstOrDefault())
-                .Add("Description", CpuInfoValues("model name").FirstOrDefault())
+                .Add("Name", name)
+                .Add("Manufacturer", vendor)
+                .Add("Description", name)
                 .Add("CurrentClockSpeed", clock == null ? null : (object)(uint)FirstNumber(clock))
                 .Add("NumberOfCores", cores == null ? null : (object)(uint)FirstNumber(cores))
                 .Add("NumberOfLogicalProcessors", (uint)Environment.ProcessorCount)
@@ -176,10 +184,28 @@ namespace System.Management
             }
         }
 
-        private static Dictionary<string, string> ReadKeyValues(string path, char separator)
+        /// <summary>The standard output of a program run with untranslated texts; empty when it is not there.</summary>
+        private static string RunText(string program)
+        {
+            try
+            {
+                ProcessStartInfo start = new ProcessStartInfo(program) { UseShellExecute = false, RedirectStandardOutput = true };
+                start.EnvironmentVariables["LC_ALL"] = "C";
+                using (Process process = Process.Start(start))
+                {
+                    return process.StandardOutput.ReadToEnd();
+                }
+            }
+            catch (Win32Exception)
+            {
+                return string.Empty;
+            }
+        }
+
+        private static Dictionary<string, string> ReadKeyValues(string text, char separator)
         {
             Dictionary<string, string> result = new Dictionary<string, string>();
-            foreach (string line in ReadText(path).Split('\n'))
+            foreach (string line in text.Split('\n'))
             {
                 int index = line.IndexOf(separator);
                 if (index > 0 && !result.ContainsKey(line.Substring(0, index).Trim()))
