@@ -90,6 +90,10 @@ namespace OEMFDTContainer.Controls
         private void DTMCatalogForm_Load(object sender, EventArgs e)
         {
 
+            // Hidden only now, after the form's size and scaling are applied: Mono does not lay
+            // out a hidden anchored control, so a bar hidden before would keep its place from the
+            // designer's form size and show outside a form of another size.
+            m_progressBar.Visible = false;
             m_buttonUpdate.Enabled = m_updateAllowed;
 
             // Skip the first fill when no catalog was obtained.
@@ -377,7 +381,6 @@ namespace OEMFDTContainer.Controls
             m_progressBar.Name = "m_progressBar";
             m_progressBar.Size = new Size(179, 17);
             m_progressBar.TabIndex = 12;
-            m_progressBar.Visible = false;
             // 
             // m_buttonUpdate
             // 

@@ -94,6 +94,8 @@ namespace OEMFDTContainer.Tests
             RuntimeFrame runtime = new RuntimeFrame();
             using (DTMCatalogForm form = new DTMCatalogForm(runtime, DataAccessModeEnum.ReadWrite, CultureInfo.InvariantCulture, null))
             {
+                // Another size than the designer's, as the example gives it.
+                form.Size = new System.Drawing.Size(620, 420);
                 form.Show();
                 FdtHost.Pump();
                 DTMCatalogCtrl control = (DTMCatalogCtrl)form.Controls[form.Controls.Count - 1];
@@ -108,6 +110,7 @@ namespace OEMFDTContainer.Tests
                     progress = child as ProgressBar ?? progress;
                 FdtHost.PumpUntil(delegate { return progress.Value > 0; }, 3000);
                 Assert.True(progress.Visible);
+                Assert.True(form.ClientRectangle.Contains(progress.Bounds), progress.Bounds + " outside " + form.ClientRectangle);
                 FindButton(form, "Stop").PerformClick();
                 Assert.False(progress.Visible);
                 Assert.True(update.Enabled);
