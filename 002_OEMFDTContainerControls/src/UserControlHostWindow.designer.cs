@@ -35,7 +35,8 @@ namespace OEMFDTContainer.Controls
         	// 
         	// frmAlternateActiveX
         	// 
-        	this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+        	// No AutoScaleBaseSize: with it Mono scales the window and the DTM's control by its own
+        	// font's width when shown, while AddControl sizes the window to the control's unscaled size.
         	this.AutoScroll = true;
         	this.ClientSize = new System.Drawing.Size(204, 102);
         	this.Controls.AddRange(new System.Windows.Forms.Control[] { this.m_activeXPanel });

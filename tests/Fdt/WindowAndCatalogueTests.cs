@@ -22,6 +22,11 @@ namespace OEMFDTContainer.Tests
                     proxy.OpenGUI();
                 UserControlHostWindow window = (UserControlHostWindow)Application.OpenForms[Application.OpenForms.Count - 1];
                 Assert.True(window.Visible);
+                // The DTM's whole control shows in its window.
+                Control panel = window.Controls[0];
+                Control dtmControl = panel.Controls[panel.Controls.Count - 1];
+                foreach (Control child in dtmControl.Controls)
+                    Assert.True(dtmControl.ClientRectangle.Contains(child.Bounds), child.Text + " " + child.Bounds + " outside " + dtmControl.ClientRectangle);
                 Assert.Equal(DTMStateEnum.DialogOpen, item.DTMState);
                 window.Close();
                 FdtHost.Pump();
