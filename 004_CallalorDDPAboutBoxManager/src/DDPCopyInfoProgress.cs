@@ -24,6 +24,7 @@ namespace Callalor.DDP.AboutBoxManager
     /// </summary>
     public class DDPCopyInfoProgress : Form
     {
+        private Thread _clipboardThread;
         private readonly IConfigurationFileManager _manager;
         private ArrayList _advancedComponentInfos;
         private Button btnCancel;
@@ -113,11 +114,11 @@ namespace Callalor.DDP.AboutBoxManager
         {
             try
             {
-                // copy=true keeps the text on the clipboard after the program ends. The call is
+                // copy=true keeps the text on the clipboard after this thread ends. The call is
                 // tried 5 times, 100 ms apart. A failure is swallowed so the file is still
-                // written. Mono: the clipboard is set on this form's UI thread; set from another
-                // thread while the UI thread runs its loop, GTK's window can end up owning the
-                // clipboard, and it answers no paste, so a later paste hangs.
+                // written. Mono: set on this form's UI thread; set from another thread while the
+                // UI thread runs its loop, GTK's window can end up owning the clipboard, and it
+                // answers no paste, so a later paste hangs.
                 base.Invoke(new MethodInvoker(delegate { Clipboard.SetDataObject(this._strBld.ToString(), true, 5, 100); }));
             }
             catch
@@ -186,9 +187,14 @@ namespace Callalor.DDP.AboutBoxManager
                 }
                 if (!this.ThreadCancelled)
                 {
-                    // Returns once the text is on the clipboard, so the copy comes ahead of the
-                    // file write.
-                    this.CopyClipboard();
+                    // Clipboard calls need an STA thread, so a dedicated one is used. Join keeps
+                    // the copy ahead of the file write.
+                    this._clipboardThread = new Thread(new ThreadStart(this.CopyClipboard));
+                    this._clipboardThread.SetApartmentState(ApartmentState.STA);
+                    this._clipboardThread.IsBackground = true;
+                    this._clipboardThread.Name = "CopyClipboard";
+                    this._clipboardThread.Start();
+                    this._clipboardThread.Join();
                 }
                 if (!this.ThreadCancelled)
                 {
@@ -226,13 +232,28 @@ namespace Callalor.DDP.AboutBoxManager
                         this.OnThreadExit();
                     }
                 }
+                // On the normal path this thread has already been joined. This also covers an
+                // exception thrown before or during Join.
+                if (this._clipboardThread != null)
+                {
+                    this._clipboardThread.Abort();
+                }
+                this._clipboardThread = null;
             }
         }
 
+        /// <summary>
+        /// Also stops the clipboard thread if the form is disposed while it runs.
+        /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
+                if (this._clipboardThread != null)
+                {
+                    this._clipboardThread.Abort();
+                }
+                this._clipboardThread = null;
                 if (this.components != null)
                 {
                     this.components.Dispose();
