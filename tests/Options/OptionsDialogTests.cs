@@ -130,6 +130,20 @@ namespace Callalor.DDP.Tests.Options
         }
 
         [Fact]
+        public void TheDefaultsStoredAtTheFirstOpeningLeaveThePersistenceFileReadable()
+        {
+            using (OptionsDesktop desktop = new OptionsDesktop())
+            {
+                desktop.Open(LayoutPage);
+                desktop.Persistence.Flush();
+
+                XmlDocument file = new XmlDocument();
+                file.Load(desktop.Persistence.FileName);
+                Assert.Equal("true", file.SelectSingleNode("//OptionsSettings/ShowToolTips").InnerText);
+            }
+        }
+
+        [Fact]
         public void ApplyIsEnabledOnlyWhileAPageDiffersFromWhatWasSaved()
         {
             using (OptionsDesktop desktop = new OptionsDesktop())
