@@ -35,7 +35,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
         /// persistenceGuid attribute. LoadData treats an empty stored string as "nothing saved
         /// yet", so changing this key makes the page fall back to the embedded defaults.
         /// </summary>
-        private const string _persistGuid = "A2338A1A-720B-4ebc-BF1A-DFD4F2F2A818";
+        internal const string _persistGuid = "A2338A1A-720B-4ebc-BF1A-DFD4F2F2A818";
 
         /// <summary>
         /// Change-tracking keys for the two menu flags. They have no control on this page, so they
@@ -61,6 +61,10 @@ namespace Callalor.DDP.DesktopFoundationLayer
         public static event System.EventHandler ResetAll;
         public static event System.EventHandler ResetUsageData;
         public static event System.EventHandler ResetWindows;
+        /// <summary>
+        /// Raised (on the thread of the page's desktop) when the page has saved its settings.
+        /// </summary>
+        public static event System.EventHandler SettingsSaved;
 
         #endregion
 
@@ -280,6 +284,11 @@ namespace Callalor.DDP.DesktopFoundationLayer
             SaveOriginalValue(animation.Name, GetSelectedAnimationStyle());
             //save item doc document list menu item (as text, as TextBoxItemsWindowMenu_TextChanged reports it)
             SaveOriginalValue(textBoxItemsWindowMenu.Name, itemsPerDocumentWindowMenu.ToString());
+
+            if (SettingsSaved != null)
+            {
+                SettingsSaved(this, EventArgs.Empty);
+            }
         }
 
         #endregion ...save...

@@ -6,11 +6,13 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Callalor.DDP.BaseUtils.CommandLineHelper;
+using Callalor.DDP.DesktopFoundationLayer;
 using Callalor.DDP.DesktopServices.DocumentWindowManager;
 using Callalor.DDP.EngineeringDesktop;
 using Callalor.DDP.EngineeringDesktop.FrameWindow;
 using Callalor.DDP.FoundationObjects;
 using Callalor.DDP.FoundationObjects.Services;
+using Callalor.DDP.OptionDialogService;
 using Callalor.DDP.Tests.DesktopFoundationLayer;
 using Xunit;
 
@@ -61,6 +63,20 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 			}
 		}
 
+		[Fact]
+		public void ScreenTipSettingsOfTheOptionsPageDriveTheToolbarAfterASaveAndAtTheNextStart()
+		{
+			using (new TemporaryUserFolder())
+			{
+				List<string> first = Run(DesktopCheck.ScreenTips);
+				List<string> second = Run(DesktopCheck.ScreenTips);
+
+				Assert.Equal(new[] { "Switches full-screen mode on or off", "", "closed" }, first);
+				string key = new KeysConverter().ConvertToString(Keys.Shift | Keys.Alt | Keys.Enter);
+				Assert.Equal(new[] { "", "Switches full-screen mode on or off (" + key + ")", "closed" }, second);
+			}
+		}
+
 		#region helpers
 
 		/// <summary>
@@ -86,7 +102,8 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 		Managers,
 		SetFrameSettings,
 		ReadFrameSettings,
-		BadTickcount
+		BadTickcount,
+		ScreenTips
 	}
 
 	/// <summary>
@@ -166,6 +183,18 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 				case DesktopCheck.ReadFrameSettings:
 					_seen.Add(frame.WindowState + " " + frame.Bounds + " " + documentWindowManager.MDIStyle);
 					break;
+				case DesktopCheck.ScreenTips:
+					// The Menus and Windows page switches the ScreenTips over and shows the keys.
+					_seen.Add(FullScreenToolTip(frame));
+					DFLLayoutControl page = new DFLLayoutControl();
+					((IOptionControl)page).Load();
+					CheckBox toolTips = (CheckBox)page.Controls.Find("showToolTips", true)[0];
+					toolTips.Checked = !toolTips.Checked;
+					((CheckBox)page.Controls.Find("showShortCutKeys", true)[0]).Checked = true;
+					((IOptionControl)page).Save();
+					page.Dispose();
+					_seen.Add(FullScreenToolTip(frame));
+					break;
 				case DesktopCheck.BadTickcount:
 					if (frame._ddpStartTickCount == frame._ddpMainTickCount)
 					{
@@ -186,6 +215,29 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 				if (form is ENGFrameWindow && !form.InvokeRequired)
 				{
 					return (ENGFrameWindow)form;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The tooltip the Full Screen entry of the toolbar shows: its tooltip text, or its text
+		/// where it has none and shows its text (AutoToolTip).
+		/// </summary>
+		private static string FullScreenToolTip(Control control)
+		{
+			ToolStrip strip = control as ToolStrip;
+			ToolStripItem item = (strip != null) ? strip.Items["ViewFullScreen"] : null;
+			if (item != null)
+			{
+				return (item.AutoToolTip && item.ToolTipText == string.Empty) ? item.Text : item.ToolTipText;
+			}
+			foreach (Control child in control.Controls)
+			{
+				string toolTip = FullScreenToolTip(child);
+				if (toolTip != null)
+				{
+					return toolTip;
 				}
 			}
 			return null;

@@ -332,6 +332,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             {
                 // A disposed frame can no longer show reports: later ones go to the other desktops.
                 ExceptionReport.ReportExceptionEvent -= new ExceptionReportEventHandler(this.DoReportException);
+                DFLLayoutControl.SettingsSaved -= new EventHandler(this.LayoutControl_SettingsSaved);
                 // The field is cleared after disposing, so a second Dispose skips the bar manager.
                 if ((_dotNetBarManager != null) && !_dotNetBarManager.IsDisposed)
                 {
@@ -2072,6 +2073,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             
             // Create the persistence manager object
             this.persistenceManager = new DFLPersistenceManager(this.desktopFrameManager);
+            // The bars follow the ScreenTip settings of the Options dialog, now and after each save.
+            this.ApplyScreenTipSettings();
+            DFLLayoutControl.SettingsSaved += new EventHandler(this.LayoutControl_SettingsSaved);
 
             if (PerformanceManager.IsInitialized)
             {
@@ -2207,6 +2211,32 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             if (PerformanceManager.IsInitialized)
             {
                 PerformanceManager.GetInstance().Stop(i);
+            }
+        }
+
+        /// <summary>
+        /// Gives the bar manager the ScreenTip settings saved by the Menus and Windows page of the
+        /// Options dialog; while none are saved it keeps its own.
+        /// </summary>
+        private void ApplyScreenTipSettings()
+        {
+            string settings = ((IPersistenceManager)this.persistenceManager).RestoreXMLInfo(DFLLayoutControl._persistGuid);
+            if (settings == string.Empty)
+            {
+                return;
+            }
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(settings);
+            this._dotNetBarManager.ShowToolTips = bool.Parse(document.SelectSingleNode("OptionsSettings/ShowToolTips").InnerText);
+            this._dotNetBarManager.ShowShortcutKeysInToolTips = bool.Parse(document.SelectSingleNode("OptionsSettings/ShowShortCutKeysInToolTips").InnerText);
+        }
+
+        private void LayoutControl_SettingsSaved(object sender, EventArgs e)
+        {
+            // Each desktop runs on its own thread: the page of another desktop is not for this one.
+            if (!this.InvokeRequired)
+            {
+                this.ApplyScreenTipSettings();
             }
         }
         #endregion managers

@@ -106,7 +106,7 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 		#endregion
 
 		#region Helpers
-		private void UpdateText()
+		internal void UpdateText()
 		{
 			_item.Text = _manager.GetText(_action);
 			_item.Tooltip = _manager.GetToolTip(_action);
@@ -148,6 +148,8 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 		private void Key_KeyChanged(object sender, EventArgs args)
 		{
 			UpdateKey();
+			// The tooltip may show the key.
+			UpdateText();
 		}
 
 		private void Action_EnabledChanged(object sender, EventArgs args)

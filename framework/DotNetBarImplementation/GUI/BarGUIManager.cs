@@ -28,7 +28,8 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 		#region Members
 		private readonly string _resourceBaseName;
 		private readonly AssemblyName _assemblyName;
-		private readonly bool _showToolTips;
+		private bool _showToolTips;
+		private bool _showShortcutKeysInToolTips;
 		private ResourceManager _resourceManager;
 		private bool _resourceManagerLoaded;
 
@@ -58,6 +59,35 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 			_resourceBaseName = resourceBaseName;
 			_assemblyName = assemblyName;
 			_showToolTips = showToolTips;
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// Whether the entries show the tooltips of their actions; a change updates the entries.
+		/// </summary>
+		public bool ShowToolTips
+		{
+			get { return _showToolTips; }
+			set
+			{
+				_showToolTips = value;
+				UpdateToolTips();
+			}
+		}
+
+		/// <summary>
+		/// Whether the tooltips show the shortcut keys of their actions; a change updates the
+		/// entries.
+		/// </summary>
+		public bool ShowShortcutKeysInToolTips
+		{
+			get { return _showShortcutKeysInToolTips; }
+			set
+			{
+				_showShortcutKeysInToolTips = value;
+				UpdateToolTips();
+			}
 		}
 		#endregion
 
@@ -259,14 +289,19 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 		}
 
 		/// <summary>
-		/// The tooltip of an entry: the action's tooltip, else its text; none when tooltips are off.
+		/// The tooltip of an entry: the action's tooltip, else its text, followed by the action's
+		/// key when shortcut keys are shown; none when tooltips are off.
 		/// </summary>
 		internal string GetToolTip(Action action)
 		{
 			if (!_showToolTips)
 				return string.Empty;
 			string toolTip = action.ToolTipText.Text;
-			return string.IsNullOrEmpty(toolTip) ? GetText(action).Replace("&", string.Empty) : toolTip;
+			toolTip = string.IsNullOrEmpty(toolTip) ? GetText(action).Replace("&", string.Empty) : toolTip;
+			Keys keys = action.Key.Key;
+			if (_showShortcutKeysInToolTips && keys != Keys.None)
+				toolTip += " (" + new KeysConverter().ConvertToString(keys) + ")";
+			return toolTip;
 		}
 
 		private string GetResourceString(string key)
@@ -297,6 +332,19 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 				// Without the resources the names stay as they are.
 				_resourceManager = null;
 				return null;
+			}
+		}
+
+		private void UpdateToolTips()
+		{
+			foreach (List<IItemBinding> bindings in _bindings.Values)
+			{
+				foreach (IItemBinding binding in bindings)
+				{
+					ActionItemBinding actionItemBinding = binding as ActionItemBinding;
+					if (actionItemBinding != null)
+						actionItemBinding.UpdateText();
+				}
 			}
 		}
 

@@ -170,6 +170,8 @@ namespace DevComponents.DotNetBar
 			stripItem.Name = _name;
 			stripItem.Text = _text;
 			stripItem.ToolTipText = _tooltip;
+			// The item shows its own tooltip only: none while it has none.
+			stripItem.AutoToolTip = false;
 			stripItem.Enabled = _enabled;
 			stripItem.Available = _visible;
 		}
