@@ -39,12 +39,17 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 			}
 		}
 
-		[Fact]
-		public void FrameSettingsWrittenAtShutdownAreRestoredAtTheNextStart()
+		/// <summary>
+		/// Also when the desktop is left in full screen, the normal bounds are kept.
+		/// </summary>
+		[Theory]
+		[InlineData(DesktopCheck.SetFrameSettings)]
+		[InlineData(DesktopCheck.SetFrameSettingsInFullScreen)]
+		public void FrameSettingsWrittenAtShutdownAreRestoredAtTheNextStart(DesktopCheck setFrameSettings)
 		{
 			using (new TemporaryUserFolder())
 			{
-				Run(DesktopCheck.SetFrameSettings);
+				Run(setFrameSettings);
 
 				List<string> seen = Run(DesktopCheck.ReadFrameSettings);
 
@@ -101,6 +106,7 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 	{
 		Managers,
 		SetFrameSettings,
+		SetFrameSettingsInFullScreen,
 		ReadFrameSettings,
 		BadTickcount,
 		ScreenTips
@@ -176,9 +182,11 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 					CollectMenuTexts(frame);
 					break;
 				case DesktopCheck.SetFrameSettings:
+				case DesktopCheck.SetFrameSettingsInFullScreen:
 					frame.WindowState = FormWindowState.Normal;
 					frame.Bounds = new Rectangle(40, 30, 700, 500);
 					documentWindowManager.MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
+					frame.FullScreen = check == DesktopCheck.SetFrameSettingsInFullScreen;
 					break;
 				case DesktopCheck.ReadFrameSettings:
 					_seen.Add(frame.WindowState + " " + frame.Bounds + " " + documentWindowManager.MDIStyle);

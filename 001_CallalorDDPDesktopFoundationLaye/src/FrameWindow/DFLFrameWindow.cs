@@ -269,6 +269,14 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 		}
 
 		/// <summary>
+		/// The bounds the frame gets back when it leaves full-screen mode.
+		/// </summary>
+		internal System.Drawing.Rectangle FullScreenPreviousBounds
+		{
+			get { return this._fullScreenPreviousBounds; }
+		}
+
+		/// <summary>
 		/// Tells whether the focus is inside this frame.
 		/// </summary>
 		protected virtual bool HoldsFocus

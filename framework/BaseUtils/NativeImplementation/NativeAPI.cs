@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Callalor.DDP.BaseUtils.NativeImplementation.Structures;
+using Callalor.DDP.DesktopFoundationLayer.FrameWindow;
 
 namespace Callalor.DDP.BaseUtils.NativeImplementation
 {
@@ -382,6 +383,13 @@ namespace Callalor.DDP.BaseUtils.NativeImplementation
                 return false;
             }
             Rectangle bounds = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
+            // A frame in full-screen mode covers the screen in normal state: its normal bounds are
+            // those it gets back when it leaves full-screen mode.
+            DFLFrameWindow frame = form as DFLFrameWindow;
+            if (frame != null && frame.FullScreen)
+            {
+                bounds = frame.FullScreenPreviousBounds;
+            }
             lpwndpl.flags = 0;
             lpwndpl.showCmd = form.WindowState == FormWindowState.Minimized ? 2 : (form.WindowState == FormWindowState.Maximized ? 3 : 1);
             lpwndpl.rcNormalPosition.Left = bounds.Left;
