@@ -32,6 +32,12 @@ namespace Callalor.DDP.EngineeringDesktop
 		public ENGProgressSplashScreen()
 		{
 			InitializeComponent();
+			// The image given by the externalSplashImage argument replaces the default picture.
+			if (!string.IsNullOrEmpty(_extImagePath))
+			{
+				this._imagePanel.BackgroundImage = Image.FromFile(_extImagePath);
+				this._imagePanel.BackgroundImageLayout = ImageLayout.Stretch;
+			}
 		}
 
 		#endregion

@@ -106,7 +106,7 @@ namespace Callalor.DDP.EngineeringDesktop
 		/// <summary>
 		/// Path to an external splash screen image (empty in case there shold not be any external splash image)
 		/// </summary>
-		private static string _extImagePath;
+		protected static string _extImagePath;
 
 		
   	/// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -66,6 +68,38 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 
 				Assert.Equal(new[] { "reported: Arguments Error", "start tick = main tick", "argument removed", "closed" }, seen);
 			}
+		}
+
+		[Fact]
+		public void TheExternalSplashImageReplacesTheSplashPicture()
+		{
+			string imageFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+			using (Bitmap bitmap = new Bitmap(40, 30))
+			{
+				bitmap.Save(imageFile, ImageFormat.Png);
+			}
+			ENGSplashScreen.SetImplementationType(typeof(ENGProgressSplashScreen));
+			ENGSplashScreen.ShowSplashScreen(imageFile, false);
+			Assert.True(ENGProgressSplashScreen.WaitUntilShown(30000), "the splash screen was not shown");
+			ENGSplashScreen splash = ENGSplashScreen.GetInstance();
+			Image picture;
+			try
+			{
+				picture = (Image)splash.Invoke(new Func<Image>(() => splash.Controls["_imagePanel"].BackgroundImage));
+			}
+			finally
+			{
+				splash.CloseSplash();
+				DateTime end = DateTime.Now.AddSeconds(30);
+				while (ENGSplashScreen.GetInstance() != null && DateTime.Now < end)
+				{
+					Thread.Sleep(20);
+				}
+				File.Delete(imageFile);
+			}
+
+			Assert.NotNull(picture);
+			Assert.Equal(new Size(40, 30), picture.Size);
 		}
 
 		[Fact]
