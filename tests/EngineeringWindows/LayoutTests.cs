@@ -50,6 +50,21 @@ namespace Callalor.DDP.Tests.EngineeringWindows
         }
 
         [Fact]
+        public void SavingALayoutWritesOverADamagedLayoutFile()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                IDesktopLayoutManager layoutManager = frame.DesktopLayoutManager;
+                layoutManager.SaveCurrentLayout("TestLayout");
+                string fileName = Directory.GetFiles(DesktopRunner.UserConfigDirectory, "TestLayout.xml", SearchOption.AllDirectories)[0];
+                File.WriteAllText(fileName, "damaged");
+
+                layoutManager.SaveCurrentLayout("TestLayout");
+                Assert.True(frame.DesktopLayoutManager.ApplyLayout("TestLayout"));
+            });
+        }
+
+        [Fact]
         public void FirstStartGivesTheFrameTheSettingsOfTheConfiguration()
         {
             DesktopRunner.Run(delegate(ENGFrameWindow frame)

@@ -288,9 +288,10 @@ namespace Callalor.DDP.EngineeringDesktop.DesktopLayoutManagerImplementation
 				{
 					Directory.CreateDirectory(directory);
 				}
+				// Only the current state is written, whatever the former file held: the serializer
+				// would read it first.
+				File.Delete(fileName);
 				AppStateSerializer serializer = new AppStateSerializer(SerializeMode.XMLFile, fileName);
-				// Only the current state is written, nothing of the former file.
-				serializer.ResetSerializer();
 				if (windowManager.DockingManager != null)
 				{
 					windowManager.DockingManager.ENGSaveDockState(serializer);
