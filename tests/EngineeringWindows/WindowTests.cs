@@ -74,6 +74,21 @@ namespace Callalor.DDP.Tests.EngineeringWindows
         }
 
         [Fact]
+        public void ClosingTheFocusedTabGivesTheFocusToTheNextActiveDocument()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                ENGDocumentWindow notes = DesktopRunner.Find<ENGDocumentWindow>(frame, "Notes");
+                windowManager.ActiveDocument = notes;
+                Assert.True(DesktopRunner.PumpUntil(delegate { return ((Control)notes.GetHostedControl()).Focus(); }, 10000));
+
+                notes.Opened = false;
+                Assert.True(DesktopRunner.PumpUntil(delegate { return ((Control)windowManager.ActiveDocumentWindow.GetHostedControl()).ContainsFocus; }, 10000), "the next active document has no focus");
+            });
+        }
+
+        [Fact]
         public void WindowMenuListsOpenDocumentsAndActivatesTheChosenOne()
         {
             DesktopRunner.Run(delegate(ENGFrameWindow frame)

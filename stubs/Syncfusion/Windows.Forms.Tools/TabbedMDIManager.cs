@@ -505,6 +505,11 @@ namespace Syncfusion.Windows.Forms.Tools
             _activeHost = (TabHost)page.TabControl.Parent;
             page.TabControl.SelectedTab = page;
             UpdateActiveGroup();
+            // As a click on the tab, the content gets the focus unless the focus is already in it.
+            if (!page.ContainsFocus && page.Controls.Count > 0 && page.Controls[0].CanFocus)
+            {
+                page.Controls[0].Focus();
+            }
             if (previous != form)
             {
                 OnActiveTabFormChanged();
