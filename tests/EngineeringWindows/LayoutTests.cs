@@ -111,6 +111,20 @@ namespace Callalor.DDP.Tests.EngineeringWindows
         }
 
         [Fact]
+        public void FrameHoldsTheFocusAgainAfterEachFullScreenChange()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                // The full-screen toolbar takes the focus when it is shown; without the focus the
+                // frame's key strokes (Shift+Alt+Enter) are not handled.
+                frame.FullScreen = true;
+                Assert.True(DesktopRunner.PumpUntil(delegate { return frame.WindowManager.FullScreenToolbar.Visible && frame.FrameHoldsFocus; }, 10000), "the frame has no focus in full screen");
+                frame.FullScreen = false;
+                Assert.True(DesktopRunner.PumpUntil(delegate { return frame.FrameHoldsFocus; }, 10000), "the frame has no focus after full screen");
+            });
+        }
+
+        [Fact]
         public void NewDesktopGetsLowestFreeIdAndItsOwnCopiedFiles()
         {
             DesktopRunner.Run(delegate(ENGFrameWindow frame)

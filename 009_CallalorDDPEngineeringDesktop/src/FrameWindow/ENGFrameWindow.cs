@@ -305,6 +305,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             // Needs dflWindowsMessenger. The id is posted after each full-screen change so the
             // focus is set again.
             this._setFocusMessage = this.dflWindowsMessenger.GenerateMessageID();
+            this.dflWindowsMessenger.MessageReceived += new MessageRecievedHandler(this.DflWindowsMessenger_MessageReceived);
 
 
             {
@@ -1868,6 +1869,25 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         #endregion override windowsmessagehandler
 
         #region DFLFrameWindowEventHandling
+
+        /// <summary>
+        /// Handles the focus message posted after a full-screen change: the frame and its active
+        /// document window are activated again, so the frame holds the focus for its key strokes.
+        /// </summary>
+        /// <param name="id">The message id.</param>
+        /// <param name="args">Not used.</param>
+        private void DflWindowsMessenger_MessageReceived(int id, IntPtr args)
+        {
+            if (id != this._setFocusMessage)
+            {
+                return;
+            }
+            this.Activate();
+            if (this._windowManager.ActiveDocumentWindow != null)
+            {
+                this._windowManager.ActivateDocumentWindow(this._windowManager.ActiveDocumentWindow);
+            }
+        }
 
         protected override void OnApplicationLeaveThreadModal()
         {
