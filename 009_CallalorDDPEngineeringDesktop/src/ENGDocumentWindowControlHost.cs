@@ -171,6 +171,26 @@ namespace Callalor.DDP.EngineeringDesktop
 			}
 		}
 
+		/// <summary>
+		/// In simple MDI, Ctrl+Tab and Ctrl+Shift+Tab go through the documents as in tabbed MDI
+		/// (the window manager activates the next or previous one), not through Mono's own MDI
+		/// switching.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (_windowManager != null && keyData == (Keys.Control | Keys.Tab))
+			{
+				_windowManager.ActivateNextWindow();
+				return true;
+			}
+			if (_windowManager != null && keyData == (Keys.Control | Keys.Shift | Keys.Tab))
+			{
+				_windowManager.ActivatePreviousWindow();
+				return true;
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);

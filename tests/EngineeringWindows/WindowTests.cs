@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using Callalor.DDP.BarImplementation.APILayer;
@@ -149,6 +150,33 @@ namespace Callalor.DDP.Tests.EngineeringWindows
         }
 
         [Fact]
+        public void SimpleMdiDocumentsShowWithTheFrameAndCtrlTabGoesThroughThem()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                ENGWindowManager windowManager = frame.WindowManager;
+                ENGDocumentWindow startPage = DesktopRunner.Find<ENGDocumentWindow>(frame, "StartPage");
+                ENGDocumentWindow notes = DesktopRunner.Find<ENGDocumentWindow>(frame, "Notes");
+                ENGDocumentWindow web = DesktopRunner.Find<ENGDocumentWindow>(frame, "Web");
+                // As at a start with simple MDI saved: the style changes while the frame is hidden.
+                frame.Hide();
+                windowManager.MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
+                frame.Show();
+                Assert.True(DesktopRunner.PumpUntil(delegate { return startPage.ControlHost.Visible && notes.ControlHost.Visible; }, 10000), "the documents open at start are hidden");
+
+                // Ctrl+Tab and Ctrl+Shift+Tab go through the documents in the order of opening,
+                // not in the order of their last activation.
+                windowManager.ActiveDocument = startPage;
+                windowManager.ActiveDocument = notes;
+                web.Opened = true;
+                Assert.True(ProcessCmdKey(web.ControlHost, Keys.Control | Keys.Tab));
+                Assert.Same(startPage, windowManager.ActiveDocument);
+                Assert.True(ProcessCmdKey(startPage.ControlHost, Keys.Control | Keys.Shift | Keys.Tab));
+                Assert.Same(web, windowManager.ActiveDocument);
+            });
+        }
+
+        [Fact]
         public void ToolWindowIsFloatedHiddenWithFloatingWindowsAndDockedBack()
         {
             DesktopRunner.Run(delegate(ENGFrameWindow frame)
@@ -185,6 +213,14 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 Assert.Same(frame, host.FindForm());
                 Assert.True(host.Visible);
             });
+        }
+
+        /// <summary>A key stroke as the form of a document window gets it.</summary>
+        private static bool ProcessCmdKey(Form form, Keys keyData)
+        {
+            Message message = Message.Create(form.Handle, 0x0100, (IntPtr)(keyData & Keys.KeyCode), IntPtr.Zero);
+            object[] arguments = new object[] { message, keyData };
+            return (bool)typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, arguments);
         }
 
         private static BarItem FindItem(ParentBarItem menu, string text)

@@ -307,6 +307,29 @@ namespace Syncfusion.Windows.Forms.Tools
                     form.MdiParent = _mdiContainer;
                 }
                 form.Show();
+                if (!_mdiContainer.Visible)
+                {
+                    // Mono: showing a hidden container shows only those pending MDI children that
+                    // have no window handle yet; this one has one, so it is shown with the container
+                    // (Mono raises Shown, not VisibleChanged, when a re-created form is first shown).
+                    Form container = _mdiContainer;
+                    EventHandler showWithContainer = null;
+                    showWithContainer = delegate
+                    {
+                        if (!container.Visible)
+                        {
+                            return;
+                        }
+                        container.Shown -= showWithContainer;
+                        container.VisibleChanged -= showWithContainer;
+                        if (!form.IsDisposed && form.MdiParent == container && !_pages.ContainsKey(form))
+                        {
+                            form.Visible = true;
+                        }
+                    };
+                    container.Shown += showWithContainer;
+                    container.VisibleChanged += showWithContainer;
+                }
             }
             page.Dispose();
         }
