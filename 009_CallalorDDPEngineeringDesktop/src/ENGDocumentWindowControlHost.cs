@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Callalor.DDP.DesktopFoundationLayer.DescriptionsImplementation;
 using Callalor.DDP.DesktopObjects.HostedControls;
 using Callalor.DDP.DesktopObjects.Windows;
 using Callalor.DDP.EngineeringDesktop.WindowsImplementation;
@@ -87,7 +88,14 @@ namespace Callalor.DDP.EngineeringDesktop
 			}
 			try
 			{
-				return description.CreateControl();
+				Control control = description.CreateControl();
+				// A web page navigates to its URI once its browser exists (as in DFLControlHost).
+				DFLHostedURIDescription uriDescription = description as DFLHostedURIDescription;
+				if (uriDescription != null)
+				{
+					uriDescription.Refresh();
+				}
+				return control;
 			}
 			catch (Exception exception)
 			{
