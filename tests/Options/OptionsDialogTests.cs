@@ -144,6 +144,53 @@ namespace Callalor.DDP.Tests.Options
         }
 
         [Fact]
+        public void InTheModalDialogOkAppliesAChangeAndCancelDiscardsOneWithoutAsking()
+        {
+            using (OptionsDesktop desktop = new OptionsDesktop())
+            {
+                Assert.Equal(0, ShowChangeAndClick(desktop, "_btnOK"));
+                Assert.Equal("True", OptionsDesktop.Saved(desktop.Persistence.RestoreXMLInfo("A2338A1A-720B-4ebc-BF1A-DFD4F2F2A818"), "ShowShortCutKeysInToolTips"));
+
+                Assert.Equal(0, ShowChangeAndClick(desktop, "_btnCancel"));
+                Assert.Equal("True", OptionsDesktop.Saved(desktop.Persistence.RestoreXMLInfo("A2338A1A-720B-4ebc-BF1A-DFD4F2F2A818"), "ShowShortCutKeysInToolTips"));
+            }
+        }
+
+        /// <summary>
+        /// Shows the dialog modal, as the Options action does; once it is up, the shortcut keys
+        /// setting is switched and the button clicked. Returns how many questions were asked (each
+        /// answered Yes).
+        /// </summary>
+        private static int ShowChangeAndClick(OptionsDesktop desktop, string button)
+        {
+            int questions = 0;
+            bool clicked = false;
+            Timer driver = new Timer { Interval = 50 };
+            driver.Tick += (s, e) =>
+            {
+                OptionDialogForm dialog = Application.OpenForms.OfType<OptionDialogForm>().FirstOrDefault(f => f.Visible);
+                Form question = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !(f is OptionDialogForm));
+                if (question != null)
+                {
+                    questions++;
+                    question.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+                }
+                else if (dialog != null && !clicked)
+                {
+                    clicked = true;
+                    CheckBox keys = OptionsDesktop.Find<CheckBox>(dialog, "showShortCutKeys");
+                    keys.Checked = !keys.Checked;
+                    // Clicked after this tick, so that the timer ticks on while a question is open.
+                    dialog.BeginInvoke(new MethodInvoker(OptionsDesktop.Find<Button>(dialog, button).PerformClick));
+                }
+            };
+            driver.Start();
+            desktop.Manager.ShowDialog();
+            driver.Dispose();
+            return questions;
+        }
+
+        [Fact]
         public void ApplyIsEnabledOnlyWhileAPageDiffersFromWhatWasSaved()
         {
             using (OptionsDesktop desktop = new OptionsDesktop())

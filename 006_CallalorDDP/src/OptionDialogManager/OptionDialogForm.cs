@@ -39,6 +39,10 @@ namespace Callalor.DDP.OptionDialogManager
     public OptionDialogForm()
     {
       this.InitializeComponent();
+      // Mono closes a modal form as soon as a button sets its DialogResult, before the button's
+      // Click handler runs; OK and Cancel close the dialog from their handlers instead.
+      this._btnOK.DialogResult = DialogResult.None;
+      this._btnCancel.DialogResult = DialogResult.None;
       this.Icon = null;
       this._btnApply.Click += new EventHandler(this.BtnApply_Click);
       this._btnOK.Click += new EventHandler(this.BtnOK_Click);
@@ -519,12 +523,10 @@ namespace Callalor.DDP.OptionDialogManager
 
     private void BtnCancel_Click(object sender, EventArgs e)
     {
-      //-- Flag to prompt the user if he should save settings
-      //   on exit.
-      DialogResult = DialogResult.Cancel;
       // Suppresses the unsaved-changes prompt in Closing. Escape reaches here too, because this
-      // button is the CancelButton.
+      // button is the CancelButton. Set first: under Mono, setting DialogResult raises Closing.
       _procesCancelButton = true;
+      DialogResult = DialogResult.Cancel;
 
       Close();
     }
