@@ -109,9 +109,18 @@ namespace Callalor.DDP.Tests.WindowList
                     Assert.Equal(Color.Red.ToArgb(), buttons[2].BackColor.ToArgb());
                     Assert.True(buttons[1].Font.Bold);
                     Assert.Equal(12f, buttons[1].Font.SizeInPoints);
-                    string shown = (string)typeof(WindowListCtrlButton).GetField("text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(buttons[2]);
-                    Assert.StartsWith("W", shown);
-                    Assert.EndsWith("...", shown);
+                    // EllipseEnd: the title, or the longest start of it with "..." that fits the
+                    // button in its own font (whichever font this machine has for it), or "...".
+                    string expected = "Web Page";
+                    for (int keep = expected.Length - 1; keep > 0 && !FitsButton(expected, buttons[2]); keep--)
+                    {
+                        expected = "Web Page".Substring(0, keep) + "...";
+                    }
+                    if (!FitsButton(expected, buttons[2]))
+                    {
+                        expected = "...";
+                    }
+                    Assert.Equal(expected, ShownText(buttons[2]));
                     form.Close();
                 }
 
@@ -139,6 +148,44 @@ namespace Callalor.DDP.Tests.WindowList
                 Assert.Contains("window list", failure.Message);
                 Assert.IsType<FormatException>(failure.InnerException);
             });
+        }
+
+        [Fact]
+        public void TheToolWindowShowsItsButtonsLaidOutForTheWidthItComesUpWith()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                WindowListControl list = ListOf(frame);
+                DesktopRunner.Find<ENGDocumentWindow>(frame, "Web").Opened = true;
+                DesktopRunner.Pump();
+                // Hidden since the start, the tool window missed the frame's later widths. Mono's
+                // window hands a size it had before the layout back late, and those late sizes
+                // can stay: the list must come up with its laid-out width and keep it.
+                List<int> widths = new List<int>();
+                list.VisibleChanged += delegate { if (list.Visible) widths.Add(list.Width); };
+                list.SizeChanged += delegate { if (list.Visible) widths.Add(list.Width); };
+                DesktopRunner.Find<ENGToolWindow>(frame, "WindowList").Visible = true;
+                DesktopRunner.Pump();
+                Assert.NotEmpty(widths);
+                Assert.All(widths, delegate(int width) { Assert.Equal(list.Width, width); });
+                Assert.Equal(new[] { "Start Page", "Notes", "Web Page" }, Titles(list));
+                foreach (Button button in Buttons(list))
+                {
+                    Assert.True(FitsButton(ShownText(button), button), ShownText(button) + " does not fit " + button.Width);
+                }
+            });
+        }
+
+        /// <summary>Whether the text fits the button as the list measures it (8 pixels of padding).</summary>
+        private static bool FitsButton(string text, Button button)
+        {
+            return TextRenderer.MeasureText(text, button.Font, Size.Empty, TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine).Width <= button.Width - 8;
+        }
+
+        /// <summary>The text a button draws.</summary>
+        private static string ShownText(Button button)
+        {
+            return (string)typeof(WindowListCtrlButton).GetField("text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
         }
 
         private static WindowListControl ListOf(ENGFrameWindow frame)

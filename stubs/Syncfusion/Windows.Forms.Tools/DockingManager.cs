@@ -916,6 +916,34 @@ namespace Syncfusion.Windows.Forms.Tools
                 {
                     anyVisible |= info.Visible;
                 }
+                if (anyVisible && !Visible && Parent != null && Parent.Visible)
+                {
+                    // Mono: a hidden panel is not laid out, and when it is shown its window reports the
+                    // size it had while hidden once more, after the layout; the late sizes can stay
+                    // with the panels inside. So it first gets the length along its edge that the
+                    // layout gives it: what the visible controls docked before it leave.
+                    Rectangle area = Parent.DisplayRectangle;
+                    for (int i = Parent.Controls.Count - 1; i > Parent.Controls.GetChildIndex(this); i--)
+                    {
+                        Control docked = Parent.Controls[i];
+                        if (docked.Visible && (docked.Dock == DockStyle.Left || docked.Dock == DockStyle.Right))
+                        {
+                            area.Width -= docked.Width;
+                        }
+                        else if (docked.Visible && (docked.Dock == DockStyle.Top || docked.Dock == DockStyle.Bottom))
+                        {
+                            area.Height -= docked.Height;
+                        }
+                    }
+                    if (IsHorizontalEdge)
+                    {
+                        Width = _splitter.Width = area.Width;
+                    }
+                    else
+                    {
+                        Height = _splitter.Height = area.Height;
+                    }
+                }
                 Visible = anyVisible;
                 _splitter.Visible = anyVisible;
                 Relayout();
