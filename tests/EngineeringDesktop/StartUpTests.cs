@@ -51,11 +51,13 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 		{
 			using (new TemporaryUserFolder())
 			{
-				Run(setFrameSettings);
+				List<string> written = Run(setFrameSettings);
 
 				List<string> seen = Run(DesktopCheck.ReadFrameSettings);
 
-				Assert.Equal(new[] { "Normal {X=40,Y=30,Width=700,Height=500} SimpleMDI", "closed" }, seen);
+				// What the frame got when it was set: a small screen may change the set bounds.
+				Assert.Matches(@"^Normal \{X=-?\d+,Y=-?\d+,Width=\d+,Height=\d+\} SimpleMDI$", written[0]);
+				Assert.Equal(written, seen);
 			}
 		}
 
@@ -220,6 +222,8 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 					frame.WindowState = FormWindowState.Normal;
 					frame.Bounds = new Rectangle(40, 30, 700, 500);
 					documentWindowManager.MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
+					// What the frame got: a small screen may change the set bounds.
+					_seen.Add(frame.WindowState + " " + frame.Bounds + " " + documentWindowManager.MDIStyle);
 					frame.FullScreen = check == DesktopCheck.SetFrameSettingsInFullScreen;
 					break;
 				case DesktopCheck.ReadFrameSettings:

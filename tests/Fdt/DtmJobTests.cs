@@ -37,7 +37,7 @@ namespace OEMFDTContainer.Tests
             {
                 TreeNode node = host.Node("DP Master Card");
                 FdtHost.Item(host.MenuOf(node), "Upload parameters").PerformClick();
-                FdtHost.PumpUntil(delegate { return node.Text.Contains("%)"); }, 2000);
+                Assert.True(FdtHost.PumpUntil(delegate { return node.Text.Contains("%)"); }, 60000), "no progress shown");
                 Assert.Matches(@"^DP Master Card - M1 \(\d+%\)$", node.Text);
                 ContextMenu busyMenu = host.MenuOf(node);
                 Assert.False(FdtHost.Item(busyMenu, "Remove").Enabled);
@@ -55,7 +55,7 @@ namespace OEMFDTContainer.Tests
             {
                 TreeNode node = host.Node("DP Master Card");
                 FdtHost.Item(host.MenuOf(node), "Download parameters").PerformClick();
-                FdtHost.PumpUntil(delegate { return host.Project.DTMs["DTM1"].DTMState != DTMStateEnum.Busy; }, 6000);
+                Assert.True(FdtHost.PumpUntil(delegate { return host.Project.DTMs["DTM1"].DTMState != DTMStateEnum.Busy; }, 120000), "the download did not end");
                 Assert.Equal("DP Master Card - M1", node.Text);
                 Assert.Equal(DTMStateEnum.Offline, host.Project.DTMs["DTM1"].DTMState);
             }

@@ -119,7 +119,8 @@ namespace OEMFDTContainer.Tests
                 Application.DoEvents();
         }
 
-        public static void PumpUntil(Func<bool> condition, int milliseconds)
+        /// <summary>Processes window messages until the condition holds or the time is up; whether it holds.</summary>
+        public static bool PumpUntil(Func<bool> condition, int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
             while (!condition() && DateTime.Now < end)
@@ -127,6 +128,7 @@ namespace OEMFDTContainer.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
+            return condition();
         }
 
         public void Dispose()

@@ -136,7 +136,7 @@ namespace OEMFDTContainer.Tests
                 host.Tree.SelectedNode = node;
                 typeof(TreeView).GetMethod("OnAfterLabelEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(host.Tree, new object[] { new NodeLabelEditEventArgs(node, "M2") });
-                FdtHost.PumpUntil(delegate { return node.Text.EndsWith("*"); }, 2000);
+                Assert.True(FdtHost.PumpUntil(delegate { return node.Text.EndsWith("*"); }, 60000), "the node was not marked changed");
                 Assert.Equal("M2", host.Project.DTMs["DTM1"].TAG);
                 Assert.Equal("DP Master Card - M2*", node.Text);
             }

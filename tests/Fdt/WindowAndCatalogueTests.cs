@@ -1,4 +1,6 @@
 using System.Globalization;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using OEMFDTContainer.Controls;
 using OEMFDTContainer.Runtime;
@@ -108,14 +110,26 @@ namespace OEMFDTContainer.Tests
                 Assert.Equal("Communication", control.m_treeSelection.Nodes[0].Text);
                 Assert.Equal("DP Master Card", control.m_listViewDeviceType.Items[0].Text);
 
+                // The stand-in's update ends by itself after about 1.5 s: it is held at its first
+                // step with progress until the test has seen that step in the bar.
+                ManualResetEvent hold = new ManualResetEvent(false);
+                IDTMCatalog catalog = (IDTMCatalog)typeof(DTMCatalogForm).GetField("m_dtmCatalog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                catalog.Events.Progress += delegate(object sender, ProgressEventArgs args) { if (args.Progress > 0) hold.WaitOne(); };
                 Button update = FindButton(form, "Update");
                 update.PerformClick();
                 ProgressBar progress = null;
                 foreach (Control child in form.Controls)
                     progress = child as ProgressBar ?? progress;
-                FdtHost.PumpUntil(delegate { return progress.Value > 0; }, 3000);
-                Assert.True(progress.Visible);
-                Assert.True(form.ClientRectangle.Contains(progress.Bounds), progress.Bounds + " outside " + form.ClientRectangle);
+                try
+                {
+                    Assert.True(FdtHost.PumpUntil(delegate { return progress.Value > 0; }, 60000), "no progress shown");
+                    Assert.True(progress.Visible);
+                    Assert.True(form.ClientRectangle.Contains(progress.Bounds), progress.Bounds + " outside " + form.ClientRectangle);
+                }
+                finally
+                {
+                    hold.Set();
+                }
                 FindButton(form, "Stop").PerformClick();
                 Assert.False(progress.Visible);
                 Assert.True(update.Enabled);
