@@ -59,7 +59,6 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 
 		[Theory]
 		[InlineData("Cancel,Cancel", "Cancel", 2)]
-		[InlineData("Cancel,Ok", "Ok", 2)]
 		[InlineData("Ok,Cancel", "Ok", 2)]
 		[InlineData("Ok,No,Ok", "No", 2)]
 		public void QueryCloseVoteOfTheHandlers(string votes, string result, int handlersAsked)

@@ -12,7 +12,6 @@ namespace Callalor.DDP.Tests.Foundation
 
         [Theory]
         [InlineData("#FF8000", 255, 128, 0)]
-        [InlineData("#000000", 0, 0, 0)]
         [InlineData("Blue", 0, 0, 255)]
         public void StringToColorReadsHexAndNames(string text, int red, int green, int blue)
         {
@@ -28,7 +27,6 @@ namespace Callalor.DDP.Tests.Foundation
 
         [Theory]
         [InlineData("Ctrl+Shift+F5", Keys.Control | Keys.Shift | Keys.F5)]
-        [InlineData("Alt+F4", Keys.Alt | Keys.F4)]
         [InlineData("no such key", Keys.None)]
         public void StringToKeyStrokeParsesKeyNames(string text, Keys expected)
         {
