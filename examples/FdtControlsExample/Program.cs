@@ -79,7 +79,5 @@ namespace FdtControlsExample
         public IDBAdapter Database { get { return null; } }
         public IEnvironmentGui EnvironmentGui { get { return null; } }
         public IEnvironmentCommChannels EnvironmentCommChannels { get { return m_commChannels; } }
-        public IMultiUserEnvironment MultiUserEnvironment { get { return null; } }
-        public IDTMCallbackInterceptor CallbackInterceptor { get { return null; } }
     }
 }

@@ -37,13 +37,6 @@ namespace OEMFDTContainer.Runtime
             if (handler != null)
                 handler(sender, args);
         }
-
-        internal void RaiseChanged(object sender)
-        {
-            DTMCatalogChangedEventHandler handler = Changed;
-            if (handler != null)
-                handler(sender);
-        }
     }
 
     /// <summary>

@@ -103,13 +103,6 @@ namespace OEMFDTContainer.Runtime
         public event DTMProgressEventHandler DTMProgress;
         public event DTMStateChangedEventHandler DTMStateChanged;
 
-        internal void RaiseDTMChanged(object sender, string dtmId)
-        {
-            DTMChangedEventHandler handler = DTMChanged;
-            if (handler != null)
-                handler(sender, dtmId);
-        }
-
         internal void RaiseDTMParameterChanged(object sender, string dtmId)
         {
             DTMParameterChangedEventHandler handler = DTMParameterChanged;

@@ -58,7 +58,6 @@ namespace System.Management
 
         internal ManagementObjectCollection(List<ManagementObject> objects) { _objects = objects; }
 
-        public int Count { get { return _objects.Count; } }
         public IEnumerator GetEnumerator() { return _objects.GetEnumerator(); }
         public void Dispose() { }
     }
@@ -69,15 +68,6 @@ namespace System.Management
         private readonly PropertyDataCollection _properties = new PropertyDataCollection();
 
         public PropertyDataCollection Properties { get { return _properties; } }
-
-        public object this[string propertyName]
-        {
-            get
-            {
-                PropertyData data = _properties.Cast<PropertyData>().FirstOrDefault(p => p.Name == propertyName);
-                return data == null ? null : data.Value;
-            }
-        }
 
         internal ManagementObject Add(string name, object value)
         {
@@ -91,7 +81,6 @@ namespace System.Management
     {
         private readonly List<PropertyData> _items = new List<PropertyData>();
 
-        public int Count { get { return _items.Count; } }
         public IEnumerator GetEnumerator() { return _items.GetEnumerator(); }
         internal void Add(PropertyData data) { _items.Add(data); }
     }

@@ -12,8 +12,6 @@ namespace OEMFDTContainer.Runtime.Callbacks
         IEnvironmentGui EnvironmentGui { get; }
         /// <summary>Null when the environment offers no communication channels of its own.</summary>
         IEnvironmentCommChannels EnvironmentCommChannels { get; }
-        IMultiUserEnvironment MultiUserEnvironment { get; }
-        IDTMCallbackInterceptor CallbackInterceptor { get; }
     }
 
     /// <summary>
@@ -42,8 +40,6 @@ namespace OEMFDTContainer.Runtime.Callbacks
     /// </summary>
     public interface IMultiUserEnvironment
     {
-        /// <summary>True when the user wants the DTM restarted.</summary>
-        bool DTMDataSynchronizationFailed(string dtmID);
     }
 
     /// <summary>

@@ -6,11 +6,5 @@ namespace OEMFDTContainer.Runtime.Diagnostic
     /// </summary>
     public class CommunicationError
     {
-        public CommunicationError(string message)
-        {
-            Message = message;
-        }
-
-        public string Message { get; private set; }
     }
 }

@@ -9,16 +9,11 @@ using System.Xml;
 namespace Syncfusion.Runtime.Serialization
 {
     /// <summary>
-    /// Where an AppStateSerializer keeps its data. Only XMLFile is backed by a file; the other
-    /// modes keep the values in memory.
+    /// Where an AppStateSerializer keeps its data: an XML file.
     /// </summary>
     public enum SerializeMode
     {
-        IsolatedStorage,
-        XMLFile,
-        XMLFmtStream,
-        BinaryFile,
-        BinaryFmtStream
+        XMLFile
     }
 
     /// <summary>
@@ -27,37 +22,19 @@ namespace Syncfusion.Runtime.Serialization
     /// </summary>
     public class AppStateSerializer
     {
-        private readonly SerializeMode _mode;
         private readonly string _path;
         private readonly Dictionary<string, string> _values = new Dictionary<string, string>();
 
         /// <summary>
-        /// Creates the serializer; in XMLFile mode an existing file at persistPath is read at once.
+        /// Creates the serializer; an existing file at persistPath is read at once.
         /// </summary>
         public AppStateSerializer(SerializeMode mode, object persistPath)
         {
-            _mode = mode;
             _path = persistPath as string;
-            if (_mode == SerializeMode.XMLFile && !string.IsNullOrEmpty(_path) && File.Exists(_path))
+            if (!string.IsNullOrEmpty(_path) && File.Exists(_path))
             {
                 Load();
             }
-        }
-
-        public SerializeMode SerializationMode
-        {
-            get { return _mode; }
-        }
-
-        public object SerializationPath
-        {
-            get { return _path; }
-        }
-
-        /// <summary>Keys currently held.</summary>
-        public ICollection<string> Keys
-        {
-            get { return _values.Keys; }
         }
 
         /// <summary>Stores a value under key; null removes the key.</summary>
@@ -84,10 +61,10 @@ namespace Syncfusion.Runtime.Serialization
             _values.Clear();
         }
 
-        /// <summary>Writes the values to the file (XMLFile mode).</summary>
+        /// <summary>Writes the values to the file.</summary>
         public void PersistNow()
         {
-            if (_mode != SerializeMode.XMLFile || string.IsNullOrEmpty(_path))
+            if (string.IsNullOrEmpty(_path))
             {
                 return;
             }
@@ -110,12 +87,6 @@ namespace Syncfusion.Runtime.Serialization
                 }
                 writer.WriteEndElement();
             }
-        }
-
-        /// <summary>Same as PersistNow.</summary>
-        public void FlushSerializer()
-        {
-            PersistNow();
         }
 
         private void Load()

@@ -115,12 +115,6 @@ namespace Syncfusion.Windows.Forms.Tools
             }
         }
 
-        /// <summary>The docked control that holds the focus last; null if none.</summary>
-        public Control ActiveControl
-        {
-            get { return _activeControl; }
-        }
-
         public event EventHandler<DockStateChangeEventArgs> DockStateChanged;
         public event EventHandler<DockVisibilityChangedEventArgs> DockVisibilityChanged;
         public event EventHandler<DockActivationChangedEventArgs> DockControlActivated;
@@ -337,17 +331,6 @@ namespace Syncfusion.Windows.Forms.Tools
             return info == null ? DockingStyle.None : info.Style;
         }
 
-        /// <summary>Screen bounds of the floating window of the control; empty if it is docked.</summary>
-        public Rectangle GetFloatingBounds(Control control)
-        {
-            DockInfo info = Find(control);
-            if (info == null || !info.Floating)
-            {
-                return Rectangle.Empty;
-            }
-            return info.FloatForm.Visible ? info.FloatForm.Bounds : info.FloatRect;
-        }
-
         /// <summary>The floating tool window of the control; null if it is docked.</summary>
         public Form GetFloatingForm(Control control)
         {
@@ -364,12 +347,6 @@ namespace Syncfusion.Windows.Forms.Tools
                 info.Label = label ?? string.Empty;
                 info.UpdateCaption();
             }
-        }
-
-        public string GetDockLabel(Control control)
-        {
-            DockInfo info = Find(control);
-            return info == null ? string.Empty : info.Label;
         }
 
         /// <summary>Shows the control and gives it the focus.</summary>

@@ -11,31 +11,18 @@ namespace Syncfusion.Windows.Forms.Tools
     }
 
     /// <summary>
-    /// Controller of the host form of a docking manager. While the host form moves or resizes
-    /// (between WindowPosChangedStart and WindowPosChangedFinish) the floating windows are not
-    /// rearranged.
+    /// Controller of the host form of a docking manager. The frame tells it when the host form
+    /// starts and finishes moving or resizing; the floating windows of this docking manager do not
+    /// follow the host form, so there is nothing to hold back meanwhile.
     /// </summary>
     public class MainFormController
     {
-        private int _positionChanging;
-
-        /// <summary>True between WindowPosChangedStart and the matching WindowPosChangedFinish.</summary>
-        public bool IsPositionChanging
-        {
-            get { return _positionChanging > 0; }
-        }
-
         public void WindowPosChangedStart()
         {
-            _positionChanging++;
         }
 
         public void WindowPosChangedFinish()
         {
-            if (_positionChanging > 0)
-            {
-                _positionChanging--;
-            }
         }
     }
 }

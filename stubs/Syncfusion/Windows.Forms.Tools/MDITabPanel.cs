@@ -135,25 +135,6 @@ namespace Syncfusion.Windows.Forms.Tools
             Invalidate();
         }
 
-        /// <summary>Bounds of the tab of each page in the strip.</summary>
-        internal Rectangle GetTabBounds(int index)
-        {
-            using (Graphics graphics = CreateGraphics())
-            {
-                int x = 2;
-                for (int i = 0; i < _tabPages.Count; i++)
-                {
-                    int width = TabWidth(graphics, _tabPages[i]);
-                    if (i == index)
-                    {
-                        return new Rectangle(x, 2, width, StripHeight - 2);
-                    }
-                    x += width;
-                }
-            }
-            return Rectangle.Empty;
-        }
-
         private int TabWidth(Graphics graphics, TabPageAdv page)
         {
             Font font = page == _selectedTab ? BoldFont : Font;

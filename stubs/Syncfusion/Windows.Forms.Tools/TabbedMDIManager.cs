@@ -54,12 +54,6 @@ namespace Syncfusion.Windows.Forms.Tools
         /// <summary>Kept for compatibility; tabs are drawn with text only.</summary>
         public bool UseIconsInTabs { get; set; }
 
-        /// <summary>The container this manager is attached to; null when detached.</summary>
-        public Form MdiParent
-        {
-            get { return _mdiContainer; }
-        }
-
         /// <summary>The tab groups in display order; empty when detached.</summary>
         public TabHost[] TabGroupHosts
         {

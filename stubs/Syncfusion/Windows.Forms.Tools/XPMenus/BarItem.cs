@@ -12,7 +12,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
     {
         private string _text = string.Empty;
         private bool _visible = true;
-        private bool _enabled = true;
 
         public BarItem()
         {
@@ -37,17 +36,8 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             set { _visible = value; }
         }
 
-        public bool Enabled
-        {
-            get { return _enabled; }
-            set { _enabled = value; }
-        }
-
         /// <summary>A separator line is drawn above the item.</summary>
         public bool BeginGroup { get; set; }
-
-        /// <summary>Free data of the owner.</summary>
-        public object Tag { get; set; }
 
         public event EventHandler Click;
 
@@ -65,7 +55,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
         internal MenuItem CreateMenuItem()
         {
             MenuItem menuItem = new MenuItem(_text);
-            menuItem.Enabled = _enabled;
             menuItem.Click += delegate { PerformClick(); };
             return menuItem;
         }

@@ -73,11 +73,6 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             return _list.Add(item);
         }
 
-        public void Clear()
-        {
-            _list.Clear();
-        }
-
         public IEnumerator GetEnumerator()
         {
             return _list.GetEnumerator();
