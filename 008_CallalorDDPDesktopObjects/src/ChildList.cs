@@ -47,11 +47,6 @@ namespace Callalor.DDP.DesktopObjects
             return _children.Contains(child);
         }
 
-        public int IndexOf(DesktopObject child)
-        {
-            return _children.IndexOf(child);
-        }
-
         /// <summary>
         /// Returns the first child with this name (ordinal comparison), or null; a null name finds
         /// nothing.

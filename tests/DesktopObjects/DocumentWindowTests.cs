@@ -65,7 +65,6 @@ namespace Callalor.DDP.Tests.DesktopObjects
                 {
                     asked++;
                     Assert.Same(window, sender);
-                    Assert.False(e.Shutdown);
                     e.CancelClose = veto;
                 };
 

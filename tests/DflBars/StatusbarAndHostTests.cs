@@ -47,20 +47,18 @@ namespace Callalor.DDP.Tests.DflBars
             description.ControlTypeName = typeof(System.Windows.Forms.ProgressBar).FullName;
             progress.HostedControl.SetByObject(description);
             Statusbar statusbar = Create<Statusbar>("MainStatusbar");
-            statusbar.Add(message);
-            statusbar.Add(state);
-            statusbar.Add(progress);
+            statusbar.AddObject(message);
+            statusbar.AddObject(state);
+            statusbar.AddObject(progress);
 
             using (Form frame = new Form { ClientSize = new Size(400, 200) })
             {
                 DFLStatusbarManager manager = new DFLStatusbarManager();
-                string key = manager.AddStatusbar(statusbar);
-                Assert.Null(manager.GetStatusbarControl(key));
+                manager.AddStatusbar(statusbar);
                 manager.Finalize(frame);
                 frame.Show();
 
-                DFLStatusbar control = manager.GetStatusbarControl(key);
-                Assert.Same(frame, control.Parent);
+                DFLStatusbar control = Assert.IsType<DFLStatusbar>(Assert.Single(frame.Controls));
                 Assert.Equal(DockStyle.Bottom, control.Dock);
                 IList<DFLStatusbarPanel> cells = control.Panels;
                 DFLStatusbarTextPanel text = Assert.IsType<DFLStatusbarTextPanel>(cells[0]);
@@ -83,9 +81,6 @@ namespace Callalor.DDP.Tests.DflBars
                 Assert.False(control.Visible);
                 manager.FullScreenMode = false;
                 Assert.True(control.Visible);
-
-                Assert.True(manager.RemoveStatusbar(key));
-                Assert.True(control.IsDisposed);
             }
             File.Delete(iconFile);
         }

@@ -42,12 +42,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
             CreateFields();
         }
 
-        protected internal Action(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-            CreateFields();
-        }
-
         private void CreateFields()
         {
             _text = new ResourceString(this, "Text");

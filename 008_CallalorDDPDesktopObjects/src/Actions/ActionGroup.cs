@@ -30,11 +30,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
         {
         }
 
-        protected internal ActionGroup(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties
@@ -52,14 +47,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
         public int Count
         {
             get { return _items.Count; }
-        }
-
-        /// <summary>
-        /// An Action, ActionGroup or ActionReference.
-        /// </summary>
-        public DesktopObject this[int index]
-        {
-            get { return _items[index]; }
         }
 
         public DesktopObject this[string name]
@@ -91,20 +78,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
             if (IsCreated)
                 new CreateVisitor(FailureHandler).Visit(item);
             NotifyParent(item);
-        }
-
-        /// <summary>
-        /// Takes the item out of the group (destroying it when it is created).
-        /// </summary>
-        public bool Remove(DesktopObject item)
-        {
-            if (item == null || !_items.Contains(item))
-                return false;
-            if (item.IsCreated)
-                new DestroyVisitor().Visit(item);
-            item.SetParent(null);
-            NotifyParent(item);
-            return true;
         }
 
         public IEnumerator GetEnumerator()

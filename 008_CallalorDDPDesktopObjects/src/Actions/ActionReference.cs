@@ -23,11 +23,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
         {
         }
 
-        protected internal ActionReference(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties

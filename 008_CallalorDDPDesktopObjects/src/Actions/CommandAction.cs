@@ -21,11 +21,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
         {
         }
 
-        protected internal CommandAction(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region OnEvents

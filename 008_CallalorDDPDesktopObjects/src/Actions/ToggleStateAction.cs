@@ -27,11 +27,6 @@ namespace Callalor.DDP.DesktopObjects.Actions
         {
         }
 
-        protected internal ToggleStateAction(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties

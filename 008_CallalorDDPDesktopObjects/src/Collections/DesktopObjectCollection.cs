@@ -91,28 +91,6 @@ namespace Callalor.DDP.DesktopObjects.Collections
             NotifyParent(newObject);
         }
 
-        /// <summary>
-        /// Destroys the object when it is created and takes it out of the collection.
-        /// </summary>
-        public bool RemoveObject(DesktopObject oldObject)
-        {
-            if (oldObject == null || !_items.Contains(oldObject))
-                return false;
-            if (oldObject.IsCreated)
-            {
-                DestroyVisitor destroyer = new DestroyVisitor();
-                destroyer.Visit(oldObject);
-            }
-            oldObject.SetParent(null);
-            NotifyParent(oldObject);
-            return true;
-        }
-
-        public bool Contains(DesktopObject desktopObject)
-        {
-            return _items.Contains(desktopObject);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return _items.ToArray().GetEnumerator();

@@ -121,16 +121,6 @@ namespace Callalor.DDP.DesktopObjects.DesktopObjectPools
         }
 
         /// <summary>
-        /// Writes the pool as a <c>DesktopObjectPool</c> element.
-        /// </summary>
-        public void Save(XmlWriter writer)
-        {
-            writer.WriteStartElement(GetXmlElement());
-            WriteProperties(writer);
-            writer.WriteEndElement();
-        }
-
-        /// <summary>
         /// Lets every object of the tree react to a new UI culture (resource items raise
         /// ResourceItemChanged).
         /// </summary>

@@ -13,7 +13,6 @@ namespace Callalor.DDP.DesktopObjects.Exceptions
 		public DeserializeDesktopObjectException(Exception innerException, string objectName, string objectType, string guid, string name)
 			: base("DeserializeDesktopObjectException", innerException)
 		{
-			_objectName = objectName;
 			_objectType = objectType;
 			_guid = guid;
 			_name = name;
@@ -34,20 +33,9 @@ namespace Callalor.DDP.DesktopObjects.Exceptions
 
 		#region Properties
 
-		private readonly string _objectName;
 		private readonly string _objectType;
 		private readonly string _guid;
 		private readonly string _name;
-
-		public string ObjectType
-		{
-			get { return _objectType; }
-		}
-
-		public string ObjectName
-		{
-			get { return _objectName; }
-		}
 
 		#endregion
 	}

@@ -14,7 +14,6 @@ namespace Callalor.DDP.DesktopObjects.Exceptions
 			: base("DuplicateGUIDException", innerException)
 		{
 			_guid = guid;
-			_existingObject = existingObject;
 			_newObject = newObject;
 			FormatException();
 		}
@@ -34,23 +33,7 @@ namespace Callalor.DDP.DesktopObjects.Exceptions
 		#region Properties
 
 		private readonly string _guid;
-		private readonly object _existingObject;
 		private readonly DesktopObject _newObject;
-
-		public string DuplicateGUID
-		{
-			get { return _guid; }
-		}
-
-		public object ExistingObject
-		{
-			get { return _existingObject; }
-		}
-
-		public DesktopObject NewObject
-		{
-			get { return _newObject; }
-		}
 
 		#endregion
 	}

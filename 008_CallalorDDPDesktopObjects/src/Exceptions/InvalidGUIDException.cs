@@ -33,11 +33,6 @@ namespace Callalor.DDP.DesktopObjects.Exceptions
 
 		private readonly string _guid;
 
-		public string InvalidGUID
-		{
-			get { return _guid; }
-		}
-
 		#endregion
 	}
 }

@@ -45,11 +45,6 @@ namespace Callalor.DDP.DesktopObjects.HostedControls
         {
         }
 
-        protected internal HostedControlDescription(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Methods

@@ -30,11 +30,6 @@ namespace Callalor.DDP.DesktopObjects.Resources
         {
         }
 
-        protected internal AssemblyResourceDescription(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties

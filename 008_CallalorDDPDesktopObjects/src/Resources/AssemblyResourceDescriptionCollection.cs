@@ -25,16 +25,6 @@ namespace Callalor.DDP.DesktopObjects.Resources
 
         #region Indexer and operations
 
-        public new AssemblyResourceDescription this[int index]
-        {
-            get { return (AssemblyResourceDescription)base[index]; }
-        }
-
-        public new AssemblyResourceDescription this[string key]
-        {
-            get { return (AssemblyResourceDescription)base[key]; }
-        }
-
         public void Add(AssemblyResourceDescription description)
         {
             AddObject(description);

@@ -20,11 +20,6 @@ namespace Callalor.DDP.DesktopObjects.Resources
         {
         }
 
-        protected internal ResourceStringList(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties

@@ -28,25 +28,6 @@ namespace Callalor.DDP.DesktopObjects.Statusbar
 
         #endregion
 
-        #region Indexer and operations
-
-        public new StatusbarPanel this[int index]
-        {
-            get { return (StatusbarPanel)base[index]; }
-        }
-
-        public new StatusbarPanel this[string key]
-        {
-            get { return (StatusbarPanel)base[key]; }
-        }
-
-        public void Add(StatusbarPanel panel)
-        {
-            AddObject(panel);
-        }
-
-        #endregion
-
         #region XMLSerializer
 
         /// <summary>

@@ -29,11 +29,6 @@ namespace Callalor.DDP.DesktopObjects.Windows
         {
         }
 
-        protected internal ModalForm(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties

@@ -9,7 +9,6 @@ namespace Callalor.DDP.DesktopObjects.Windows
     {
         #region Member Fields
 
-        private readonly bool _shutdown;
         private bool _cancelClose;
 
         #endregion
@@ -18,20 +17,11 @@ namespace Callalor.DDP.DesktopObjects.Windows
 
         public QueryCloseDocumentWindowEventArgs(bool shutdown)
         {
-            _shutdown = shutdown;
         }
 
         #endregion
 
         #region Properties
-
-        /// <summary>
-        /// True when the window closes because the desktop shuts down.
-        /// </summary>
-        public bool Shutdown
-        {
-            get { return _shutdown; }
-        }
 
         public bool CancelClose
         {

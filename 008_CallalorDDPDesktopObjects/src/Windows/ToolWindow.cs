@@ -31,11 +31,6 @@ namespace Callalor.DDP.DesktopObjects.Windows
         {
         }
 
-        protected internal ToolWindow(DesktopObject parent, string name)
-            : base(parent, name)
-        {
-        }
-
         #endregion
 
         #region Properties
