@@ -30,20 +30,11 @@ namespace Callalor.DDP.EngineeringDesktop
 		public ENGDockingManager(IContainer container, ResourceManager languageResources)
 			: base(container)
 		{
-			_languageResources = languageResources;
 		}
 
 		#endregion
 
 		#region Internal methods
-
-		/// <summary>
-		/// The language resources handed over by the frame window.
-		/// </summary>
-		internal ResourceManager LanguageResources
-		{
-			get{return _languageResources;}
-		}
 
 		/// <summary>
 		/// Wrapper function of base class method.
@@ -156,10 +147,6 @@ namespace Callalor.DDP.EngineeringDesktop
 			}
 		}
 
-		#endregion
-
-		#region Private fields
-		private readonly ResourceManager _languageResources;
 		#endregion
 	}
 }

@@ -1,11 +1,9 @@
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Callalor.DDP.EngineeringDesktop
 {
 	/// <summary>
-	/// Helps to read and write the placement (normal bounds and window state) of the desktop's
-	/// forms, and tells the window classes when window state changes are to be ignored.
+	/// Tells the window classes when window state changes of the desktop's forms are to be ignored.
 	/// </summary>
 	/// <remarks>
 	/// While <see cref="IgnoreWindowStateChanges"/> is set (e.g. while the tabbed MDI manager
@@ -24,21 +22,6 @@ namespace Callalor.DDP.EngineeringDesktop
 		{
 			get{return _ignoreWindowStateChanges;}
 			set{_ignoreWindowStateChanges = value;}
-		}
-
-		/// <summary>
-		/// Gives the bounds a form has in the normal (not minimized, not maximized) state.
-		/// </summary>
-		/// <param name="form">The form.</param>
-		/// <returns>The normal bounds of the form.</returns>
-		internal static Rectangle GetNormalBounds(Form form)
-		{
-			// RestoreBounds holds the normal bounds while the form is minimized or maximized.
-			if (form.WindowState != FormWindowState.Normal)
-			{
-				return form.RestoreBounds;
-			}
-			return form.Bounds;
 		}
 
 		/// <summary>

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Callalor.DDP.DesktopObjects;
 using Callalor.DDP.DesktopObjects.Actions;
 
 namespace Callalor.DDP.BarInterface
@@ -23,30 +22,14 @@ namespace Callalor.DDP.BarInterface
 		bool IsPopupMenuActive { get; }
 
 		/// <summary>
-		/// Builds a bar for every action group of style MainMenu or Toolbar among the children of
-		/// the container (e.g. a desktop-object pool).
-		/// </summary>
-		void CreateBars(DesktopObject container);
-
-		/// <summary>
 		/// Builds the menu bar or toolbar of one action group (style MainMenu or Toolbar).
 		/// </summary>
 		void CreateBar(ActionGroup actionGroup);
 
 		/// <summary>
-		/// Removes the bar of an action group.
-		/// </summary>
-		void RemoveBar(ActionGroup actionGroup);
-
-		/// <summary>
 		/// Lays out the dock sites again.
 		/// </summary>
 		void RefreshDockSites();
-
-		/// <summary>
-		/// Hides all toolbars (the menu bar stays).
-		/// </summary>
-		void HideAllToolbars();
 
 		/// <summary>
 		/// Shows the toolbars again that HideAllToolbars hid.

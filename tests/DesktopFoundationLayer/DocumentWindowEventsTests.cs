@@ -74,7 +74,7 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 					args.Close = answer;
 				};
 			}
-			DocumentWindowManagerQueryCloseEventArgs queryArgs = new DocumentWindowManagerQueryCloseEventArgs(NewWindow("doc"), false);
+			DocumentWindowManagerQueryCloseEventArgs queryArgs = new DocumentWindowManagerQueryCloseEventArgs(NewWindow("doc"));
 
 			events.OnDocumentWindowQueryClose(this, queryArgs);
 

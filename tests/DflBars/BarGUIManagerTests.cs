@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Callalor.DDP.BarImplementation.APILayer;
 using Callalor.DDP.DesktopObjects;
 using Callalor.DDP.DesktopObjects.Actions;
-using Callalor.DDP.DesktopObjects.DesktopObjectPools;
 using Callalor.DDP.DesktopObjects.Factory;
 using Callalor.DDP.DotNetBarImplementation.GUI;
 using DevComponents.DotNetBar;
@@ -63,9 +62,7 @@ namespace Callalor.DDP.Tests.DflBars
 
             using (Frame frame = new Frame())
             {
-                DesktopObjectPool pool = DesktopObjectPool.NewDesktopObjectPool();
-                pool.AddObject(mainMenu);
-                frame.Manager.CreateBars(pool);
+                frame.Manager.CreateBar(mainMenu);
 
                 Bar bar = frame.Manager.Bars["MainMenu"];
                 Assert.True(bar.MenuBar);

@@ -91,7 +91,7 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 Assert.True(frame.InFullScreenMode);
                 Assert.Equal(0, CountVisibleToolbars(frame));
                 Assert.False(properties.Active);
-                Assert.True(windowManager.FullScreenToolbar.Visible);
+                Assert.True(FullScreenToolbar(frame).Visible);
                 // A style chosen in full-screen mode belongs to the full-screen layout.
                 windowManager.MDIStyle = DocumentWindowMDIStyle.TabbedMDI;
 
@@ -100,7 +100,7 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 Assert.False(frame.InFullScreenMode);
                 Assert.Equal(toolbars, CountVisibleToolbars(frame));
                 Assert.True(properties.Active);
-                Assert.False(windowManager.FullScreenToolbar.Visible);
+                Assert.False(FullScreenToolbar(frame).Visible);
                 Assert.Equal(DocumentWindowMDIStyle.SimpleMDI, windowManager.MDIStyle);
 
                 frame.FullScreen = true;
@@ -118,7 +118,7 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 // The full-screen toolbar takes the focus when it is shown; without the focus the
                 // frame's key strokes (Shift+Alt+Enter) are not handled.
                 frame.FullScreen = true;
-                Assert.True(DesktopRunner.PumpUntil(delegate { return frame.WindowManager.FullScreenToolbar.Visible && frame.FrameHoldsFocus; }, 10000), "the frame has no focus in full screen");
+                Assert.True(DesktopRunner.PumpUntil(delegate { Form toolbar = FullScreenToolbar(frame); return toolbar != null && toolbar.Visible && frame.FrameHoldsFocus; }, 10000), "the frame has no focus in full screen");
                 frame.FullScreen = false;
                 Assert.True(DesktopRunner.PumpUntil(delegate { return frame.FrameHoldsFocus; }, 10000), "the frame has no focus after full screen");
             });
@@ -174,6 +174,14 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 }
             }
             return count;
+        }
+
+        /// <summary>
+        /// The full-screen toolbar of the frame; null before it was first shown.
+        /// </summary>
+        private static Form FullScreenToolbar(ENGFrameWindow frame)
+        {
+            return Array.Find(frame.OwnedForms, delegate(Form form) { return form.Name == "FullScreenToolbar"; });
         }
     }
 }

@@ -86,7 +86,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.DesktopApplicationManagerImplement
 					DesktopApplicationUnLoadingEventHandler handler = DesktopApplicationUnLoading;
 					if (handler != null)
 					{
-						handler(this, new DesktopApplicationUnLoadingEventArgs(desktopApplication));
+						handler(this, new DesktopApplicationUnLoadingEventArgs());
 					}
 					IDisposable disposable = desktopApplication as IDisposable;
 					if (disposable != null)

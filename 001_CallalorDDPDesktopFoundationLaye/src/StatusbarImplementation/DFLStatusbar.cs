@@ -19,7 +19,6 @@ using Callalor.DDP.DesktopObjects.Statusbar;
 		#endregion
 
 		#region Members
-		private Statusbar statusbar;
 		private readonly List<DFLStatusbarPanel> panels = new List<DFLStatusbarPanel>();
 		#endregion
 
@@ -31,14 +30,6 @@ using Callalor.DDP.DesktopObjects.Statusbar;
 		}
 
 		#region Properties
-		/// <summary>
-		/// The desktop object shown, or null.
-		/// </summary>
-		public Statusbar Statusbar
-		{
-			get { return statusbar; }
-		}
-
 		/// <summary>
 		/// The cells, in the order of the panels.
 		/// </summary>
@@ -55,7 +46,6 @@ using Callalor.DDP.DesktopObjects.Statusbar;
 		public virtual void Attach(Statusbar bar)
 		{
 			Detach();
-			statusbar = bar;
 			Name = bar.Name;
 			SuspendLayout();
 			foreach (StatusbarPanel panel in bar)
@@ -80,7 +70,6 @@ using Callalor.DDP.DesktopObjects.Statusbar;
 				cell.Dispose();
 			}
 			panels.Clear();
-			statusbar = null;
 		}
 		#endregion
 

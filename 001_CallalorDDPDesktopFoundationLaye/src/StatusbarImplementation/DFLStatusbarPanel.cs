@@ -33,14 +33,6 @@ using Callalor.DDP.DesktopObjects.Statusbar;
 
 		#region Properties
 		/// <summary>
-		/// The desktop object shown, or null.
-		/// </summary>
-		public StatusbarPanel StatusbarPanel
-		{
-			get { return statusbarPanel; }
-		}
-
-		/// <summary>
 		/// Where the content sits in the cell.
 		/// </summary>
 		public StatusbarPanelAlignment Alignment

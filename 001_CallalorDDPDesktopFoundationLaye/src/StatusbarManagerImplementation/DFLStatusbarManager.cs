@@ -106,44 +106,6 @@ using Callalor.DDP.FoundationObjects.Services;
 		}
 
 		/// <summary>
-		/// Removes a status bar and its control. False for an unknown key.
-		/// </summary>
-		public bool RemoveStatusbar(string key)
-		{
-			if (managedStatusbars.GetStatusbar(key) == null)
-				return false;
-			DFLStatusbar statusbarControl;
-			if (statusbarControls.TryGetValue(key, out statusbarControl))
-			{
-				statusbarControls.Remove(key);
-				if (statusbarControl.Parent != null)
-					statusbarControl.Parent.Controls.Remove(statusbarControl);
-				statusbarControl.Dispose();
-			}
-			managedStatusbars.Remove(key);
-			keys.Remove(key);
-			return true;
-		}
-
-		/// <summary>
-		/// The status bar of a key, or null.
-		/// </summary>
-		public Statusbar GetStatusbar(string key)
-		{
-			return managedStatusbars.GetStatusbar(key);
-		}
-
-		/// <summary>
-		/// The control showing the status bar of a key, or null before Finalize.
-		/// </summary>
-		public DFLStatusbar GetStatusbarControl(string key)
-		{
-			DFLStatusbar statusbarControl;
-			statusbarControls.TryGetValue(key, out statusbarControl);
-			return statusbarControl;
-		}
-
-		/// <summary>
 		/// Makes the controls of the status bars and places them in the status bar container of
 		/// the frame window (late, at the end of the start-up, to save start-up time).
 		/// </summary>

@@ -49,14 +49,6 @@ using Callalor.DDP.FoundationObjects.Exceptions;
 		}
 
 		/// <summary>
-		/// The description of the control shown, or null.
-		/// </summary>
-		public HostedControlDescription Description
-		{
-			get { return description; }
-		}
-
-		/// <summary>
 		/// The size the hosted control had when it was made, before it was fitted into the host
 		/// (Size.Empty when there is none).
 		/// </summary>

@@ -9,13 +9,6 @@ namespace Callalor.DDP.EngineeringDesktop.CustomiseManager
 	/// </summary>
 	public class ENGCustomiseManager
 	{
-		#region attributes
-
-		private readonly ENGFrameWindow _frameWindow;
-		private bool _initialized;
-
-		#endregion attributes
-
 		#region Instantiating
 
 		/// <summary>
@@ -24,7 +17,6 @@ namespace Callalor.DDP.EngineeringDesktop.CustomiseManager
 		/// <param name="frameWindow">The frame window whose bars are customised.</param>
 		public ENGCustomiseManager(ENGFrameWindow frameWindow)
 		{
-			_frameWindow = frameWindow;
 		}
 
 		#endregion Instantiating
@@ -37,7 +29,6 @@ namespace Callalor.DDP.EngineeringDesktop.CustomiseManager
 		/// </summary>
 		public void Initialize()
 		{
-			_initialized = true;
 		}
 
 		#endregion methods

@@ -26,7 +26,6 @@ namespace Callalor.DDP.EngineeringDesktop.DesktopLayoutManagerImplementation
 		/// <param name="languageResources">The language resources of the desktop (name of the perspective).</param>
 		public ENGDefaultPerspective(DesktopObjectPool desktopObjectPool, ResourceManager languageResources)
 		{
-			_desktopObjectPool = desktopObjectPool;
 			_languageResources = languageResources;
 		}
 
@@ -58,18 +57,9 @@ namespace Callalor.DDP.EngineeringDesktop.DesktopLayoutManagerImplementation
 			ENGPerspectiveManager.GetInstance().RegisterPerspective(PerspectivesConstants.DefaultPerspectiveID, this);
 		}
 
-		/// <summary>
-		/// The desktop-object pool of the frame window.
-		/// </summary>
-		internal DesktopObjectPool DesktopObjectPool
-		{
-			get{return _desktopObjectPool;}
-		}
-
 		#endregion
 
 		#region Private fields
-		private readonly DesktopObjectPool _desktopObjectPool;
 		private readonly ResourceManager _languageResources;
 		#endregion
 	}

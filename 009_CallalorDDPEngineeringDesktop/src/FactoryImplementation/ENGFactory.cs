@@ -30,11 +30,6 @@ namespace Callalor.DDP.EngineeringDesktop.FactoryImplementation
 		/// </summary>
 		private static readonly Dictionary<Type, Type> _implementationTypes = CreateImplementationTypes();
 
-		/// <summary>
-		/// The frame window whose factory this is.
-		/// </summary>
-		private readonly ENGFrameWindow _frameWindow;
-
 		#endregion attributes
 
 		#region Instantiating
@@ -45,7 +40,6 @@ namespace Callalor.DDP.EngineeringDesktop.FactoryImplementation
 		/// <param name="frameWindow">The frame window.</param>
 		public ENGFactory(ENGFrameWindow frameWindow)
 		{
-			_frameWindow = frameWindow;
 		}
 
 		#endregion Instantiating

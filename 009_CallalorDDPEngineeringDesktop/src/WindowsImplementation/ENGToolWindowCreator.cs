@@ -23,11 +23,9 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 		/// Constructor.
 		/// </summary>
 		/// <param name="window">The tool window.</param>
-		/// <param name="windowManager">The window manager of the desktop.</param>
-		public ENGToolWindowCreator(ENGToolWindow window, ENGWindowManager windowManager)
+		public ENGToolWindowCreator(ENGToolWindow window)
 		{
 			_window = window;
-			_windowManager = windowManager;
 			_window.Creator = this;
 		}
 
@@ -37,14 +35,6 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 		public ENGToolWindow Window
 		{
 			get{return _window;}
-		}
-
-		/// <summary>
-		/// Shows the tool window.
-		/// </summary>
-		public void Show()
-		{
-			_window.Visible = true;
 		}
 
 		/// <summary>
@@ -213,7 +203,6 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 
 		#region Private fields
 		private readonly ENGToolWindow _window;
-		private readonly ENGWindowManager _windowManager;
 		private ENGDockingManager _dockingManager;
 		private ENGToolWindowControlHost _controlHost;
 		#endregion

@@ -81,14 +81,6 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 		#region Internal methods
 
 		/// <summary>
-		/// The document windows of the entries, in entry order.
-		/// </summary>
-		internal IList<ENGDocumentWindow> ListedWindows
-		{
-			get{return _listedWindows.AsReadOnly();}
-		}
-
-		/// <summary>
 		/// The number of documents the Window menu shows, from the options (4 to 16, 10 by default).
 		/// </summary>
 		internal static int GetDisplayedWindowsInMenu()

@@ -583,14 +583,6 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 		}
 
 		/// <summary>
-		/// The full-screen toolbar; null before AddFullScreenToolbar.
-		/// </summary>
-		internal Form FullScreenToolbar
-		{
-			get{return _fullScreenToolbar;}
-		}
-
-		/// <summary>
 		/// Shows or hides the floating tool windows ("Window" menu); their Visible state is kept.
 		/// </summary>
 		internal void ShowFloatingWindows(bool show)
@@ -725,7 +717,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 			{
 				return false;
 			}
-			DocumentWindowManagerQueryCloseEventArgs args = new DocumentWindowManagerQueryCloseEventArgs(window, shutdown);
+			DocumentWindowManagerQueryCloseEventArgs args = new DocumentWindowManagerQueryCloseEventArgs(window);
 			args.Close = Callalor.DDP.DesktopServices.DocumentWindowManager.CloseDocumentWindow.Ok;
 			_events.OnDocumentWindowQueryClose(this, args);
 			return args.Close == Callalor.DDP.DesktopServices.DocumentWindowManager.CloseDocumentWindow.Ok;
@@ -857,7 +849,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 			ToolWindowGotFocusEventHandler handler = ToolWindowGotFocus;
 			if (handler != null)
 			{
-				handler(this, new ToolWindowGotFocusEventArgs(window));
+				handler(this, new ToolWindowGotFocusEventArgs());
 			}
 		}
 
@@ -869,7 +861,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 			ToolWindowLostFocusEventHandler handler = ToolWindowLostFocus;
 			if (handler != null)
 			{
-				handler(this, new ToolWindowLostFocusEventArgs(window));
+				handler(this, new ToolWindowLostFocusEventArgs());
 			}
 		}
 
@@ -905,7 +897,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 				DocumentWindowLostFocusEventHandler handler = DocumentWindowLostFocus;
 				if (handler != null)
 				{
-					handler(this, new DocumentWindowLostFocusEventArgs(document));
+					handler(this, new DocumentWindowLostFocusEventArgs());
 				}
 				return;
 			}
@@ -971,7 +963,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 					return;
 				}
 				_toolWindows.Add(toolWindow);
-				ENGToolWindowCreator creator = new ENGToolWindowCreator(toolWindow, this);
+				ENGToolWindowCreator creator = new ENGToolWindowCreator(toolWindow);
 				_windowCollection.Add(creator);
 				try
 				{
@@ -1077,7 +1069,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 				DocumentWindowLostFocusEventHandler lostHandler = DocumentWindowLostFocus;
 				if (lostHandler != null)
 				{
-					lostHandler(this, new DocumentWindowLostFocusEventArgs(previous));
+					lostHandler(this, new DocumentWindowLostFocusEventArgs());
 				}
 			}
 			if (window != null)
@@ -1085,7 +1077,7 @@ namespace Callalor.DDP.EngineeringDesktop.WindowsImplementation
 				DocumentWindowGotFocusEventHandler gotHandler = DocumentWindowGotFocus;
 				if (gotHandler != null)
 				{
-					gotHandler(this, new DocumentWindowGotFocusEventArgs(window));
+					gotHandler(this, new DocumentWindowGotFocusEventArgs());
 				}
 			}
 			UpdateFrameTitle();

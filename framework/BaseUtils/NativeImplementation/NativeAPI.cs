@@ -91,11 +91,6 @@ namespace Callalor.DDP.BaseUtils.NativeImplementation
         public struct WINDOWPLACEMENT
         {
             public int length;
-            public int flags;
-            /// <summary>1 normal, 2 minimized, 3 maximized.</summary>
-            public int showCmd;
-            public POINT ptMinPosition;
-            public POINT ptMaxPosition;
             /// <summary>The bounds of the window in its normal (restored) state.</summary>
             public RECT rcNormalPosition;
         }
@@ -372,7 +367,7 @@ namespace Callalor.DDP.BaseUtils.NativeImplementation
         }
 
         /// <summary>
-        /// Returns the placement of a form: its show state and its normal (restored) bounds.
+        /// Returns the placement of a form: its normal (restored) bounds.
         /// </summary>
         /// <returns>Whether the handle belongs to a form.</returns>
         public static bool GetWindowPlacement(IntPtr hWnd, ref WINDOWPLACEMENT lpwndpl)
@@ -390,8 +385,6 @@ namespace Callalor.DDP.BaseUtils.NativeImplementation
             {
                 bounds = frame.FullScreenPreviousBounds;
             }
-            lpwndpl.flags = 0;
-            lpwndpl.showCmd = form.WindowState == FormWindowState.Minimized ? 2 : (form.WindowState == FormWindowState.Maximized ? 3 : 1);
             lpwndpl.rcNormalPosition.Left = bounds.Left;
             lpwndpl.rcNormalPosition.Top = bounds.Top;
             lpwndpl.rcNormalPosition.Right = bounds.Right;

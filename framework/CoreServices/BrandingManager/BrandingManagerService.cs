@@ -12,11 +12,6 @@ namespace Callalor.DDP.CoreServices.BrandingManager
     {
         #region member data
 
-        /// <summary>
-        /// The GUID of the core service (config/DDP.CoreServices.xml).
-        /// </summary>
-        public static readonly string GUID = "{77DCA585-42A4-43be-937D-2659B66C7F11}";
-
         private readonly ResourceManager _resources = new ResourceManager(typeof(BrandingManagerService));
 
         #endregion

@@ -30,17 +30,5 @@ namespace Callalor.DDP.DesktopServices.DesktopApplicationManager
     /// </summary>
     public class DesktopApplicationUnLoadingEventArgs : EventArgs
     {
-        private readonly object _desktopApplication;
-
-        public DesktopApplicationUnLoadingEventArgs(object desktopApplication)
-        {
-            _desktopApplication = desktopApplication;
-        }
-
-        /// <summary>The application object.</summary>
-        public object DesktopApplication
-        {
-            get { return _desktopApplication; }
-        }
     }
 }

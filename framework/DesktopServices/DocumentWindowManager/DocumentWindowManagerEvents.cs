@@ -76,19 +76,11 @@ namespace Callalor.DDP.DesktopServices.DocumentWindowManager
     /// </summary>
     public class DocumentWindowManagerQueryCloseEventArgs : DocumentWindowManagerEventArgs
     {
-        private readonly bool _shutdown;
         private CloseDocumentWindow _close = CloseDocumentWindow.Ok;
 
-        public DocumentWindowManagerQueryCloseEventArgs(DocumentWindow source, bool shutdown)
+        public DocumentWindowManagerQueryCloseEventArgs(DocumentWindow source)
             : base(source)
         {
-            _shutdown = shutdown;
-        }
-
-        /// <summary>True when the desktop shuts down.</summary>
-        public bool Shutdown
-        {
-            get { return _shutdown; }
         }
 
         public CloseDocumentWindow Close

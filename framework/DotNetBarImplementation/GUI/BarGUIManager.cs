@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
@@ -116,30 +115,6 @@ namespace Callalor.DDP.DotNetBarImplementation.GUI
 					}
 				}
 				return false;
-			}
-		}
-
-		/// <summary>
-		/// Builds a bar for every action group of style MainMenu or Toolbar among the children of
-		/// the container; nested collections are searched too.
-		/// </summary>
-		public void CreateBars(DesktopObject container)
-		{
-			IEnumerable children = container as IEnumerable;
-			if (children == null)
-				return;
-			foreach (DesktopObject child in children)
-			{
-				ActionGroup actionGroup = child as ActionGroup;
-				if (actionGroup != null)
-				{
-					if (actionGroup.Style == ActionGroupStyle.MainMenu || actionGroup.Style == ActionGroupStyle.Toolbar)
-						CreateBar(actionGroup);
-				}
-				else if (child is IEnumerable)
-				{
-					CreateBars(child);
-				}
 			}
 		}
 

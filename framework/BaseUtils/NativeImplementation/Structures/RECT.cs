@@ -30,15 +30,4 @@ namespace Callalor.DDP.BaseUtils.NativeImplementation.Structures
             get { return Bottom - Top; }
         }
     }
-
-    /// <summary>
-    /// A point, as the window API describes positions.
-    /// </summary>
-    public struct POINT
-    {
-        /// <summary>The x coordinate.</summary>
-        public int X;
-        /// <summary>The y coordinate.</summary>
-        public int Y;
-    }
 }
