@@ -135,23 +135,20 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 		}
 
 		[Fact]
-		public void AppSettingsFileSetsValuesAndDirectories()
+		public void AppSettingsFileSetsValues()
 		{
 			using (TemporaryUserFolder folder = new TemporaryUserFolder())
 			{
 				string binPath = new DFLConfigurationFileManager("DDP.DFLSettingsTestAppSettings.xml").BinPath;
 				string settingsFile = Path.Combine(binPath, "DDP.DFLSettingsTestAppSettings.xml");
-				string userDirectory = Path.Combine(folder.Path, "own");
 				File.WriteAllText(settingsFile,
 					"<configuration><appSettings>" +
 					"<add key=\"NativeExceptionHandling\" value=\"True\"/>" +
-					"<add key=\"UserDirectory\" value=\"" + userDirectory + "\"/>" +
 					"</appSettings></configuration>");
 				try
 				{
 					DFLConfigurationFileManager manager = new DFLConfigurationFileManager("DDP.DFLSettingsTestAppSettings.xml");
 					Assert.Equal("True", manager.GetAppSetting("NativeExceptionHandling"));
-					Assert.Equal(userDirectory, manager.UserDirectoryPath);
 				}
 				finally
 				{

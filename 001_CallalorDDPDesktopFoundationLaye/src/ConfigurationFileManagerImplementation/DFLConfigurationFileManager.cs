@@ -16,12 +16,10 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 	/// </summary>
 	/// <remarks>
 	/// The app settings file (e.g. DDP.ENGAppSettings.xml) lies beside the executable and holds
-	/// <c>&lt;add key="..." value="..."/&gt;</c> entries (as in an appSettings section). The keys
-	/// ConfigDirectory, SchemaDirectory and UserDirectory change the directories; relative paths
-	/// are taken from the bin directory, and environment variables are expanded.
+	/// <c>&lt;add key="..." value="..."/&gt;</c> entries (as in an appSettings section).
 	/// <list type="bullet">
 	/// <item>bin: the directory of the executable.</item>
-	/// <item>config and schema: the bin directory unless the settings say otherwise.</item>
+	/// <item>config and schema: the bin directory.</item>
 	/// <item>user: &lt;application data&gt;/Callalor/DDP/&lt;desktop configuration name&gt;.</item>
 	/// <item>user config: &lt;user&gt;/Config; each further desktop (id other than the default)
 	/// keeps its own files in &lt;user config&gt;/Desktops/&lt;id&gt; (DesktopDirectoryPath).</item>
@@ -31,11 +29,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 	public class DFLConfigurationFileManager : IConfigurationFileManager
 	{
 		#region private members
-		private readonly string _appSettingsFileName;
 		private readonly Dictionary<string, string> _appSettings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly string _binPath;
-		private readonly string _configDirectoryPath;
-		private readonly string _schemaDirectoryPath;
 		private readonly string _userDirectoryPath;
 		private readonly string _desktopId;
 		#endregion
@@ -47,13 +42,9 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 		/// </summary>
 		public DFLConfigurationFileManager(string appSettingsFileName)
 		{
-			_appSettingsFileName = appSettingsFileName;
 			_binPath = GetExecutableDirectory();
 			_desktopId = MultiDesktopServiceInstancesManager.GetCurrentDesktopId();
 			ReadAppSettings(Path.Combine(_binPath, appSettingsFileName));
-
-			_configDirectoryPath = ResolveSettingPath("ConfigDirectory", _binPath);
-			_schemaDirectoryPath = ResolveSettingPath("SchemaDirectory", _configDirectoryPath);
 			string applicationData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 			if (string.IsNullOrEmpty(applicationData))
 			{
@@ -65,8 +56,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 			{
 				configurationName = configurationName.Substring(4, configurationName.Length - 4 - "AppSettings".Length);
 			}
-			string userDirectoryPath = Path.Combine(Path.Combine(Path.Combine(applicationData, "Callalor"), "DDP"), configurationName);
-			_userDirectoryPath = ResolveSettingPath("UserDirectory", userDirectoryPath);
+			_userDirectoryPath = Path.Combine(Path.Combine(Path.Combine(applicationData, "Callalor"), "DDP"), configurationName);
 		}
 
 		#endregion
@@ -85,7 +75,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 		/// </summary>
 		public string ConfigDirectoryPath
 		{
-			get { return _configDirectoryPath; }
+			get { return _binPath; }
 		}
 
 		/// <summary>
@@ -93,7 +83,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 		/// </summary>
 		public string SchemaDirectoryPath
 		{
-			get { return _schemaDirectoryPath; }
+			get { return _binPath; }
 		}
 
 		/// <summary>
@@ -155,7 +145,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 			string[] directories = new string[]
 			{
 				Path.Combine(_userDirectoryPath, "Config"),
-				_configDirectoryPath,
 				_binPath
 			};
 			string desktopPath = DesktopDirectoryPath;
@@ -233,17 +222,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.ConfigurationFileManagerImplementa
 			{
 				throw new ConfigFileException(e);
 			}
-		}
-
-		private string ResolveSettingPath(string key, string defaultPath)
-		{
-			string value = GetAppSetting(key);
-			if (string.IsNullOrEmpty(value))
-			{
-				return defaultPath;
-			}
-			value = Environment.ExpandEnvironmentVariables(value);
-			return Path.IsPathRooted(value) ? value : Path.GetFullPath(Path.Combine(_binPath, value));
 		}
 		#endregion
 	}
