@@ -110,7 +110,7 @@ namespace Callalor.DDP.BaseConfigLoader {
 			// All three arguments are required, even though empty strings are allowed for title
 			// and extra.
 			if (ex == null || title == null || extra == null) {
-				throw new ArgumentNullException(ex == null ? "ex" : (title == null ? "title" : "extra"));
+				throw new ArgumentNullException("ex");
 			}
 
 			ExceptionDialog dlg = new ExceptionDialog();

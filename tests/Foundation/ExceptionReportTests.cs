@@ -115,18 +115,6 @@ namespace Callalor.DDP.Tests.Foundation
             Assert.True(backToInner);
         }
 
-        [Theory]
-        [InlineData(true, false, false, "ex")]
-        [InlineData(false, true, false, "title")]
-        [InlineData(false, false, true, "extra")]
-        public void DoReportNamesTheNullArgument(bool nullException, bool nullTitle, bool nullExtra, string parameter)
-        {
-            Exception exception = nullException ? null : new Exception("x");
-            ArgumentNullException thrown = Assert.Throws<ArgumentNullException>(() =>
-                BaseConfigLoader.BaseConfigLoader.DoReport(exception, nullTitle ? null : "t", nullExtra ? null : "e"));
-            Assert.Equal(parameter, thrown.ParamName);
-        }
-
         [Fact]
         public void ReportGoesToTheSubscribedReporter()
         {

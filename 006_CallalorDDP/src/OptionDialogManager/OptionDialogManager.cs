@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Schema;
@@ -268,8 +267,8 @@ namespace Callalor.DDP.OptionDialogManager
         }
 
         /// <summary>
-        /// Orders the nodes of every level by their place in the node order file; the sort is
-        /// stable, so unnamed nodes keep their order after the named ones.
+        /// Orders the nodes of every level by their place in the node order file; unnamed nodes
+        /// keep their order after the named ones.
         /// </summary>
         private static List<T> SortNodes<T>(List<T> nodes, List<string> nodeOrder) where T : OptionNode
         {
@@ -283,11 +282,25 @@ namespace Callalor.DDP.OptionDialogManager
                     folder.OptionList.AddRange(sorted);
                 }
             }
-            return nodes.OrderBy(node =>
+            List<T> sortedNodes = new List<T>();
+            foreach (string guid in nodeOrder)
             {
-                int index = nodeOrder.IndexOf(GuidHelper.NormalizeGUID(((IOptionNode)node).GetGUID()));
-                return (index < 0) ? nodeOrder.Count : index;
-            }).ToList();
+                foreach (T node in nodes)
+                {
+                    if (!sortedNodes.Contains(node) && GuidHelper.NormalizeGUID(((IOptionNode)node).GetGUID()) == guid)
+                    {
+                        sortedNodes.Add(node);
+                    }
+                }
+            }
+            foreach (T node in nodes)
+            {
+                if (!sortedNodes.Contains(node))
+                {
+                    sortedNodes.Add(node);
+                }
+            }
+            return sortedNodes;
         }
 
         private static int ReadInt(XmlElement element, string name)
