@@ -111,6 +111,16 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 			timer.Start();
 		}
 
+		/// <summary>
+		/// Hands the frame the WM_ACTIVATE that Mono sends when the window manager activates
+		/// (or deactivates) it.
+		/// </summary>
+		public void ReceiveActivation(bool active)
+		{
+			Message message = Message.Create(Handle, 0x0006, new IntPtr(active ? 1 : 0), IntPtr.Zero);
+			WndProc(ref message);
+		}
+
 		public override bool CanDocumentsClose()
 		{
 			Log.Add("documents asked");
@@ -245,6 +255,37 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 
 			Assert.Equal(new string[] { "got left", "lost left", "got right" }, focus);
 			Assert.Equal("right", focusedInfo);
+		}
+
+		[Fact]
+		public void FocusHookFollowsTheActivationOfTheFrame()
+		{
+			DFLFocusHook hook = null;
+			bool activatedBefore = true;
+			bool activatedAfter = false;
+
+			TestFrame.Run(
+				delegate(TestFrame frame)
+				{
+					hook = new DFLFocusHook(frame);
+					hook.SetHook();
+				},
+				delegate(TestFrame frame)
+				{
+					activatedBefore = hook.dialogClosed;
+					frame.ReceiveActivation(true);
+					// The hook sees the application activated (WM_ACTIVATEAPP) when the thread is idle.
+					for (DateTime end = DateTime.Now.AddSeconds(20); !hook.dialogClosed && DateTime.Now < end; )
+					{
+						Application.DoEvents();
+						Thread.Sleep(20);
+					}
+					activatedAfter = hook.dialogClosed;
+				},
+				delegate(TestFrame frame) { hook.Dispose(); });
+
+			Assert.False(activatedBefore);
+			Assert.True(activatedAfter);
 		}
 	}
 }

@@ -16,7 +16,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 	/// (WM_KILLFOCUS, WM_SETFOCUS), the application being activated or deactivated
 	/// (WM_ACTIVATEAPP to the frame), forms of the thread being shown (WM_SHOWWINDOW, after it was
 	/// handled) and closed (WM_CLOSE, WM_DESTROY). It watches the forms of the thread that created
-	/// it whenever that thread's message loop is idle.
+	/// it whenever that thread's message loop is idle; the activation it takes from the Activated
+	/// and Deactivate events of those forms.
 	/// </summary>
 	internal sealed class DFLFocusHookMessageSource : IDisposable
 	{
@@ -32,6 +33,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 		private readonly EventHandler _idleHandler;
 		private readonly System.Windows.Forms.Timer _timer;
 		private IntPtr _focus = IntPtr.Zero;
+		private Form _activeForm;
 		private bool _applicationActive;
 		private bool _disposed;
 		private bool _watching;
@@ -72,6 +74,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			{
 				form.VisibleChanged -= new EventHandler(this.Form_VisibleChanged);
 				form.FormClosed -= new FormClosedEventHandler(this.Form_FormClosed);
+				form.Activated -= new EventHandler(this.Form_Activated);
+				form.Deactivate -= new EventHandler(this.Form_Deactivate);
 			}
 			_knownForms.Clear();
 		}
@@ -106,14 +110,17 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 					_knownForms.Add(form);
 					form.VisibleChanged += new EventHandler(this.Form_VisibleChanged);
 					form.FormClosed += new FormClosedEventHandler(this.Form_FormClosed);
+					form.Activated += new EventHandler(this.Form_Activated);
+					form.Deactivate += new EventHandler(this.Form_Deactivate);
 					if (form.Visible)
 					{
 						CallWndProcRet(WM_SHOWWINDOW, form.Handle, 1);
 					}
 				}
 
-				Form activeForm = Form.ActiveForm;
-				bool applicationActive = activeForm != null && !activeForm.InvokeRequired;
+				// Mono: Form.ActiveForm asks the X server outside Mono's Xlib lock, which hangs
+				// when the UI thread of another desktop uses the display at the same time.
+				bool applicationActive = _activeForm != null;
 				if (applicationActive != _applicationActive)
 				{
 					_applicationActive = applicationActive;
@@ -168,11 +175,30 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			}
 		}
 
+		private void Form_Activated(object sender, EventArgs e)
+		{
+			_activeForm = (Form)sender;
+		}
+
+		private void Form_Deactivate(object sender, EventArgs e)
+		{
+			if (_activeForm == sender)
+			{
+				_activeForm = null;
+			}
+		}
+
 		private void Form_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			Form form = (Form)sender;
 			form.VisibleChanged -= new EventHandler(this.Form_VisibleChanged);
 			form.FormClosed -= new FormClosedEventHandler(this.Form_FormClosed);
+			form.Activated -= new EventHandler(this.Form_Activated);
+			form.Deactivate -= new EventHandler(this.Form_Deactivate);
+			if (_activeForm == form)
+			{
+				_activeForm = null;
+			}
 			_knownForms.Remove(form);
 			if (!_disposed && form.IsHandleCreated && LiveFrame() != null)
 			{
