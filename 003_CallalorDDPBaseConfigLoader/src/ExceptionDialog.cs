@@ -55,6 +55,12 @@ namespace Callalor.DDP.BaseConfigLoader
 		#region ctor/dtor
 		public ExceptionDialog() {
 			InitializeComponent();
+			// Mono: a text box that gets its window with its text already in it scrolls to the
+			// caret before it knows its size (the call stack, when its tab is first selected), and
+			// Mono's ScrollWindow then waits for an X event that the UI thread of another desktop
+			// or of the splash screen can take first: the dialog hangs. So the call stack box gets
+			// its window now, while it is empty.
+			IntPtr callStackWindow = _lblCallStack.Handle;
 
 			_textBoxExtra.Visible	 = false;
 			_textBoxExtra.Text 		 = string.Empty;

@@ -7,12 +7,14 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
+using Callalor.DDP.BaseConfigLoader;
 using Callalor.DDP.BaseUtils.CommandLineHelper;
 using Callalor.DDP.DesktopFoundationLayer;
 using Callalor.DDP.DesktopServices.DocumentWindowManager;
 using Callalor.DDP.EngineeringDesktop;
 using Callalor.DDP.EngineeringDesktop.FrameWindow;
 using Callalor.DDP.FoundationObjects;
+using Callalor.DDP.FoundationObjects.Exceptions;
 using Callalor.DDP.FoundationObjects.Services;
 using Callalor.DDP.OptionDialogService;
 using Callalor.DDP.Tests.DesktopFoundationLayer;
@@ -118,6 +120,17 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 			}
 		}
 
+		[Fact]
+		public void AnErrorIsShownOnceTheSplashScreenHasClosed()
+		{
+			using (new TemporaryUserFolder())
+			{
+				List<string> seen = Run(DesktopCheck.ErrorWhileTheSplashShows);
+
+				Assert.Equal(new[] { "dialog shown, splash closed", "closed" }, seen);
+			}
+		}
+
 		#region helpers
 
 		/// <summary>
@@ -145,7 +158,8 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 		SetFrameSettingsInFullScreen,
 		ReadFrameSettings,
 		BadTickcount,
-		ScreenTips
+		ScreenTips,
+		ErrorWhileTheSplashShows
 	}
 
 	/// <summary>
@@ -251,7 +265,53 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 						_seen.Add("argument removed");
 					}
 					break;
+				case DesktopCheck.ErrorWhileTheSplashShows:
+					ENGSplashScreen.SetImplementationType(typeof(ENGProgressSplashScreen));
+					ENGSplashScreen.ShowSplashScreen(string.Empty, false);
+					ENGProgressSplashScreen.WaitUntilShown(60000);
+					System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+					timer.Interval = 50;
+					timer.Tick += delegate
+					{
+						Form dialog = FindForm(typeof(ExceptionDialog));
+						if (dialog != null && dialog.Visible)
+						{
+							timer.Stop();
+							_seen.Add("dialog shown, splash " + (ENGSplashScreen.GetInstance() == null ? "closed" : "open"));
+							dialog.Close();
+						}
+					};
+					timer.Start();
+					ExceptionReport.DoReport(new InvalidOperationException("start-up error"));
+					timer.Dispose();
+					if (ENGSplashScreen.GetInstance() != null)
+					{
+						ENGSplashScreen.GetInstance().CloseSplash();
+					}
+					break;
 			}
+		}
+
+		/// <summary>
+		/// The open form of the given type on this thread, or null (other threads may change the
+		/// list meanwhile: then null, and the caller looks again).
+		/// </summary>
+		private static Form FindForm(Type type)
+		{
+			try
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (type.IsInstanceOfType(form) && !form.InvokeRequired)
+					{
+						return form;
+					}
+				}
+			}
+			catch (InvalidOperationException)
+			{
+			}
+			return null;
 		}
 
 		private static ENGFrameWindow FindFrame()

@@ -116,6 +116,61 @@ namespace Callalor.DDP.Tests.Foundation
         }
 
         [Fact]
+        public void CallStackTabOpensWhileTheUIThreadOfAnotherDesktopRuns()
+        {
+            // Another UI thread (a second desktop window, the splash screen) reads the X events
+            // of the display as well; this one does so all the time.
+            Form other = null;
+            System.Threading.ManualResetEvent stop = new System.Threading.ManualResetEvent(false);
+            System.Threading.Thread otherThread = new System.Threading.Thread(delegate()
+            {
+                other = new Form();
+                other.Show();
+                while (!stop.WaitOne(0))
+                {
+                    Application.DoEvents();
+                }
+                other.Dispose();
+            });
+            otherThread.IsBackground = true;
+            otherThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            otherThread.Start();
+            for (DateTime end = DateTime.Now.AddSeconds(60); (other == null || !other.IsHandleCreated) && DateTime.Now < end; )
+            {
+                System.Threading.Thread.Sleep(20);
+            }
+
+            Exception exception = Nested();
+            int callStacksShown = 0;
+            System.Threading.Thread dialogThread = new System.Threading.Thread(delegate()
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    using (ExceptionDialog dialog = new ExceptionDialog())
+                    {
+                        dialog.SetException(exception);
+                        dialog.Shown += delegate
+                        {
+                            Find<TabControl>(dialog, "_tabControl").SelectedIndex = 1;
+                            callStacksShown++;
+                            dialog.Close();
+                        };
+                        dialog.ShowDialog();
+                    }
+                }
+            });
+            dialogThread.IsBackground = true;
+            dialogThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            dialogThread.Start();
+            bool ended = dialogThread.Join(120000);
+            stop.Set();
+            otherThread.Join(60000);
+
+            Assert.True(ended, "the dialog hung after " + callStacksShown + " call stacks");
+            Assert.Equal(20, callStacksShown);
+        }
+
+        [Fact]
         public void ReportGoesToTheSubscribedReporter()
         {
             ExceptionReportEventArgs received = null;

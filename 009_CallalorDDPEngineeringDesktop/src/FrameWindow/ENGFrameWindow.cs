@@ -1956,6 +1956,19 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
         private static void ShowException(ExceptionReportEventArgs args, IWin32Window mainWin)
         {
+            // Mono: the splash screen's thread reads the X events of the display too, and a text
+            // box of the dialog that scrolls waits for one of them (ScrollWindow) and hangs. So a
+            // start-up error is shown once the splash screen's message loop has ended (its thread
+            // then clears the instance); a splash thread that is itself blocked is waited for a
+            // few seconds only.
+            if (Splash != null)
+            {
+                Splash.CloseSplash();
+                for (int wait = 0; wait < 100 && Splash != null; wait++)
+                {
+                    Thread.Sleep(50);
+                }
+            }
             ExceptionDialog exceptionDialog = new ExceptionDialog();
             exceptionDialog.SetException(args.Exception);
             exceptionDialog.SetExtraText(args.ExtraText);
