@@ -258,6 +258,39 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 		}
 
 		[Fact]
+		public void AModalDialogOfAnotherThreadReachesTheFrameControlsOnTheFrameThread()
+		{
+			List<bool> onFrameThread = new List<bool>();
+
+			List<string> log = TestFrame.Run(
+				delegate(TestFrame frame)
+				{
+					Thread frameThread = Thread.CurrentThread;
+					frame.Left.EnabledChanged += delegate { onFrameThread.Add(Thread.CurrentThread == frameThread); };
+					// Another desktop's thread shows a modal dialog; Mono disables every open form from there.
+					Thread other = new Thread(delegate()
+					{
+						using (Form dialog = new Form())
+						{
+							dialog.Shown += delegate { dialog.Close(); };
+							dialog.ShowDialog();
+						}
+					});
+					other.SetApartmentState(ApartmentState.STA);
+					other.Start();
+					for (DateTime end = DateTime.Now.AddSeconds(30); (other.IsAlive || onFrameThread.Count < 2) && DateTime.Now < end; )
+					{
+						Application.DoEvents();
+						Thread.Sleep(20);
+					}
+				},
+				delegate(TestFrame frame) { });
+
+			Assert.DoesNotContain("gave up", log);
+			Assert.Equal(new bool[] { true, true }, onFrameThread);
+		}
+
+		[Fact]
 		public void FocusHookFollowsTheActivationOfTheFrame()
 		{
 			DFLFocusHook hook = null;

@@ -656,6 +656,21 @@ namespace Callalor.DDP.DesktopFoundationLayer.FrameWindow
 		#endregion
 
 		#region modal loops
+		/// <summary>
+		/// Mono: a modal dialog disables every open form, those of the other desktops' threads
+		/// too, from its own thread; the controls of this frame (e.g. a property grid, which then
+		/// rebuilds its toolbar while this thread paints it) learn of it on the frame's thread.
+		/// </summary>
+		protected override void OnEnabledChanged(EventArgs e)
+		{
+			if (this.InvokeRequired)
+			{
+				this.BeginInvoke(new Action<EventArgs>(base.OnEnabledChanged), e);
+				return;
+			}
+			base.OnEnabledChanged(e);
+		}
+
 		private void Application_EnterThreadModal(object sender, EventArgs e)
 		{
 			// Only the modal loops of this frame's thread concern it.
