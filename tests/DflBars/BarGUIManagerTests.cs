@@ -46,6 +46,17 @@ namespace Callalor.DDP.Tests.DflBars
             }
         }
 
+        private static Bar FindBar(Frame frame, string name)
+        {
+            return frame.Manager.Bars.Cast<Bar>().Single(bar => bar.Name == name);
+        }
+
+        /// <summary>The tool strip that draws the bar.</summary>
+        private static ToolStrip StripOf(Bar bar)
+        {
+            return bar.Controls.OfType<ToolStrip>().Single();
+        }
+
         [Fact]
         public void MenuIsBuiltFromTheActionsAndAClickRunsTheCommandAction()
         {
@@ -64,9 +75,9 @@ namespace Callalor.DDP.Tests.DflBars
             {
                 frame.Manager.CreateBar(mainMenu);
 
-                Bar bar = frame.Manager.Bars["MainMenu"];
+                Bar bar = FindBar(frame, "MainMenu");
                 Assert.True(bar.MenuBar);
-                ToolStripMenuItem fileItem = (ToolStripMenuItem)bar.Strip.Items["File"];
+                ToolStripMenuItem fileItem = (ToolStripMenuItem)StripOf(bar).Items["File"];
                 Assert.Equal("&File", fileItem.Text);
                 ToolStripMenuItem exitItem = (ToolStripMenuItem)fileItem.DropDownItems["Exit"];
                 Assert.Equal("E&xit", exitItem.Text);
@@ -98,7 +109,7 @@ namespace Callalor.DDP.Tests.DflBars
             using (Frame frame = new Frame())
             {
                 frame.Manager.CreateBar(toolbar);
-                ToolStrip strip = frame.Manager.Bars["Standard"].Strip;
+                ToolStrip strip = StripOf(FindBar(frame, "Standard"));
                 ToolStripButton button = (ToolStripButton)strip.Items["FullScreen"];
                 Assert.IsType<ToolStripSeparator>(strip.Items[strip.Items.IndexOf(button) - 1]);
 
@@ -114,9 +125,9 @@ namespace Callalor.DDP.Tests.DflBars
                 Assert.False(strip.Items["Save"].Available);
 
                 frame.Manager.HideAllToolbars();
-                Assert.False(frame.Manager.Bars["Standard"].Visible);
+                Assert.False(FindBar(frame, "Standard").Visible);
                 frame.Manager.ShowAllToolbars();
-                Assert.True(frame.Manager.Bars["Standard"].Visible);
+                Assert.True(FindBar(frame, "Standard").Visible);
             }
         }
 
@@ -140,7 +151,7 @@ namespace Callalor.DDP.Tests.DflBars
             using (Frame frame = new Frame())
             {
                 frame.Manager.CreateBar(mainMenu);
-                ToolStripMenuItem windowItem = (ToolStripMenuItem)frame.Manager.Bars["MainMenu"].Strip.Items["Window"];
+                ToolStripMenuItem windowItem = (ToolStripMenuItem)StripOf(FindBar(frame, "MainMenu")).Items["Window"];
 
                 windowItem.ShowDropDown();
                 string[] shown = windowItem.DropDownItems.Cast<ToolStripItem>()

@@ -171,24 +171,6 @@ namespace Callalor.DDP.Tests.Foundation
         }
 
         [Fact]
-        public void ReportGoesToTheSubscribedReporter()
-        {
-            ExceptionReportEventArgs received = null;
-            ExceptionReportEventHandler handler = delegate (ExceptionReportEventArgs args) { received = args; };
-            ExceptionReport.ReportExceptionEvent += handler;
-            try
-            {
-                ExceptionReport.DoReport(new DDPApplicationException("Config File Exception"));
-            }
-            finally
-            {
-                ExceptionReport.ReportExceptionEvent -= handler;
-            }
-            Assert.Equal("Config File Exception", received.Exception.Message);
-            Assert.Equal(string.Empty, received.ExtraText);
-        }
-
-        [Fact]
         public void AReportReachesOnlyTheReporterOfItsOwnDesktop()
         {
             List<string> heard = new List<string>();

@@ -235,7 +235,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
         /// </summary>
         internal void CallWndProcRet(NativeAPI.CWPRETSTRUCT msg)
         {
-	        {
 	            if (msg.message == WM_SHOWWINDOW)
 	            {
 	                // wParam 1 means the window is being shown. Hides and the frame window itself
@@ -274,7 +273,6 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 	                    }
 	                }
 	            }
-	        }
         }
 
 		public int HookCallWndProc(int nCode, int wParam, int lParam)

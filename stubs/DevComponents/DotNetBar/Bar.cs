@@ -23,11 +23,6 @@ namespace DevComponents.DotNetBar
 			CreateStrip();
 		}
 
-		public Bar(string text) : this()
-		{
-			Text = text;
-		}
-
 		#region properties
 		/// <summary>
 		/// The items of the bar.
@@ -59,14 +54,6 @@ namespace DevComponents.DotNetBar
 		{
 			get { return _dockSide; }
 			set { _dockSide = value; }
-		}
-
-		/// <summary>
-		/// The tool strip that draws this bar.
-		/// </summary>
-		public ToolStrip Strip
-		{
-			get { return _strip; }
 		}
 		#endregion
 

@@ -16,27 +16,6 @@ namespace DevComponents.DotNetBar
 			_owner = owner;
 		}
 
-		public Bar this[int index]
-		{
-			get { return (Bar)List[index]; }
-		}
-
-		/// <summary>
-		/// The bar with this name, or null.
-		/// </summary>
-		public Bar this[string name]
-		{
-			get
-			{
-				foreach (Bar bar in List)
-				{
-					if (bar.Name == name)
-						return bar;
-				}
-				return null;
-			}
-		}
-
 		public int Add(Bar bar)
 		{
 			return List.Add(bar);
@@ -45,11 +24,6 @@ namespace DevComponents.DotNetBar
 		public void Remove(Bar bar)
 		{
 			List.Remove(bar);
-		}
-
-		public bool Contains(Bar bar)
-		{
-			return List.Contains(bar);
 		}
 
 		protected override void OnInsertComplete(int index, object value)

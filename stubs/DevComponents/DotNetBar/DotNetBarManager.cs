@@ -100,7 +100,7 @@ namespace DevComponents.DotNetBar
 		#endregion
 
 		/// <summary>
-		/// The dock site of a side (null for None or a site not set).
+		/// The dock site of a side (null for a site not set).
 		/// </summary>
 		public DockSite GetDockSite(eDockSide side)
 		{

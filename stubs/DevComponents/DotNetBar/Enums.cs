@@ -7,9 +7,7 @@ namespace DevComponents.DotNetBar
 	/// </summary>
 	public enum eDotNetBarStyle
 	{
-		OfficeXP,
-		Office2003,
-		VS2005
+		OfficeXP
 	}
 
 	/// <summary>
@@ -17,7 +15,6 @@ namespace DevComponents.DotNetBar
 	/// </summary>
 	public enum eDockSide
 	{
-		None,
 		Left,
 		Right,
 		Top,

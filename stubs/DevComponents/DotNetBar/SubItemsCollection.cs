@@ -27,22 +27,6 @@ namespace DevComponents.DotNetBar
 			get { return (BaseItem)List[index]; }
 		}
 
-		/// <summary>
-		/// The item with this name, or null.
-		/// </summary>
-		public BaseItem this[string name]
-		{
-			get
-			{
-				foreach (BaseItem item in List)
-				{
-					if (item.Name == name)
-						return item;
-				}
-				return null;
-			}
-		}
-
 		public int Add(BaseItem item)
 		{
 			return List.Add(item);
@@ -64,11 +48,6 @@ namespace DevComponents.DotNetBar
 		public void Remove(BaseItem item)
 		{
 			List.Remove(item);
-		}
-
-		public bool Contains(BaseItem item)
-		{
-			return List.Contains(item);
 		}
 
 		protected override void OnInsertComplete(int index, object value)
