@@ -101,6 +101,9 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 			_watching = true;
 			try
 			{
+				// Mono tells a form's thread only once its window is made: a form of another
+				// desktop's thread can be taken for one of this thread meanwhile. Its events come on
+				// its own thread, and the handlers below leave them alone.
 				foreach (Form form in Application.OpenForms)
 				{
 					if (form.IsDisposed || !form.IsHandleCreated || form.InvokeRequired || _knownForms.Contains(form))
@@ -169,7 +172,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 		private void Form_VisibleChanged(object sender, EventArgs e)
 		{
 			Form form = (Form)sender;
-			if (!_disposed && form.IsHandleCreated && LiveFrame() != null)
+			if (!_disposed && Thread.CurrentThread == _thread && form.IsHandleCreated && LiveFrame() != null)
 			{
 				CallWndProcRet(WM_SHOWWINDOW, form.Handle, form.Visible ? 1 : 0);
 			}
@@ -177,7 +180,10 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 
 		private void Form_Activated(object sender, EventArgs e)
 		{
-			_activeForm = (Form)sender;
+			if (Thread.CurrentThread == _thread)
+			{
+				_activeForm = (Form)sender;
+			}
 		}
 
 		private void Form_Deactivate(object sender, EventArgs e)
@@ -190,6 +196,10 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 
 		private void Form_FormClosed(object sender, FormClosedEventArgs e)
 		{
+			if (Thread.CurrentThread != _thread)
+			{
+				return;
+			}
 			Form form = (Form)sender;
 			form.VisibleChanged -= new EventHandler(this.Form_VisibleChanged);
 			form.FormClosed -= new FormClosedEventHandler(this.Form_FormClosed);
