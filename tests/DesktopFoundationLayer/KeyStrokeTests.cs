@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -9,6 +10,7 @@ using Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager;
 using Callalor.DDP.DesktopFoundationLayer.PersistenceManagerImplementation;
 using Callalor.DDP.DesktopFoundationLayer.WindowsImplementation;
 using Callalor.DDP.DesktopObjects.Factory;
+using Callalor.DDP.DesktopObjects.Windows;
 using Callalor.DDP.DesktopServices.ConfigurationFileManager;
 using Callalor.DDP.FoundationObjects.Services;
 using Callalor.DDP.XmlDoc;
@@ -108,6 +110,40 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 				Assert.Equal(Keys.F5, nextAction.Key.Key);
 				Assert.Equal(Keys.Control | Keys.S, nextManager.FindKeyStrokeInfo(Keys.F5, null).DefaultKeys);
 			}
+		}
+
+		[Fact]
+		public void KeyOpensADocumentAndAToolWindowOfTheModelsOwnClasses()
+		{
+			// The default factory makes the model's own window classes, not derived ones.
+			DesktopObjectFactory.Instance = null;
+			DocumentWindow document = (DocumentWindow)DesktopObjectFactory.CreateInstance(typeof(DocumentWindow));
+			document.Name = "Document";
+			document.Key.Key = Keys.F6;
+			ToolWindow tool = (ToolWindow)DesktopObjectFactory.CreateInstance(typeof(ToolWindow));
+			tool.Name = "Tool";
+			tool.Key.Key = Keys.F7;
+			int filtered = 0;
+
+			List<string> log = TestFrame.Run(
+				delegate(TestFrame frame)
+				{
+					frame.KeyStrokeManager.RegisterKeyStroke(document);
+					frame.KeyStrokeManager.RegisterKeyStroke(tool);
+					frame.Left.Focus();
+					// The windows open later on the frame's thread: it stays open until they have.
+					frame.Closing += delegate(object sender, System.ComponentModel.CancelEventArgs e) { e.Cancel = !document.Opened || !tool.Visible; };
+				},
+				delegate(TestFrame frame)
+				{
+					filtered += frame.Keyboard.Press(Keys.F6);
+					filtered += frame.Keyboard.Press(Keys.F7);
+				});
+
+			Assert.DoesNotContain("gave up", log);
+			Assert.Equal(2, filtered);
+			Assert.True(document.Opened);
+			Assert.True(tool.Visible);
 		}
 	}
 }

@@ -50,7 +50,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 			// 0, and the key passes on.
 			if (window != null)
 			{
-				if(window.GetType().IsSubclassOf(typeof(DocumentWindow)))
+				if(window is DocumentWindow)
 				{
 					DocumentWindow localWindow = window as DocumentWindow;
 					DocumentWindowExecution execObj = new DocumentWindowExecution();
@@ -60,7 +60,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 						return 1;
 					return 0;
 				}
-				if(window.GetType().IsSubclassOf(typeof(ToolWindow)))
+				if(window is ToolWindow)
 				{
 					ToolWindow localWindow = window as ToolWindow;
 					ToolWindowExecution execObj = new ToolWindowExecution();
