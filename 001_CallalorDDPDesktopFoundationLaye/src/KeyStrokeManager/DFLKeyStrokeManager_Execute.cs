@@ -398,9 +398,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 				MultiDesktopServiceInstancesManager.AttachChildThreadId(childThreadId);
 				if (_toggleStateAction != null)
 				{
-					// CurrentState is read on the pool thread, and its negation is passed to
-					// SetCurrentState on the UI thread.
-					ExecutionControl.Invoke(new SetCurrentStateDelegate(_toggleStateAction.SetCurrentState), new object[] { !_toggleStateAction.CurrentState });
+					// CurrentState is read on the UI thread too, so two quick presses toggle twice.
+					ExecutionControl.Invoke(new MethodInvoker(this.ToggleCurrentState));
 				}
 			}
 			catch (Exception ex)
@@ -411,6 +410,11 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 			{
 				MultiDesktopServiceInstancesManager.DetachChildThreadId(childThreadId);
 			}
+		}
+
+		private void ToggleCurrentState()
+		{
+			_toggleStateAction.SetCurrentState(!_toggleStateAction.CurrentState);
 		}
 
 		#region delegates
