@@ -118,6 +118,9 @@ using Callalor.DDP.FoundationObjects.Services;
                 controlHost.Left = 0;
                 controlHost.Dock = DockStyle.Fill;
                 Location = mymodalForm.Location;
+                // A location the form gives is kept; without one the dialog stays centred.
+                if (Point.Empty != mymodalForm.Location)
+                    StartPosition = FormStartPosition.Manual;
                 panel.Controls.Add(controlHost);
             }
             // These are subscribed even when the reference is null now, so a reference that
