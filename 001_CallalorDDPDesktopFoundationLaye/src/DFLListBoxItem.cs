@@ -114,6 +114,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
                     // normal place, so the two sit 2 px apart and the icon looks raised.
                     imageRectangle.Offset(1, 1);
                     graphics.DrawImage(image, imageRectangle, 0, 0, imageRectangle.Width, imageRectangle.Height, GraphicsUnit.Pixel, ia);
+                    ia.Dispose();
 
                     imageRectangle.Offset(-2, -2);
 
