@@ -665,8 +665,11 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 
         protected void Dispose(bool disposing)
         {
-            // Dispose and the finalizer only remove the hooks.
+            // Dispose and the finalizer remove the hooks; Dispose also stops listening to the
+            // event manager.
             UnHook();
+            if (disposing && _eventManager != null)
+                _eventManager.Events.MessageReceived -= new MessageRecievedHandler(Events_MessageReceived);
         }
 
         private void Events_MessageReceived(int id, IntPtr args)
