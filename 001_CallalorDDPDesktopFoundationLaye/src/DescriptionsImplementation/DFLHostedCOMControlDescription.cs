@@ -47,12 +47,13 @@ namespace Callalor.DDP.DesktopFoundationLayer.DescriptionsImplementation
 
 		public void Host_AttachingInterfaces(object sender, EventArgs args)
 		{
-			OnControlReadyToUse(host);
-			if (host!=null) 
+			// The host that attaches is the sender: a later CreateControl may have replaced the field.
+			DFLActiveXHost.DFLActiveXHost attachedHost = sender as DFLActiveXHost.DFLActiveXHost;
+			OnControlReadyToUse(attachedHost);
+			if (attachedHost!=null) 
 			{
-				// Removing the handler and clearing the field means the listeners hear about each
-				// created host only once.
-				host.AttachingInterfaces -= new EventHandler(Host_AttachingInterfaces);
+				// Removing the handler means the listeners hear about each created host only once.
+				attachedHost.AttachingInterfaces -= new EventHandler(Host_AttachingInterfaces);
 				host = null;			
 			}
 		}	
