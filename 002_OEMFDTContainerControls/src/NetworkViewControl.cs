@@ -1059,7 +1059,7 @@ namespace OEMFDTContainer.Controls
 
 		#region Implementation of INetworkViewControl
 		/// <summary>
-		/// Picks the add path by parent: the root, the root's first child, or a DTM node.
+		/// Picks the add path by parent: the root, the environment node, or a DTM node.
 		/// PerformClick runs that handler synchronously with the parent selected.
 		/// </summary>
 		void INetworkViewControl.AddDTM(string parentNodePath)
@@ -1075,7 +1075,7 @@ namespace OEMFDTContainer.Controls
 
 				m_networkView.SelectedNode = parentNode;
 				TreeNode rootNode		   = this.m_networkView.Nodes[0];
-				TreeNode environmentNode   = rootNode.FirstNode;
+				TreeNode environmentNode   = this.m_environmentNode;
 
 				if (parentNode == rootNode)
 					rootMenuAddDtm.PerformClick();

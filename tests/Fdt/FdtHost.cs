@@ -19,7 +19,7 @@ namespace OEMFDTContainer.Tests
 
     /// <summary>
     /// The example's arrangement: a ProjectViewDialog on a stand-in project of the stand-in
-    /// runtime, shown, with the host environment offering a HART serial port.
+    /// runtime, shown, with the host environment offering a HART serial port (or the one given).
     /// </summary>
     internal sealed class FdtHost : IDisposable
     {
@@ -30,13 +30,13 @@ namespace OEMFDTContainer.Tests
 
         private readonly string m_projectFile;
 
-        public FdtHost(string projectXml = null, bool useExtendedWindows = true)
+        public FdtHost(string projectXml = null, bool useExtendedWindows = true, IEnvironment environment = null)
         {
             m_projectFile = Path.Combine(Path.GetTempPath(), "fdt-test-" + Guid.NewGuid().ToString("N") + ".xml");
             if (projectXml != null)
                 File.WriteAllText(m_projectFile, projectXml);
             Runtime = new RuntimeFrame();
-            Dialog = new ProjectViewDialog(new HostEnvironment(), useExtendedWindows);
+            Dialog = new ProjectViewDialog(environment ?? new HostEnvironment(), useExtendedWindows);
             Project = Runtime.OpenProject(m_projectFile, Dialog, DataAccessModeEnum.ReadWrite);
             Dialog.OpenProject(new FDTValidator(), Project, Runtime, "Test", MenuTemplate);
             Dialog.Show();

@@ -147,5 +147,27 @@ namespace OEMFDTContainer.Tests
             using (IDTMCatalog catalog = host.Runtime.GetDTMCatalog(DataAccessModeEnum.ReadOnly, null))
                 return catalog.DeviceTypeQuery("Name = '" + name + "'", string.Empty)[0];
         }
+
+        [Fact]
+        public void AddByPathOnTheFirstDtmAddsUnderItWhenThereIsNoEnvironmentNode()
+        {
+            using (FdtHost host = new FdtHost(FdtHost.ThreeLevels, true, new NoChannelEnvironment()))
+            using (new ModalAnswer("DTMSelectionDialog", ModalAnswer.Pick("m_dtmListView", "Flow Meter", "btnOK")))
+            using (new ModalAnswer("DTMChannelSelectionDialog", ModalAnswer.Pick("m_channelList", "Channel 1", "btnOK")))
+            {
+                INetworkViewControl network = host.Network;
+                host.Tree.SelectedNode = host.Node("DP Master Card");
+                network.AddDTM(network.SelectedNodePath);
+                Assert.NotNull(host.Find("[Channel 1] - Flow Meter - TAG"));
+            }
+        }
+
+        /// <summary>An environment without communication channels of its own.</summary>
+        private sealed class NoChannelEnvironment : OEMFDTContainer.Runtime.Callbacks.IEnvironment
+        {
+            public OEMFDTContainer.Runtime.Callbacks.IDBAdapter Database { get { return null; } }
+            public OEMFDTContainer.Runtime.Callbacks.IEnvironmentGui EnvironmentGui { get { return null; } }
+            public OEMFDTContainer.Runtime.Callbacks.IEnvironmentCommChannels EnvironmentCommChannels { get { return null; } }
+        }
     }
 }
