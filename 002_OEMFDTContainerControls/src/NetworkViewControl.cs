@@ -2730,11 +2730,13 @@ namespace OEMFDTContainer.Controls
 		}
 
 		/// <summary>
-		/// The previous cursor is kept in a single field and restored by StopWaitOperation.
+		/// The previous cursor is kept in a single field and restored by StopWaitOperation. A start
+		/// nested in another one, which finds the wait cursor set, keeps the cursor the outer one saved.
 		/// </summary>
 		protected virtual void StartWaitOperation (string operation)
 		{
-            this.m_cursorBeforeStartWaitOperation = this.ParentForm.Cursor;
+			if (this.ParentForm.Cursor != Cursors.WaitCursor)
+				this.m_cursorBeforeStartWaitOperation = this.ParentForm.Cursor;
 			this.ParentForm.Cursor = Cursors.WaitCursor;			
 		}
 

@@ -101,6 +101,7 @@ namespace OEMFDTContainer.Tests
             using (new ModalAnswer("DTMChannelSelectionDialog", ModalAnswer.Pick("m_channelList", "Slot 2", "btnOK")))
             {
                 host.Drop(host.Node("[Slot 1]"), host.Node("[Channel 2]"), control);
+                Assert.NotEqual(Cursors.WaitCursor, host.Dialog.Cursor);
                 Assert.NotNull(host.Find("[Slot 2] - Pressure Transmitter - "));
                 Assert.Equal(control, host.Find("[Slot 1] - Pressure Transmitter") != null);
                 Assert.Equal(control, host.Project.DTMs["DTM4"] != null);
