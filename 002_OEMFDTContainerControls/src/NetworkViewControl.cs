@@ -136,7 +136,9 @@ namespace OEMFDTContainer.Controls
 
 				// Set the font of the node to no italics
 				NetworkViewTreeNode networkNode = this.FindTreeNode(dtmID, m_networkView.Nodes);
-				this.AssignNodeContextMenu(networkNode);
+				// The tree has one menu, that of the selected node.
+				if (networkNode == m_networkView.SelectedNode)
+					this.AssignNodeContextMenu(networkNode);
 			}
 			catch (Exception exc)
 			{
@@ -201,7 +203,9 @@ namespace OEMFDTContainer.Controls
 
 				// Set the font of the node to no italics
 				NetworkViewTreeNode networkNode = this.FindTreeNode(dtmID, m_networkView.Nodes);
-				this.AssignNodeContextMenu(networkNode);
+				// The tree has one menu, that of the selected node.
+				if (networkNode == m_networkView.SelectedNode)
+					this.AssignNodeContextMenu(networkNode);
 			}
 			catch (Exception exc)
 			{
@@ -226,7 +230,8 @@ namespace OEMFDTContainer.Controls
 				null, 
 				null);
 			NetworkViewTreeNode networkNode = this.FindTreeNode(dtmID, m_networkView.Nodes);
-			this.AssignNodeContextMenu(networkNode);
+			if (networkNode == m_networkView.SelectedNode)
+				this.AssignNodeContextMenu(networkNode);
 		}
 		#endregion
 		#region EventHandlers
@@ -1653,9 +1658,10 @@ namespace OEMFDTContainer.Controls
 		}
 
 		/// <summary>
-		/// Rejects any destination whose full path contains the source path, which covers the node
-		/// itself and all its descendants. The topology then decides whether the DTM type fits
-		/// under the destination, where a null ID stands for the top level.
+		/// Rejects any destination whose full path contains the source path, each ended by the path
+		/// separator, which covers the node itself and all its descendants but no sibling whose
+		/// label only begins with the source's label. The topology then decides whether the DTM
+		/// type fits under the destination, where a null ID stands for the top level.
 		/// </summary>
 		private bool CheckForValidDrop(NetworkViewTreeNode source, TreeNode destination)
 		{
@@ -1663,7 +1669,7 @@ namespace OEMFDTContainer.Controls
 			string destinationPath = destination.FullPath;
 
 			//(a) Don't allow the source node to be dropped as a child if the destination node
-			int index = destinationPath.IndexOf (sourcePath);
+			int index = (destinationPath + m_networkView.PathSeparator).IndexOf (sourcePath + m_networkView.PathSeparator);
 			// this is to check that the source node doesn't contain the destination node
 			if (index == -1) 
 			{
@@ -2619,7 +2625,9 @@ namespace OEMFDTContainer.Controls
 				if (icon != null)
 				{
 					index = m_networkViewImages.Images.Count;
-					m_networkViewImages.Images.Add(new Icon(icon, m_networkViewImages.ImageSize));
+					// The image list keeps a copy of the resized icon.
+					using (Icon sizedIcon = new Icon(icon, m_networkViewImages.ImageSize))
+						m_networkViewImages.Images.Add(sizedIcon);
 					
 				}
 			}
