@@ -297,7 +297,17 @@ namespace OEMFDTContainer.Controls
         private void LoadCatalog()
         {
 
-            m_dtmCatalog = m_runtimeFrame.GetDTMCatalog(m_accessMode, m_logEventListener);
+            IDTMCatalog dtmCatalog = m_runtimeFrame.GetDTMCatalog(m_accessMode, m_logEventListener);
+
+            // The catalog loaded before, e.g. the one that raised Changed, is let go.
+            if (m_dtmCatalog != null)
+            {
+                m_dtmCatalog.Events.Updated -= new DTMCatalogUpdatedEventHandler(OnDTMCatalogUpdated);
+                m_dtmCatalog.Events.Progress -= new ProgressEventHandler(OnProgress);
+                m_dtmCatalog.Events.Changed -= new DTMCatalogChangedEventHandler(OnDTMCatalogChanged);
+                m_dtmCatalog.Dispose();
+            }
+            m_dtmCatalog = dtmCatalog;
 
             // Only Offline forbids updates; every other access mode allows them.
             switch (m_accessMode)
@@ -311,7 +321,7 @@ namespace OEMFDTContainer.Controls
             }
 
             // Runs on each load, including after a Changed event, so the newly obtained catalog is
-            // subscribed too.
+            // subscribed in place of the old one.
             m_dtmCatalog.Events.Updated += new DTMCatalogUpdatedEventHandler(OnDTMCatalogUpdated);
             m_dtmCatalog.Events.Progress += new ProgressEventHandler(OnProgress);
             m_dtmCatalog.Events.Changed += new DTMCatalogChangedEventHandler(OnDTMCatalogChanged);

@@ -182,5 +182,26 @@ namespace OEMFDTContainer.Tests
                     return (Button)child;
             return null;
         }
+
+        [Fact]
+        public void AChangedCatalogueIsLoadedAgainAndTheOldOneLetGo()
+        {
+            RuntimeFrame runtime = new RuntimeFrame();
+            using (DTMCatalogForm form = new DTMCatalogForm(runtime, DataAccessModeEnum.ReadWrite, CultureInfo.InvariantCulture, null))
+            {
+                form.Show();
+                FdtHost.Pump();
+                FieldInfo catalogField = typeof(DTMCatalogForm).GetField("m_dtmCatalog", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo changedField = typeof(DTMCatalogEvents).GetField("Changed", BindingFlags.NonPublic | BindingFlags.Instance);
+                IDTMCatalog old = (IDTMCatalog)catalogField.GetValue(form);
+                // As the runtime raises it when the installed DTMs have changed.
+                ((DTMCatalogChangedEventHandler)changedField.GetValue(old.Events))(old);
+                Assert.NotSame(old, catalogField.GetValue(form));
+                Assert.Null(changedField.GetValue(old.Events));
+                DTMCatalogCtrl control = (DTMCatalogCtrl)form.Controls[form.Controls.Count - 1];
+                Assert.Equal("DP Master Card", control.m_listViewDeviceType.Items[0].Text);
+                form.Close();
+            }
+        }
     }
 }
