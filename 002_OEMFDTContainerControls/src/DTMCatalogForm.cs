@@ -74,8 +74,8 @@ namespace OEMFDTContainer.Controls
         }
 
         /// <summary>
-        /// The finalizer passes false, but Dispose still releases the catalog because that step
-        /// sits outside the disposing check.
+        /// The finalizer passes false, so Dispose leaves the catalog, a managed object, to its own
+        /// finalization.
         /// </summary>
         ~DTMCatalogForm()
         {
@@ -122,6 +122,7 @@ namespace OEMFDTContainer.Controls
             catch (Exception exc)
             {
                 DisplayError(exc);
+                PrepareDisplayData(string.Empty, false);
             }
 
         }
@@ -159,7 +160,14 @@ namespace OEMFDTContainer.Controls
             {
                 // Stops any running update so no progress or updated event arrives after the form
                 // closes.
-                m_dtmCatalog.StopUpdate();
+                try
+                {
+                    m_dtmCatalog.StopUpdate();
+                }
+                catch (Exception exc)
+                {
+                    DisplayError(exc);
+                }
             }
             Close();
         }
@@ -192,7 +200,16 @@ namespace OEMFDTContainer.Controls
                 return;
             }
 
-            LoadCatalog();
+            // A failed reload is shown, not thrown, as in the constructor; the catalog loaded
+            // before stays in use.
+            try
+            {
+                LoadCatalog();
+            }
+            catch (Exception exc)
+            {
+                DisplayError(exc);
+            }
 
             PrepareDisplayData(string.Empty, false);
 
@@ -452,14 +469,15 @@ namespace OEMFDTContainer.Controls
         protected override void Dispose(bool disposing)
         {
 
-            // Released on both the Dispose and the finalizer paths.
-            if (m_dtmCatalog != null)
-            {
-                m_dtmCatalog.Dispose();
-            }
-
             if (disposing)
             {
+                // Released on the Dispose path only: on the finalizer thread the catalog may
+                // already be finalized.
+                if (m_dtmCatalog != null)
+                {
+                    m_dtmCatalog.Dispose();
+                }
+
                 if (components != null)
                 {
                     components.Dispose();
