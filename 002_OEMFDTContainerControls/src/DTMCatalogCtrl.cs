@@ -826,7 +826,7 @@ namespace OEMFDTContainer.Controls
             // Get the string
             try
             {
-                resString = m_resourceManager.GetString(resourceId);
+                resString = m_resourceManager.GetString(resourceId, m_cultureInfo) ?? resString;
             }
             catch{}
             return resString;
