@@ -455,6 +455,7 @@ namespace OEMFDTContainer.Controls
 			this.m_channelList.UseCompatibleStateImageBehavior = false;
 			this.m_channelList.View = System.Windows.Forms.View.Details;
 			this.m_channelList.MouseDown += new System.Windows.Forms.MouseEventHandler(this.channelList_MouseDown);
+			this.m_channelList.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.channelList_ColumnClick);
 			this.m_channelList.KeyDown += new System.Windows.Forms.KeyEventHandler(this.channelList_KeyDown);
 			resources.ApplyResources(this.channelHeader, "channelHeader");
 			resources.ApplyResources(this.protocolHeader, "protocolHeader");

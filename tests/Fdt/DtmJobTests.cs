@@ -163,5 +163,23 @@ namespace OEMFDTContainer.Tests
                 Assert.Equal(answer == DialogResult.No, ((IDTMProxyBase)host.Project.DTMs["DTM3"].OpenDTM()).IsGUIOpened);
             }
         }
+
+        [Fact]
+        public void AColumnClickInTheChannelsDialogReversesTheOrder()
+        {
+            using (FdtHost host = new FdtHost(FdtHost.ThreeLevels))
+            {
+                string[] order = null;
+                using (new ModalAnswer("DTMChannelDisplayDialog", delegate(Form form)
+                {
+                    ListView list = (ListView)form.Controls.Find("m_channelList", true)[0];
+                    typeof(ListView).GetMethod("OnColumnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+                    order = new[] { list.Items[0].Text, list.Items[2].Text };
+                    ModalAnswer.Click("btnClose")(form);
+                }))
+                    FdtHost.Item(host.MenuOf(host.Node("[Channel 2]")), "Channels...").PerformClick();
+                Assert.Equal(new[] { "Slot 3", "Slot 1" }, order);
+            }
+        }
     }
 }
