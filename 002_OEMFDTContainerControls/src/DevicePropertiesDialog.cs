@@ -198,6 +198,7 @@ namespace OEMFDTContainer.Controls
                 // not have fired yet. The null EventArgs is not read.
                 OnDocumentationListViewSizeChanged(this, null);
 
+                this.listBoxHelp.Items.Clear();
                 // add the help entries to the listview
                 foreach (HelpInfo helpInfo in deviceProperties.m_availableHelp)
                 {

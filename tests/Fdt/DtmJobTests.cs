@@ -181,5 +181,24 @@ namespace OEMFDTContainer.Tests
                 Assert.Equal(new[] { "Slot 3", "Slot 1" }, order);
             }
         }
+
+        [Fact]
+        public void PropertiesShownAgainListTheDocumentationOnce()
+        {
+            using (FdtHost host = new FdtHost(FdtHost.ThreeLevels))
+            using (new ModalAnswer("DevicePropertiesDialog", ModalAnswer.Result(DialogResult.Cancel)))
+            {
+                DeviceProperties properties = new DialogPropertiesManager().GetDeviceProperties(host.Project.DTMs["DTM2"]);
+                System.Type dialogType = typeof(DialogPropertiesManager).Assembly.GetType("OEMFDTContainer.Controls.DevicePropertiesDialog");
+                using (Form dialog = (Form)System.Activator.CreateInstance(dialogType, true))
+                {
+                    System.Reflection.MethodInfo show = dialogType.GetMethod("ShowDialog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+                        null, new[] { typeof(bool), typeof(DeviceProperties), typeof(IWin32Window), typeof(string) }, null);
+                    show.Invoke(dialog, new object[] { true, properties, host.Dialog, "G1" });
+                    show.Invoke(dialog, new object[] { true, properties, host.Dialog, "G1" });
+                    Assert.Equal(2, ((ListView)dialog.Controls.Find("listBoxHelp", true)[0]).Items.Count);
+                }
+            }
+        }
     }
 }
