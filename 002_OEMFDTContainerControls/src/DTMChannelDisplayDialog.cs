@@ -361,15 +361,15 @@ namespace OEMFDTContainer.Controls
 		 *****************************************************************************************/
 		private void SetColumnWidths()
 		{
-			int totalWidth = m_channelList.Width;
+			int totalWidth = m_channelList.ClientSize.Width;
 
 			double channelColumnWidth = totalWidth * 0.5;
 			double protocolColumnWidth = totalWidth * 0.5;
-			int scrollBarWidth = SystemInformation.FrameBorderSize.Width;
+			int scrollBarWidth = SystemInformation.VerticalScrollBarWidth;
 
-			// Each column gets half the list width, and the protocol column also gives up the
-			// frame border width. For example, a 400-pixel list with a 4-pixel border gives 200
-			// and 196.
+			// Each column gets half the list's client width, and the protocol column also gives up
+			// the vertical scroll bar width. For example, a 400-pixel client width with a 16-pixel
+			// scroll bar gives 200 and 184.
 			channelHeader.Width = (int)Math.Round(channelColumnWidth); 
 			protocolHeader.Width = (int)Math.Round(protocolColumnWidth) - scrollBarWidth;
 			

@@ -380,11 +380,11 @@ namespace OEMFDTContainer.Controls
 		/// </summary>
 		private void SetColumnWidths()
 		{
-			int totalWidth = m_channelList.Width;
+			int totalWidth = m_channelList.ClientSize.Width;
 
 			double channelColumnWidth = totalWidth * 0.5;
 			double protocolColumnWidth = totalWidth * 0.5;
-			int scrollBarWidth = SystemInformation.FrameBorderSize.Width;
+			int scrollBarWidth = SystemInformation.VerticalScrollBarWidth;
 
 			channelHeader.Width = (int)Math.Round(channelColumnWidth); 
 			protocolHeader.Width = (int)Math.Round(protocolColumnWidth) - scrollBarWidth;
