@@ -79,7 +79,7 @@ namespace OEMFDTContainer.Controls
             // ...then size me
             m_activeXHost.Dock = DockStyle.Fill;
 
-            ClientSize = clientSize + sizeSpan;
+            Size = clientSize + sizeSpan;
 
             SetStyle(ControlStyles.FixedHeight | ControlStyles.FixedWidth, !m_sizable);
             FormBorderStyle = m_sizable ? FormBorderStyle.Sizable : FormBorderStyle.FixedDialog;
@@ -102,7 +102,7 @@ namespace OEMFDTContainer.Controls
 
             // Sizable windows get the size applied again once visible.
             if (m_sizable)
-                ClientSize = clientSize + sizeSpan;
+                Size = clientSize + sizeSpan;
 
             return m_activeXHost.GetOcx();
         }
@@ -203,10 +203,9 @@ namespace OEMFDTContainer.Controls
 
         protected override void Dispose(bool disposing)
         {
-            DisposeActiveXHost();
-
             if (disposing)
             {
+                DisposeActiveXHost();
                 if (components != null)
                     components.Dispose();
             }
