@@ -676,8 +676,8 @@ namespace OEMFDTContainer.Controls {
 		#endregion
 
 		/// <summary>
-		/// GetString returns null for a missing key. The "##" text is kept only if the lookup
-		/// throws.
+		/// GetString returns null for a missing key. The "##" text is kept then, and when the
+		/// lookup throws.
 		/// </summary>
 		private string GetResString(string resourceId) {
 			if ( m_resourceManager == null ) {
@@ -687,7 +687,7 @@ namespace OEMFDTContainer.Controls {
 			string resourceString = "##" + m_resourceManager.BaseName + ":" + resourceId;
 
 			try {
-				resourceString = m_resourceManager.GetString( resourceId );
+				resourceString = m_resourceManager.GetString( resourceId ) ?? resourceString;
 			}
 			catch {
 				//resource wasn't found. no more to do

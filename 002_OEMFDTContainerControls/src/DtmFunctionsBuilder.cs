@@ -76,7 +76,7 @@ namespace OEMFDTContainer.Controls {
 
 			string ret = "##" + m_resourceManager.BaseName + ":" + resId;
 			try {
-				ret = m_resourceManager.GetString(resId);
+				ret = m_resourceManager.GetString(resId) ?? ret;
 			}
 			catch {
 				//resource wasn't found
