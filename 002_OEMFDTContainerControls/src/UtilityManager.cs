@@ -18,6 +18,7 @@ namespace OEMFDTContainer.Controls {
         protected static IHelpContextMap m_helpMapper;
         protected static string m_helpFile;
         protected static ResourceManager m_stringTable;
+        protected static Form m_helpOwner;
         #endregion
 
         #region Constructors
@@ -72,8 +73,11 @@ namespace OEMFDTContainer.Controls {
             // The lookup result is ignored; when nothing is found, empty file and context strings
             // are passed to Help.ShowHelp.
             GetHelpData(helpSubjectType, out helpFile, out helpContext);
-            Form nullOwner = new Form();
-            Help.ShowHelp(nullOwner, helpFile, HelpNavigator.Topic, helpContext);
+            // One hidden owner serves every call: a help window closes with its owner, so it is kept.
+            if (m_helpOwner == null) {
+                m_helpOwner = new Form();
+            }
+            Help.ShowHelp(m_helpOwner, helpFile, HelpNavigator.Topic, helpContext);
         }
 
         ///<summary>
