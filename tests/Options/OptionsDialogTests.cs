@@ -11,6 +11,7 @@ using Callalor.DDP.DesktopFoundationLayer.DesktopObjectPoolManagerImplementation
 using Callalor.DDP.DesktopFoundationLayer.PersistenceManagerImplementation;
 using Callalor.DDP.DesktopServices.ConfigurationFileManager;
 using Callalor.DDP.DesktopServices.DesktopFrameManager;
+using Callalor.DDP.FoundationObjects.Exceptions;
 using Callalor.DDP.FoundationObjects.Services;
 using Callalor.DDP.OptionDialogManager;
 using Callalor.DDP.OptionDialogService;
@@ -217,6 +218,38 @@ namespace Callalor.DDP.Tests.Options
                 Assert.True(apply.Enabled);
                 count.Text = "12";
                 Assert.False(apply.Enabled);
+            }
+        }
+
+        [Fact]
+        public void AChangeThatFailedToSaveStillEnablesApply()
+        {
+            using (OptionsDesktop desktop = new OptionsDesktop())
+            {
+                OptionDialogForm dialog = desktop.Open(LayoutPage);
+                Button apply = OptionsDesktop.Find<Button>(dialog, "_btnApply");
+                CheckBox toolTips = OptionsDesktop.Find<CheckBox>(dialog, "showToolTips");
+                OptionsDesktop.Find<CheckBox>(dialog, "showShortCutKeys").Checked = true;
+
+                // A folder where the persistence file is first written makes the save fail.
+                Directory.CreateDirectory(desktop.Persistence.FileName + ".tmp");
+                List<Exception> reported = new List<Exception>();
+                ExceptionReportEventHandler handler = args => reported.Add(args.Exception);
+                ExceptionReport.ReportExceptionEvent += handler;
+                try
+                {
+                    apply.PerformClick();
+                }
+                finally
+                {
+                    ExceptionReport.ReportExceptionEvent -= handler;
+                }
+                Assert.NotEmpty(reported);
+
+                // The unsaved change keeps the page dirty when another setting goes and comes back.
+                toolTips.Checked = !toolTips.Checked;
+                toolTips.Checked = !toolTips.Checked;
+                Assert.True(apply.Enabled);
             }
         }
 

@@ -93,15 +93,12 @@ namespace Callalor.DDP.OptionDialogService {
             // no value changed.
             if ( !((IOptionControl) this).IsDirty ) return;
 
-            try {
-                // After a save no baselines remain, so the next CheckChangedValue outside init
-                // mode creates one from the reported value.
-                _orgValues.Clear();
-                SaveData();
-            }
-            finally {
-                _changedValues.Clear();
-            }
+            // After a save no baselines remain, so the next CheckChangedValue outside init
+            // mode creates one from the reported value.
+            _orgValues.Clear();
+            SaveData();
+            // Cleared only once SaveData returned, so a failed save leaves the page dirty.
+            _changedValues.Clear();
         }
         #endregion
 
