@@ -106,7 +106,7 @@ namespace Callalor.DDP.OptionDialogService.Exceptions
 
         protected override string ExtraMessage() {
             
-            return "Error while parsing the node order file.\n";
+            return "Error while parsing the options dialog XML file.\n";
         }
     }
 
