@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -12,6 +13,7 @@ using Callalor.DDP.DesktopFoundationLayer.PersistenceManagerImplementation;
 using Callalor.DDP.DesktopServices.ConfigurationFileManager;
 using Callalor.DDP.DesktopServices.DesktopFrameManager;
 using Callalor.DDP.FoundationObjects.Exceptions;
+using Callalor.DDP.FoundationObjects.Localization;
 using Callalor.DDP.FoundationObjects.Services;
 using Callalor.DDP.OptionDialogManager;
 using Callalor.DDP.OptionDialogService;
@@ -58,11 +60,12 @@ namespace Callalor.DDP.Tests.Options
         }
 
         /// <summary>
-        /// Opens the dialog as the manager does, but modeless, at the given page.
+        /// Opens the dialog as the manager does, but modeless, at the given page; with the given
+        /// tree instead of the one of the options XML.
         /// </summary>
-        public OptionDialogForm Open(string defaultPage)
+        public OptionDialogForm Open(string defaultPage, List<OptionFolder> tree = null)
         {
-            Tree = Manager.LoadOptionTree();
+            Tree = tree ?? Manager.LoadOptionTree();
             _dialog = new OptionDialogForm();
             _dialog.Initialize(Tree);
             _dialog.SetDefaultPage(defaultPage);
@@ -91,6 +94,28 @@ namespace Callalor.DDP.Tests.Options
                 _dialog.Dispose();
             }
             _folder.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A page with a default button of its own.
+    /// </summary>
+    public class DefaultButtonPage : OptionPageBase
+    {
+        private readonly Button _search = new Button();
+
+        public DefaultButtonPage()
+        {
+            Controls.Add(_search);
+        }
+
+        protected override IButtonControl DefaultButton
+        {
+            get { return _search; }
+        }
+
+        protected override void LoadData()
+        {
         }
     }
 
@@ -309,6 +334,34 @@ namespace Callalor.DDP.Tests.Options
 
                 OptionDialogForm dialog = desktop.Open("{00000000-0000-0000-0000-0000000000A2}");
                 Assert.IsType<ErrorControl>(OptionsDesktop.Find<Panel>(dialog, "_userPanel").Controls[0]);
+            }
+        }
+
+        [Fact]
+        public void APageWithoutADefaultButtonGivesEnterBackToOkAndAnErrorControlLeftIsReleased()
+        {
+            using (OptionsDesktop desktop = new OptionsDesktop())
+            {
+                OptionFolder folder = new OptionFolder { Guid = "{00000000-0000-0000-0000-0000000000A1}" };
+                folder.OptionList.Add(new OptionPage { Guid = "{00000000-0000-0000-0000-0000000000A2}", Assembly = typeof(DefaultButtonPage).Assembly.FullName, ControlName = typeof(DefaultButtonPage).FullName });
+                folder.OptionList.Add(new OptionPage { Guid = "{00000000-0000-0000-0000-0000000000A3}", Assembly = "DDP.EngineeringDesktop", ControlName = "Callalor.DDP.NoSuchPage" });
+                OptionDialogForm dialog = desktop.Open("{00000000-0000-0000-0000-0000000000A2}", new List<OptionFolder> { folder });
+                Panel userPanel = OptionsDesktop.Find<Panel>(dialog, "_userPanel");
+                TreeView tree = OptionsDesktop.Find<TreeView>(dialog, "_navigationPane");
+                Assert.Same(userPanel.Controls[0].Controls[0], dialog.AcceptButton);
+
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                ErrorControl error = Assert.IsType<ErrorControl>(userPanel.Controls[0]);
+                Assert.Same(OptionsDesktop.Find<Button>(dialog, "_btnOK"), dialog.AcceptButton);
+
+                // Neither the ErrorControl left for another page nor the one closed with the
+                // dialog still hears culture changes.
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                ErrorControl closed = (ErrorControl)userPanel.Controls[0];
+                dialog.Dispose();
+                Delegate listeners = (Delegate)typeof(GlobalResourceManager).GetField("UICultureChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GlobalResourceManager.GetInstance());
+                Assert.DoesNotContain(listeners == null ? new Delegate[0] : listeners.GetInvocationList(), d => d.Target == error || d.Target == closed);
             }
         }
 

@@ -187,6 +187,9 @@ namespace Callalor.DDP.OptionDialogManager
         {
           //-- Remove current page from Form
           _userPanel.Controls.Remove(_currentControl);
+          // An ErrorControl belongs to no node, so it is released here.
+          if (_currentControl is ErrorControl)
+            _currentControl.Dispose();
           try
           {
             // The direct cast throws for a control that is not an IOptionControl. The empty catch
@@ -206,6 +209,8 @@ namespace Callalor.DDP.OptionDialogManager
             //--Don't fail when trying to remove som unknown page from dialog
           }
           _currentControl = null;
+          // OK again until the next page names its own default button.
+          SetDefaultButton(null);
         }
 
         IOptionControl nextControl = _navigationPane.GetControlForSelectedNode();

@@ -77,6 +77,7 @@ namespace Callalor.OptionsDialogApplication
 		{
 			if( disposing )
 			{
+                GlobalResourceManager.GetInstance().UICultureChanged -= new UICultureChangedHandler(this.CultureChangedEventHandler);
                 if(components != null)
 				    components.Dispose();
 			}
