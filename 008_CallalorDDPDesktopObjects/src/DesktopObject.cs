@@ -61,14 +61,13 @@ namespace Callalor.DDP.DesktopObjects
 		{
 			_childList = new ChildList();
 
+			// A new object starts as Constructed; SetParent below makes it Owned when it has a
+			// parent.
+			_state = DesktopObjectState.Constructed;
+
 			// Overrides of SetParent may use this object's own child list, so it must exist before
 			// SetParent runs.
 			SetParent(parent);
-
-			// This overwrites the state that SetParent just set. A new object therefore starts as
-			// Constructed even when it has a parent, and the Owned event has already fired by this
-			// point.
-			_state = DesktopObjectState.Constructed;
 
 			// inherit the pool from the parent so that we don't have to set it manually
 			if (parent != null)

@@ -88,6 +88,15 @@ namespace Callalor.DDP.Tests.DesktopObjects
         }
 
         [Fact]
+        public void TheTitleAWindowMakesForItselfIsOwnedByIt()
+        {
+            LiveDocumentWindow window = (LiveDocumentWindow)DesktopObjectFactory.CreateInstance(typeof(LiveDocumentWindow));
+
+            Assert.Same(window, window.Title.Parent);
+            Assert.Equal(DesktopObjectState.Owned, window.Title.State);
+        }
+
+        [Fact]
         public void ResourceStringChangeRaisesResourceItemChanged()
         {
             CultureInfo culture = CultureInfo.CurrentUICulture;
