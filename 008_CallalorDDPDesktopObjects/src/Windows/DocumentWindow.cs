@@ -183,10 +183,10 @@ namespace Callalor.DDP.DesktopObjects.Windows
           }
           catch (Exception e)
           {
-            // A failing handler is reported and counts as no cancel; handlers after it are not
-            // called.
+            // A failing handler is reported and counts as no cancel; the handlers after it are
+            // still asked.
             ExceptionReport.DoReport(e);
-            return false;
+            continue;
           }
         }
       }
