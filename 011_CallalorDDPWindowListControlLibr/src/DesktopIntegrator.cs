@@ -100,6 +100,7 @@ namespace Callalor.DDP.WindowListControlLibrary
 					_windowManager.Events.DocumentWindowOpened-=new DocumentWindowManagerEventHandler(OnDocumentWindowOpened);
 					_windowManager.Events.DocumentWindowClosed-=new DocumentWindowManagerEventHandler(OnDocumentWindowClosed);
 					_windowManager.Events.WindowActivated-=new DocumentWindowManagerActiveWindowChangedEventHandler(OnWindowActivated);
+					_windowManager.Events.FreezeChanged-=new DocumentWindowManagerFreezeEventHandler(OnFreezeChanged);
 				}
 				_windowManager=null;
 
