@@ -243,20 +243,10 @@ namespace Callalor.DDP.Tests.Options
                 Assert.True(apply.Enabled);
                 count.Text = "12";
                 Assert.False(apply.Enabled);
-            }
-        }
 
-        [Fact]
-        public void AChangeThatFailedToSaveStillEnablesApply()
-        {
-            using (OptionsDesktop desktop = new OptionsDesktop())
-            {
-                OptionDialogForm dialog = desktop.Open(LayoutPage);
-                Button apply = OptionsDesktop.Find<Button>(dialog, "_btnApply");
-                CheckBox toolTips = OptionsDesktop.Find<CheckBox>(dialog, "showToolTips");
+                // A change whose save failed stays a change when another setting goes and comes
+                // back; a folder where the persistence file is first written makes the save fail.
                 OptionsDesktop.Find<CheckBox>(dialog, "showShortCutKeys").Checked = true;
-
-                // A folder where the persistence file is first written makes the save fail.
                 Directory.CreateDirectory(desktop.Persistence.FileName + ".tmp");
                 List<Exception> reported = new List<Exception>();
                 ExceptionReportEventHandler handler = args => reported.Add(args.Exception);
@@ -270,8 +260,6 @@ namespace Callalor.DDP.Tests.Options
                     ExceptionReport.ReportExceptionEvent -= handler;
                 }
                 Assert.NotEmpty(reported);
-
-                // The unsaved change keeps the page dirty when another setting goes and comes back.
                 toolTips.Checked = !toolTips.Checked;
                 toolTips.Checked = !toolTips.Checked;
                 Assert.True(apply.Enabled);
