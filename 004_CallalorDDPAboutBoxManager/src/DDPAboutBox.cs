@@ -30,8 +30,8 @@ namespace Callalor.DDP.AboutBoxManager
 
         private bool                          _advancedItemsVisible;
         /// <summary>
-        /// Holds -1 until the first selection; UpdateSelectedComponent compares against it so
-        /// reselecting the same entry does not redo the work.
+        /// Holds -1 until the first selection and after a failed one; UpdateSelectedComponent
+        /// compares against it so reselecting the same entry does not redo the work.
         /// </summary>
         private int                           _formerSelectedItemInProductList = -1;
 
@@ -380,6 +380,13 @@ namespace Callalor.DDP.AboutBoxManager
                     // for handling the situation when the user clicks on the item that is already selected
                     restoreListSelection = true;
                 }
+            }
+            catch (Exception ex)
+            {
+                // An assembly that cannot be loaded or whose types cannot be read is reported
+                // here; selecting the entry again tries once more.
+                _formerSelectedItemInProductList = -1;
+                MessageBox.Show(ex.Message, AboutBoxManager.LoadString("AboutBoxErrorTitle"));
             }
             finally
             {

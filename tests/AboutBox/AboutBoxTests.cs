@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Windows.Forms;
 
 using Callalor.DDP.AboutBoxManager;
@@ -94,6 +95,37 @@ namespace Callalor.DDP.Tests.AboutBox
                 FileListLoader loader = new FileListLoader();
                 loader.LoadFileList(fileList);
                 Assert.Equal(new[] { true, true, false, false }, loader.GetComponents().Select(c => c.IsValid).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ExtraInfoAssemblyWhoseTypesCannotBeRead_IsReported_AndTheAboutBoxStillOpens()
+        {
+            using (AboutBoxEnvironment env = new AboutBoxEnvironment())
+            {
+                // The extra info class derives from a class of an assembly that is not there.
+                string missingDir = Directory.CreateDirectory(Path.Combine(env.Root, "missing")).FullName;
+                AssemblyBuilder missing = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("MissingBase"), AssemblyBuilderAccess.Save, missingDir);
+                TypeBuilder baseType = missing.DefineDynamicModule("MissingBase.dll", "MissingBase.dll").DefineType("MissingBase", TypeAttributes.Public);
+                baseType.CreateType();
+                missing.Save("MissingBase.dll");
+                AssemblyBuilder plugin = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Plugin"), AssemblyBuilderAccess.Save, env.ConfigDir);
+                plugin.DefineDynamicModule("Plugin.dll", "Plugin.dll").DefineType("PluginExtraInfo", TypeAttributes.Public, baseType).CreateType();
+                plugin.Save("Plugin.dll");
+                env.WriteConfig("DDP.ENGAbout.xml", AboutBoxEnvironment.AboutXml(null, new[] { Path.Combine(env.ConfigDir, "Plugin.dll"), null, "PluginExtraInfo" }));
+
+                bool reported = false;
+                DDPAboutBox box = null;
+                AboutBoxEnvironment.WhileModal(AboutBoxEnvironment.IsMessageBox, dialog =>
+                {
+                    reported = true;
+                    dialog.Close();
+                }, () => box = new DDPAboutBox(new AboutManager()));
+                using (box)
+                {
+                    Assert.True(reported);
+                    Assert.False(((Button)Field(box, "ExtraInfoBtn")).Enabled);
+                }
             }
         }
 
