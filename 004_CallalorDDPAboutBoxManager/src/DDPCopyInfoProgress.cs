@@ -213,9 +213,6 @@ namespace Callalor.DDP.AboutBoxManager
                         // No notepad.exe off Windows (Mono): the report stays in the file and on the clipboard.
                     }
                 }
-                // Marks completion. ThreadCancelled falls back to this flag when no worker is
-                // attached.
-                this._endThread = true;
             }
             finally
             {
@@ -232,6 +229,9 @@ namespace Callalor.DDP.AboutBoxManager
                         this.OnThreadExit();
                     }
                 }
+                // Marks completion once the close is asked for. ThreadCancelled falls back to this
+                // flag when no worker is attached.
+                this._endThread = true;
                 // On the normal path this thread has already been joined. This also covers an
                 // exception thrown before or during Join.
                 if (this._clipboardThread != null)

@@ -11,6 +11,7 @@ using Callalor.DDP.AboutBoxManager;
 using AboutManager = Callalor.DDP.AboutBoxManager.AboutBoxManager;
 using Callalor.DDP.CoreServices;
 using Callalor.DDP.CoreServices.SystemInfoService;
+using Callalor.DDP.ProgressBar;
 using Xunit;
 
 namespace Callalor.DDP.Tests.AboutBox
@@ -164,6 +165,14 @@ namespace Callalor.DDP.Tests.AboutBox
                 Assert.Contains("[" + env.StubsPath + "]", report);
                 Assert.Contains("[" + Path.Combine(env.BinPath, "Missing.dll") + "]", report);
                 Assert.Contains("File      DDP.ENGAbout.xml\r\n", report);
+
+                // Run without a worker, the job closes its dialog too when it is done.
+                using (DDPCopyInfoProgress progress = new DDPCopyInfoProgress(new ArrayList(), new ArrayList()))
+                {
+                    Assert.True(progress.StartProgressBar());
+                    progress.CopyInformation(null, new ProgressBarThreadData(null));
+                    Assert.True(progress.IsDisposed);
+                }
             }
         }
 
