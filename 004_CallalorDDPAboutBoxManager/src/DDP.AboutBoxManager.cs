@@ -57,6 +57,7 @@ namespace Callalor.DDP.AboutBoxManager
         public void LoadFileList(string configFile)
         {
             _validationFailed = false;
+            _validationErrors.Clear();
             string errorFile = string.Empty;
             try
             {
@@ -78,11 +79,12 @@ namespace Callalor.DDP.AboutBoxManager
                 settings.ValidationType = ValidationType.Schema;
                 settings.Schemas = _xsc;
                 settings.ValidationEventHandler += new ValidationEventHandler(XMLValidationEventHandler);
-                XmlReader r = XmlReader.Create(fInfo.FullName, settings);
-
-                //load and parse file list (to be validated)
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.Load(r);
+                using (XmlReader r = XmlReader.Create(fInfo.FullName, settings))
+                {
+                    //load and parse file list (to be validated)
+                    xmlDoc.Load(r);
+                }
 
                 // With a handler attached, schema errors go to XMLValidationEventHandler instead
                 // of stopping the load, so all of them are collected and reported together once
@@ -192,6 +194,7 @@ namespace Callalor.DDP.AboutBoxManager
             else
             {
                 object argFileName = currentKey.GetValue("");
+                currentKey.Close();
                 if (argFileName == null)
                 {
                     throw new Exception(AboutBoxManager.LoadString("RegistryKeyDefaultValueNotFound"));

@@ -247,6 +247,7 @@ namespace Callalor.DDP.AboutBoxManager
                 {
                     // The MSInfo "Path" value is taken as the full executable path.
                     val = regKey.GetValue("Path");
+                    regKey.Close();
 
                     if (val != null)
                         msInfo32Path = val.ToString();
@@ -258,6 +259,7 @@ namespace Callalor.DDP.AboutBoxManager
                         if (regKey != null)
                         {
                             val = regKey.GetValue("MSInfo");
+                            regKey.Close();
 
                             if (val != null)
                             {
@@ -507,6 +509,7 @@ namespace Callalor.DDP.AboutBoxManager
                 DDPFileInfo  fileInfo = new DDPFileInfo(_aboutBoxManager);
                 fileInfo.Components = componentInfos;
                 fileInfo.ShowDialog();
+                fileInfo.Dispose();
             }
        }
         #endregion
