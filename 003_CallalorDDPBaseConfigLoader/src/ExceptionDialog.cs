@@ -156,6 +156,9 @@ namespace Callalor.DDP.BaseConfigLoader
 			if(ex.StackTrace != null) {
 				_lblCallStack.Text = ExceptionFormatHelper.FormatStackTrace(ex.StackTrace);	
 			}
+			else {
+				_lblCallStack.Text = string.Empty;
+			}
 			
 			if(ex.Source != null) {
 				// Only the text after the last dot is shown, so "A.B.Core" becomes "Core"; a
@@ -503,8 +506,9 @@ namespace Callalor.DDP.BaseConfigLoader
 				}
 
 			    // The file is written even if building the text or copying failed, in which case
-			    // it may be empty; each call overwrites the same temp file.
-			    string fileName = Path.Combine(Path.GetTempPath(), "ExceptionInfo.txt");
+			    // it may be empty; each call overwrites the file set by SetExceptionFilePath, or
+			    // else the same temp file.
+			    string fileName = string.IsNullOrEmpty(_filePath) ? Path.Combine(Path.GetTempPath(), "ExceptionInfo.txt") : _filePath;
 			    using (StreamWriter writer = new StreamWriter(fileName, false)) {
 			        writer.Write(text);
 			    }

@@ -543,7 +543,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
 					MessageBox.Show(xmlEx.Message,
 									SystemInfoResourceManager.LoadString("SystemInfoErrorTitle"),
 									MessageBoxButtons.OK,
-									MessageBoxIcon.Information);
+									MessageBoxIcon.Error);
 					continue;
 				}
 

@@ -91,9 +91,11 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 settings.ValidationEventHandler += new ValidationEventHandler(XMLValidationEventHandler);
 
                 // Load and validate the xml file.
-                XmlReader reader = XmlReader.Create(fi.FullName, settings);
                 XmlDocument doc = new XmlDocument();
-                doc.Load(reader);
+                using (XmlReader reader = XmlReader.Create(fi.FullName, settings))
+                {
+                    doc.Load(reader);
+                }
 
                 if (_validationFailed == true)
                 {
@@ -122,7 +124,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 MessageBox.Show(SystemInfoResourceManager.LoadString("InvalidXml") +
                                 configFile + "\r\nException details:\r\n" + ex.Message,
                                 SystemInfoResourceManager.LoadString("SystemInfoErrorTitle"),
-                                MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         } // eof LoadConfiguration()
 
