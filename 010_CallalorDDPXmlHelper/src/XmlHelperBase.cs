@@ -264,6 +264,10 @@ namespace Callalor.DDP.XmlHelper
             {
                 return Color.Empty;
             }
+            catch (FormatException)
+            {
+                return Color.Empty;
+            }
         }
 
         /// <summary>

@@ -25,6 +25,12 @@ namespace Callalor.DDP.Tests.Foundation
             Assert.Equal(Color.Empty, _helper.StringToColor(""));
         }
 
+        [Fact]
+        public void StringToColorTakesHashTextWithoutHexDigitsAsAName()
+        {
+            Assert.Equal(Color.FromName("#GG0000"), _helper.StringToColor("#GG0000"));
+        }
+
         [Theory]
         [InlineData("Ctrl+Shift+F5", Keys.Control | Keys.Shift | Keys.F5)]
         [InlineData("no such key", Keys.None)]
