@@ -32,10 +32,9 @@ namespace Callalor.DDP.XmlHelper
                 // Every failure, from a null or malformed Base64 string to bytes that are not an
                 // image, is rethrown as one Exception with the cause kept as the inner exception.
                 byte[] data = Convert.FromBase64String(imageString);
-                using (MemoryStream ms = new MemoryStream(data))
-                {
-                    image = new Bitmap(ms);
-                }
+                // GDI+ reads a bitmap from its stream for the bitmap's whole life, so the stream
+                // stays open.
+                image = new Bitmap(new MemoryStream(data));
             }
             catch (Exception ex)
             {
@@ -54,11 +53,8 @@ namespace Callalor.DDP.XmlHelper
         {
             // Unlike DeserializeImage, failures here are not wrapped, so a null array or non-image
             // bytes surface as the library's own exceptions.
-            Image image;
-            using (MemoryStream ms = new MemoryStream(imageBytes))
-            {
-                image = new Bitmap(ms);
-            }
+            // The stream stays open: GDI+ reads a bitmap from it for the bitmap's whole life.
+            Image image = new Bitmap(new MemoryStream(imageBytes));
 
             return image;
         }
@@ -83,7 +79,7 @@ namespace Callalor.DDP.XmlHelper
             {
                 // Always stored as PNG, whatever format the image was loaded from.
                 image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                imageBytes = ms.GetBuffer();
+                imageBytes = ms.ToArray();
             }
 
             return imageBytes;
@@ -108,7 +104,7 @@ namespace Callalor.DDP.XmlHelper
             using (MemoryStream ms = new MemoryStream())
             {
                 image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                imageString = Convert.ToBase64String(ms.GetBuffer());
+                imageString = Convert.ToBase64String(ms.ToArray());
             }
 
             return imageString;
@@ -174,7 +170,7 @@ namespace Callalor.DDP.XmlHelper
             using (MemoryStream ms = new MemoryStream())
             {
                 icon.Save(ms);
-                iconString = Convert.ToBase64String(ms.GetBuffer());
+                iconString = Convert.ToBase64String(ms.ToArray());
             }
 
             return iconString;
@@ -197,7 +193,7 @@ namespace Callalor.DDP.XmlHelper
             using (MemoryStream ms = new MemoryStream())
             {
                 icon.Save(ms);
-                iconBytes = ms.GetBuffer();
+                iconBytes = ms.ToArray();
             }
 
             return iconBytes;
