@@ -207,6 +207,8 @@ namespace Callalor.DDP.EngineeringDesktop
 
 				// Blocks until the form closes, for example after CloseSplash has posted WM_CLOSE.
 				System.Windows.Forms.Application.Run(_splashScreenInstance);
+				// No posted message is handled any more: an AdjustTopMost still waiting goes on.
+				_waitForSplashScreenEvent.Set();
 
 				// Clearing the static instance makes GetInstance return null and lets
 				// ShowSplashScreen start a new splash screen.
@@ -442,8 +444,9 @@ namespace Callalor.DDP.EngineeringDesktop
 				break;
 			case SETPROGRESSTEXTMESSAGE:
 				// LParam is the unmanaged string posted by ProgressText. PtrToStringAuto copies it
-				// into a managed string.
+				// into a managed string, and the unmanaged one is freed.
 				SetProgressText(Marshal.PtrToStringAuto(m.LParam));
+				Marshal.FreeHGlobal(m.LParam);
 				break;
 			case SETVERSIONTEXTMESSAGE:
 			  // currently unused
@@ -527,8 +530,12 @@ namespace Callalor.DDP.EngineeringDesktop
 			{
 				// Convert.ToInt16 gives 1 for true and 0 for false. The handler turns LParam back
 				// into a bool with Convert.ToBoolean.
-				NativeAPI.PostMessage(_splashScreenHandle, ADJUSTTOPMOSTMESSAGE, IntPtr.Zero,
-					new IntPtr(Convert.ToInt16(topMost)));
+				if (!NativeAPI.PostMessage(_splashScreenHandle, ADJUSTTOPMOSTMESSAGE, IntPtr.Zero,
+					new IntPtr(Convert.ToInt16(topMost))))
+				{
+					// A window that is gone takes no message, so there is nothing to wait for.
+					return;
+				}
 
 				// the caller must wait for splash screen to have processed the action
 				_waitForSplashScreenEvent.WaitOne();

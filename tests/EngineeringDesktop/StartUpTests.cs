@@ -75,7 +75,7 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 		}
 
 		[Fact]
-		public void TheExternalSplashImageReplacesTheSplashPicture()
+		public void TheExternalSplashImageReplacesTheSplashPictureAndTheClosedSplashKeepsNoCallerWaiting()
 		{
 			string imageFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
 			using (Bitmap bitmap = new Bitmap(40, 30))
@@ -104,6 +104,10 @@ namespace Callalor.DDP.Tests.EngineeringDesktop
 
 			Assert.NotNull(picture);
 			Assert.Equal(new Size(40, 30), picture.Size);
+			Thread adjust = new Thread(delegate() { splash.AdjustTopMost(true); });
+			adjust.IsBackground = true;
+			adjust.Start();
+			Assert.True(adjust.Join(30000), "AdjustTopMost waits for the closed splash screen");
 		}
 
 		[Fact]
