@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
+using Callalor.DDP.BaseConfigLoader;
 using Callalor.DDP.DesktopServices.DesktopLayoutManager;
 using Callalor.DDP.DesktopServices.DesktopPerspectiveManager;
 using Callalor.DDP.DesktopServices.DocumentWindowManager;
@@ -106,6 +107,37 @@ namespace Callalor.DDP.Tests.EngineeringWindows
                 frame.FullScreen = true;
                 DesktopRunner.Pump();
                 Assert.Equal(DocumentWindowMDIStyle.TabbedMDI, windowManager.MDIStyle);
+                frame.FullScreen = false;
+            });
+        }
+
+        [Fact]
+        public void FailedSaveOfTheDefaultFullScreenLayoutIsReported()
+        {
+            DesktopRunner.Run(delegate(ENGFrameWindow frame)
+            {
+                // A folder where the layout file goes makes the save on the worker thread fail.
+                string layouts = Path.GetDirectoryName(Directory.GetFiles(DesktopRunner.UserConfigDirectory, ENGDesktopLayoutManager.DefaultLayoutID + ".xml", SearchOption.AllDirectories)[0]);
+                Directory.CreateDirectory(Path.Combine(layouts, ENGDesktopLayoutManager.DefaultFullScreenLayoutID + ".xml"));
+                bool reported = false;
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                    {
+                        if (form is ExceptionDialog && form.Visible && !form.InvokeRequired)
+                        {
+                            reported = true;
+                            form.Close();
+                            break;
+                        }
+                    }
+                };
+                timer.Start();
+                frame.FullScreen = true;
+                Assert.True(DesktopRunner.PumpUntil(delegate { return reported; }, 30000), "the failed save was not reported");
+                timer.Dispose();
                 frame.FullScreen = false;
             });
         }

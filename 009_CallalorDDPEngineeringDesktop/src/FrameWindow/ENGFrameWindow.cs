@@ -764,6 +764,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         private static void StartNewWindow(object data)
         {
             UnhandledExceptionEventHandler unhandledExceptionEventHandler = null;
+            // Its own handler, not the static one of the main desktop, so each thread removes its own.
+            ThreadExceptionEventHandler threadExceptionEventHandler = null;
             AppDomain currentDomain = AppDomain.CurrentDomain;
             NewDesktopStartingData startingData = (NewDesktopStartingData)data;
             try
@@ -774,8 +776,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
                 // Add handler for exceptions thrown in the UI thread
                 DDPThreadExceptionHandler ddpThreadExceptionHandler = new DDPThreadExceptionHandler();
-                _threadExceptionEventHandler = new ThreadExceptionEventHandler(ddpThreadExceptionHandler.DPPThreadExceptionEventHandler);
-                Application.ThreadException += _threadExceptionEventHandler;
+                threadExceptionEventHandler = new ThreadExceptionEventHandler(ddpThreadExceptionHandler.DPPThreadExceptionEventHandler);
+                Application.ThreadException += threadExceptionEventHandler;
 
                 // The thread is registered under its desktop id before the frame window is built.
                 // This is the same order MainImplementation uses for the default desktop; the
@@ -794,9 +796,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 {
                     currentDomain.UnhandledException -= unhandledExceptionEventHandler;
                 }
-                if (_threadExceptionEventHandler != null)
+                if (threadExceptionEventHandler != null)
                 {
-                    Application.ThreadException -= _threadExceptionEventHandler;
+                    Application.ThreadException -= threadExceptionEventHandler;
                 }
                 // Runs whether the window closed normally or crashed, and always releases this
                 // desktop's services and thread registration.
@@ -1200,7 +1202,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             }
             catch (Exception e)
             {
-                throw new ApplicationException("Error Saving Layout", e);
+                // Reported, not thrown: nobody waits for this thread, and an exception left
+                // unhandled on it would end the whole process.
+                ExceptionReport.DoReport(new ApplicationException("Error Saving Layout", e));
             }
             finally
             {
@@ -1832,6 +1836,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 {
                     dockingManagerAccess.GetHostFormController().WindowPosChangedFinish();
                 }
+                // Already handled by the base above.
+                return;
             }
             #endregion docking wndproc events
 
@@ -2593,7 +2599,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     // On failure the cursor is reset, the facade window hidden and all windows
                     // shown again before the exception is wrapped.
                     Cursor.Current = Cursors.Default;
-                    this._inFullScreenMode = changing2FullScreen;
+                    this._inFullScreenMode = !changing2FullScreen;
                     ((IDesktopFrameManager)this.desktopFrameManager).ShowFacadeWindow(false);
                     Win32APIHelper.ShowAllWindows();
                     throw new FullScreenChangeException(e);
