@@ -20,14 +20,9 @@ namespace Callalor.DDP.Tests.Foundation
         }
 
         [Fact]
-        public void StringToColorGivesEmptyForNoText()
+        public void StringToColorGivesEmptyForNoTextAndANameForHashTextWithoutHexDigits()
         {
             Assert.Equal(Color.Empty, _helper.StringToColor(""));
-        }
-
-        [Fact]
-        public void StringToColorTakesHashTextWithoutHexDigitsAsAName()
-        {
             Assert.Equal(Color.FromName("#GG0000"), _helper.StringToColor("#GG0000"));
         }
 
