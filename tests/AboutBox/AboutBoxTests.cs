@@ -17,7 +17,7 @@ using Xunit;
 namespace Callalor.DDP.Tests.AboutBox
 {
     /// <summary>
-    /// The about box (004) on the about XMLs read by the system info loader (007), its file info,
+    /// The about box on the about XMLs read by the system info loader, its file info,
     /// its copy report, and the system info core service.
     /// </summary>
     public class AboutBoxTests

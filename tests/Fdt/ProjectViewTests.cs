@@ -7,7 +7,7 @@ using Xunit;
 namespace OEMFDTContainer.Tests
 {
     /// <summary>
-    /// The project view with its network tree (job 17): opening, adding, removing, moving,
+    /// The project view with its network tree: opening, adding, removing, moving,
     /// copying and TAG editing, as the example joins ProjectViewDialog and the runtime.
     /// </summary>
     [Collection("Fdt")]

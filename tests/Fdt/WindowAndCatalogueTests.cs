@@ -9,7 +9,7 @@ using Xunit;
 namespace OEMFDTContainer.Tests
 {
     /// <summary>
-    /// DTM windows (job 19), the catalogues (job 18) and the rules the adds rest on.
+    /// DTM windows, the catalogues and the rules the adds rest on.
     /// </summary>
     [Collection("Fdt")]
     public class WindowAndCatalogueTests

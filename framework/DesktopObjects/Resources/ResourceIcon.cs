@@ -5,7 +5,7 @@ namespace Callalor.DDP.DesktopObjects.Resources
 {
     /// <summary>
     /// A localisable icon (element <c>ResourceIcon</c>): the Icon stored under ID in the described
-    /// resources, else the icon given in File (a file path or Base64, as 010 reads it).
+    /// resources, else the icon given in File (a file path or Base64, as the XmlHelper reads it).
     /// </summary>
     public class ResourceIcon : ResourceItem
     {

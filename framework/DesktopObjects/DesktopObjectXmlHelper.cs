@@ -8,7 +8,7 @@ using Callalor.DDP.XmlHelper;
 namespace Callalor.DDP.DesktopObjects
 {
     /// <summary>
-    /// The XmlReader side of 010's element helper: the same attribute conventions
+    /// The XmlReader side of the XmlHelper element helper: the same attribute conventions
     /// (Point as NameX/NameY, Size as NameWidth/NameHeight, keys as "Ctrl+Shift+F5").
     /// Use it as a singleton through <see cref="Instance"/>.
     /// </summary>
@@ -42,7 +42,7 @@ namespace Callalor.DDP.DesktopObjects
             string value = ReadStringAttribute(attribute, reader, null);
             if (string.IsNullOrEmpty(value))
                 return defaultValue;
-            // "true"/"false" in any case, as 010's element helper reads them.
+            // "true"/"false" in any case, as the XmlHelper element helper reads them.
             return Convert.ToBoolean(value.Trim());
         }
 

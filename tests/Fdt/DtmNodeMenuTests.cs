@@ -7,11 +7,11 @@ using Xunit;
 namespace OEMFDTContainer.Tests
 {
     /// <summary>
-    /// What the node menus do with a DTM (job 17): online and offline, upload and download with
+    /// What the node menus do with a DTM: online and offline, upload and download with
     /// progress, functions, documentation, properties, save and close.
     /// </summary>
     [Collection("Fdt")]
-    public class DtmJobTests
+    public class DtmNodeMenuTests
     {
         [Fact]
         public void OnlineAndOfflineChangeTheStateAndTheFont()
