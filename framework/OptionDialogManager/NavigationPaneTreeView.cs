@@ -103,8 +103,7 @@ namespace Callalor.DDP.OptionDialogManager
                     pageTreeNode.ImageIndex = 4;
                     pageTreeNode.ToolTipText = newNode.GetDescription();
                     pageTreeNode.Text = newNode.GetName();
-                    OptionNodeReference nodeReference = new OptionNodeReference(newNode);
-                    pageTreeNode.Tag = nodeReference;
+                    pageTreeNode.Tag = new OptionNodeReference(newNode);
                     treeNode.Nodes.Add(pageTreeNode);
                 }
             }
@@ -122,8 +121,7 @@ namespace Callalor.DDP.OptionDialogManager
                     folderTreeNode.Text = newNode.GetName();
                     folderTreeNode.SelectedImageIndex = 0;      // closed folder image
                     folderTreeNode.ImageIndex = 0;              // closed folder image
-                    OptionNodeReference nodeReference = new OptionNodeReference(newNode);
-                    folderTreeNode.Tag = nodeReference;
+                    folderTreeNode.Tag = new OptionNodeReference(newNode);
                     treeNode.Nodes.Add(folderTreeNode);
                     // do this once again (this is the recursion)
                     AddPagesAndSubNodes((OptionFolder)optionNode, folderTreeNode);
@@ -194,8 +192,7 @@ namespace Callalor.DDP.OptionDialogManager
                 treeNode.Text = newNode.GetName();
                 treeNode.SelectedImageIndex = 0;        // closed folder image
                 treeNode.ImageIndex = 0;                // closed folder image
-                OptionNodeReference nodeReference = new OptionNodeReference(newNode);
-                treeNode.Tag = nodeReference;
+                treeNode.Tag = new OptionNodeReference(newNode);
                 Nodes.Add(treeNode);
                 // Ok now all the rest
                 AddPagesAndSubNodes(optionNode, treeNode);
@@ -210,8 +207,7 @@ namespace Callalor.DDP.OptionDialogManager
         {
             try
             {
-                TreeNodeCollection nodes = Nodes;
-                foreach (TreeNode tn in nodes)
+                foreach (TreeNode tn in Nodes)
                 {
                     FindNode(tn, guid);
                 }
@@ -300,9 +296,9 @@ namespace Callalor.DDP.OptionDialogManager
                 }
             }
 
-            foreach (TreeNode treeNode2 in treeNode.Nodes)
+            foreach (TreeNode childNode in treeNode.Nodes)
             {       
-                DoLanguageChange(treeNode2);
+                DoLanguageChange(childNode);
             }
         }
         /// <summary>

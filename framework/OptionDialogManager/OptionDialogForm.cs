@@ -198,9 +198,9 @@ namespace Callalor.DDP.OptionDialogManager
             if(curControl != null) 
             {
               curControl.DirtyChanged -= new EventHandler(PageDataChanged);
-              IOptionControl2 sixteenControl = curControl as IOptionControl2;
-              if(sixteenControl != null) {
-                sixteenControl.DefaultButtonChanged -= new EventHandler(PageDefaultButtonChanged);
+              IOptionControl2 curControl2 = curControl as IOptionControl2;
+              if(curControl2 != null) {
+                curControl2.DefaultButtonChanged -= new EventHandler(PageDefaultButtonChanged);
               }
             }
           }
@@ -635,10 +635,10 @@ namespace Callalor.DDP.OptionDialogManager
         }
       }
 
-      IOptionControl pcNode = node.EmbeddedControl;
-      if (pcNode != null)
+      IOptionControl nodeControl = node.EmbeddedControl;
+      if (nodeControl != null)
       {
-        return pcNode.IsDirty;
+        return nodeControl.IsDirty;
       }
 
       return false;

@@ -77,7 +77,7 @@ namespace Callalor.DDP.OptionDialogManager
                     // Only if there are OptionPages there can be valid Controls
                     if (EmbeddedControl != null)
                     {
-                        IOptionControl ioc = (IOptionControl)EmbeddedControl;
+                        IOptionControl ioc = EmbeddedControl;
                         ioc.FetchOptionNodeInfo(this);
                         ioc.DoLanguageChange();
                     }
@@ -104,8 +104,7 @@ namespace Callalor.DDP.OptionDialogManager
                 try
                 {
                     EmbeddedControl = new OptionDescription();
-                    IOptionControl ioc = EmbeddedControl;
-                    ioc.FetchOptionNodeInfo(this);
+                    EmbeddedControl.FetchOptionNodeInfo(this);
                 }
                 catch
                 {

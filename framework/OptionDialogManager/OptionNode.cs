@@ -111,9 +111,7 @@ namespace Callalor.DDP.OptionDialogManager
             catch (Exception ex)
             {
                 string msg = "An error occurred creating a resource manager for assembly " + _assemblyName + " and resource type " + _resourceBaseName;
-                OptionNodeResourceException sce =
-                    new OptionNodeResourceException(msg, ex);
-                ExceptionReport.DoReport(sce);
+                ExceptionReport.DoReport(new OptionNodeResourceException(msg, ex));
             }
         }
 
@@ -145,8 +143,8 @@ namespace Callalor.DDP.OptionDialogManager
             // exception.
             Assembly ass = System.Reflection.Assembly.Load(controlAssembly);
             Type t = ass.GetType(ctrlName);
-            Control temp = Activator.CreateInstance(t) as Control;
-            EmbeddedControl = (IOptionControl)temp;
+            Control control = Activator.CreateInstance(t) as Control;
+            EmbeddedControl = (IOptionControl)control;
         }
 
         #endregion
