@@ -57,10 +57,9 @@ namespace Callalor.DDP.DesktopFoundationLayer
         {
             // A 16x16 image 4 px below the item top; with the 3 px below it this fills the 23 px
             // item.
-            Size size = new Size(16, 16);
             Rectangle imageRectangle = new Rectangle(
                 new Point(itemRectangle.X, itemRectangle.Y + 4), // +4 fuer den gap
-                new Size(size.Width, size.Height)
+                new Size(16, 16)
                 );
 
             graphics.FillRectangle(SystemBrushes.Control, imageRectangle.X + 2, imageRectangle.Y, imageRectangle.Width + 4, imageRectangle.Height);
@@ -122,7 +121,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
                 }
             }
 
-            var b1 = SystemBrushes.ControlText;
+            var textBrush = SystemBrushes.ControlText;
             {
                 var sf = StringFormat.GenericDefault;
                 sf.Alignment = StringAlignment.Near;
@@ -131,7 +130,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
                 var s = graphics.MeasureString(FormattedText(Text), Font);
                 // Text starts 12 px right of the image and is centred on it vertically. When
                 // selected with an image, the -1,-1 offset moves the text 1 px up-left too.
-                graphics.DrawString(FormattedText(Text), Font, b1, imageRectangle.Left + imageRectangle.Width + 12, imageRectangle.Top + (imageRectangle.Height - s.Height) / 2, sf); // +4 fuer den gap
+                graphics.DrawString(FormattedText(Text), Font, textBrush, imageRectangle.Left + imageRectangle.Width + 12, imageRectangle.Top + (imageRectangle.Height - s.Height) / 2, sf); // +4 fuer den gap
             }
         }
 
