@@ -362,16 +362,16 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 		    if (msg.message == WM_DESTROY)
 		    {
 		        //get owner window
-		        IntPtr windowBelow = NativeAPI.GetWindow(msg.hwnd, GW_OWNER);
+		        IntPtr ownerWindow = NativeAPI.GetWindow(msg.hwnd, GW_OWNER);
 		        //donot consider the frm window
 		        if (msg.hwnd != _desktopFrameManager.FrameWindow.Handle)
 		        {
 		            // && binds tighter than ||, so this reads: (top-level and owned by the frame)
 		            // or (owner's parent is the frame) or (child of the frame and owned by it).
 		            if ((NativeAPI.GetParent(msg.hwnd) == IntPtr.Zero)//not a child window
-		                && (windowBelow == _desktopFrameManager.FrameWindow.Handle)
-		                || (NativeAPI.GetParent(windowBelow) == _desktopFrameManager.FrameWindow.Handle)//parent window of owner window is DesktopFrameManager
-		                || ((NativeAPI.GetParent(msg.hwnd) == _desktopFrameManager.FrameWindow.Handle) && (windowBelow == _desktopFrameManager.FrameWindow.Handle))
+		                && (ownerWindow == _desktopFrameManager.FrameWindow.Handle)
+		                || (NativeAPI.GetParent(ownerWindow) == _desktopFrameManager.FrameWindow.Handle)//parent window of owner window is DesktopFrameManager
+		                || ((NativeAPI.GetParent(msg.hwnd) == _desktopFrameManager.FrameWindow.Handle) && (ownerWindow == _desktopFrameManager.FrameWindow.Handle))
 		                //this window is a child window of DesktopFrameManager and is owned by it
 		                )
 		            {
@@ -435,16 +435,16 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 		    if (msg.message == WM_CLOSE)
 		    {
 		        //get owner window
-		        IntPtr windowBelow = NativeAPI.GetWindow(msg.hwnd, GW_OWNER);
+		        IntPtr ownerWindow = NativeAPI.GetWindow(msg.hwnd, GW_OWNER);
 		        // The owner/parent test here is the same as for WM_DESTROY.
 		        IntPtr frameWindow = _desktopFrameManager.FrameWindow.Handle;
 		        //donot consider the frm window
 		        if (msg.hwnd != frameWindow)
 		        {
 		            if ((NativeAPI.GetParent(msg.hwnd) == IntPtr.Zero)//not a child window
-		                && (windowBelow == frameWindow)
-		                || (NativeAPI.GetParent(windowBelow) == frameWindow)//parent window of owner window is DesktopFrameManager
-		                || ((NativeAPI.GetParent(msg.hwnd) == frameWindow) && (windowBelow == frameWindow))
+		                && (ownerWindow == frameWindow)
+		                || (NativeAPI.GetParent(ownerWindow) == frameWindow)//parent window of owner window is DesktopFrameManager
+		                || ((NativeAPI.GetParent(msg.hwnd) == frameWindow) && (ownerWindow == frameWindow))
 		                //this window is a child window of DesktopFrameManager and is owned by it
 		                )
 		            {
@@ -674,13 +674,11 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
 
         private void Events_MessageReceived(int id, IntPtr args)
         {
-            IntPtr retArgs = args;
-
             // BRINGTOFRONT is handled before the IgnoreFocusEvents check, so it is never
             // suppressed.
             if (id == EVENT_ID_BRINGTOFRONT)
             {
-                NativeAPI.BringWindowToTop(retArgs);
+                NativeAPI.BringWindowToTop(args);
                 return;
             }
 
@@ -691,9 +689,9 @@ namespace Callalor.DDP.DesktopFoundationLayer.FocusHook
             }
 
             // A handle removed between posting and receipt raises nothing.
-            if (_windowList.ContainsKey(retArgs))
+            if (_windowList.ContainsKey(args))
             {
-                string winInfo = _windowList[retArgs];
+                string winInfo = _windowList[args];
                 if (id == EVENT_ID_LOSTFOCUS)
                 {
                     if (LostFocusEvent != null)
