@@ -115,11 +115,11 @@ namespace Callalor.DDP.DesktopFoundationLayer.KeyStrokeManager
 
 			if (action is ToggleStateAction)
 			{
-				ToggleStateAction localCommandAction = action as ToggleStateAction;
-				if (localCommandAction != null && localCommandAction.Enabled)
+				ToggleStateAction localToggleStateAction = action as ToggleStateAction;
+				if (localToggleStateAction != null && localToggleStateAction.Enabled)
 				{
 					ToggleStateActionExecution execObj = new ToggleStateActionExecution();
-					execObj.ToggleStateAction = localCommandAction;
+					execObj.ToggleStateAction = localToggleStateAction;
 					execObj.StartCommand();
 					if (_keyStroke.FilterKeyStroke)
 						return 1;
