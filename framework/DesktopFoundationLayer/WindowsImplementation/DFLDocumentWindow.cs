@@ -69,8 +69,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
             // Requires the key stroke manager service to be registered. If the query returns
             // nothing or another type, the as-cast yields null and the next call throws a
             // NullReferenceException.
-            IKeyStrokeManager KeyStrokeObject = ServiceManager.GetInstance().QueryService(KeyStrokeManagerService.GUID) as IKeyStrokeManager;
-            KeyStrokeObject.RegisterKeyStroke(this);
+            IKeyStrokeManager keyStrokeManager = ServiceManager.GetInstance().QueryService(KeyStrokeManagerService.GUID) as IKeyStrokeManager;
+            keyStrokeManager.RegisterKeyStroke(this);
         }
 
         //--------------------------------------------------------------------------------------------------------------
@@ -87,8 +87,8 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
 
             // Same precondition as PostCreate: if the key stroke manager service is missing, this
             // throws while the window is being destroyed.
-            IKeyStrokeManager KeyStrokeObject = ServiceManager.GetInstance().QueryService(KeyStrokeManagerService.GUID) as IKeyStrokeManager;
-            KeyStrokeObject.UnRegisterKeyStroke(this);
+            IKeyStrokeManager keyStrokeManager = ServiceManager.GetInstance().QueryService(KeyStrokeManagerService.GUID) as IKeyStrokeManager;
+            keyStrokeManager.UnRegisterKeyStroke(this);
         }
         #endregion Overridden Methods
         #region Fire Raw Events
@@ -171,8 +171,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
         {
             // The index follows insertion order. An index outside 0 to Count-1 makes BaseGet throw
             // ArgumentOutOfRangeException.
-            DocumentWindow window = (DocumentWindow)BaseGet(index);
-            return window;
+            return (DocumentWindow)BaseGet(index);
         }
 
         //-----------------------------------------------------------------
@@ -186,8 +185,7 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
         {
             // Returns null when no entry has this key. With duplicate keys, the entry added first
             // is returned.
-            DocumentWindow window = (DocumentWindow)BaseGet(guid);
-            return window;
+            return (DocumentWindow)BaseGet(guid);
         }
 
 
@@ -480,18 +478,18 @@ namespace Callalor.DDP.DesktopFoundationLayer.WindowsImplementation
                 CloseDocumentWindow nextQueryResult = CloseDocumentWindow.Cancel;
                 // Get the List of Handled in Manager
                 Delegate[] InvokeList = _documentWindowCloseQueried.GetInvocationList();
-                DocumentWindowManagerQueryCloseEventHandler WorkProvider;
+                DocumentWindowManagerQueryCloseEventHandler queryCloseHandler;
                 // Handlers are called one at a time from the invocation list. This lets each
                 // answer be checked, and a handler that throws does not skip the rest.
                 foreach (Delegate queryClose in InvokeList)
                 {
-                    WorkProvider = (DocumentWindowManagerQueryCloseEventHandler)queryClose;
+                    queryCloseHandler = (DocumentWindowManagerQueryCloseEventHandler)queryClose;
                     // Invoke
                     try
                     {
                         // All handlers share args, so the args.Close left by one handler is what
                         // the next one sees and what is tested after it.
-                        WorkProvider(sender, args);
+                        queryCloseHandler(sender, args);
                         // Abort?
                         if (args.Close == CloseDocumentWindow.No)
                         {
