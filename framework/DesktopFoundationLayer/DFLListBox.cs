@@ -10,7 +10,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
     /// </summary>
     public class DFLListBox : ListBox
     {
-        private int _myHeight;
+        private int _imageHeight;
 
         /// <summary>
         /// Constructor
@@ -26,7 +26,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
         /// <summary>
         /// set image height
         /// </summary>
-        public int ImageHeight { set { _myHeight = value; } }
+        public int ImageHeight { set { _imageHeight = value; } }
 
         /// <summary>
         /// Draws the image for a a drop down list
