@@ -20,7 +20,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
 		/// <summary>
 		/// This field contains the width correction for the widths of the image.
 		/// </summary>
-		private int multiple;
+		private int borderAllowance;
 		private System.Windows.Forms.ToolTip toolTip;
 
 		public DFLImagePanelControl()
@@ -61,7 +61,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
 			{
 				// Adds the border allowance on both sides. The value is only current after the
 				// last UpdateImage.
-				return (pictureBox.Width + 2 * multiple);
+				return (pictureBox.Width + 2 * borderAllowance);
 			}
 		}
 
@@ -127,7 +127,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
 
 		#region Component Designer generated code
 		/// <summary>
-		/// multiple is the border allowance per side, taken from panel.BorderStyle: 3 for Fixed3D,
+		/// borderAllowance is the room kept per side for the border, taken from panel.BorderStyle: 3 for Fixed3D,
 		/// 2 for FixedSingle, 1 otherwise. The height leaves that much above and below. The width
 		/// keeps the image's aspect ratio and adds the allowance on both sides. Example: control
 		/// height 20, FixedSingle, image 40x30 gives height 16 and width 40*16/30+0.5+4 = 25.8,
@@ -135,15 +135,15 @@ namespace Callalor.DDP.DesktopFoundationLayer
 		/// </summary>
 		private void UpdateImage()
 		{
-			multiple = 1;
+			borderAllowance = 1;
 			if(panel.BorderStyle == BorderStyle.Fixed3D)
-				multiple = 3;
+				borderAllowance = 3;
 			else if (panel.BorderStyle == BorderStyle.FixedSingle)
-				multiple = 2;
+				borderAllowance = 2;
 			pictureBox.Image = originalImage;
-			pictureBox.Height = this.Height - 2 * multiple;
+			pictureBox.Height = this.Height - 2 * borderAllowance;
 			pictureBox.Width = (originalImage == null) ? 2 : 
-				Convert.ToInt32(originalImage.Width * ((float)pictureBox.Height / (float)originalImage.Height) + 0.5 + (2 * multiple));
+				Convert.ToInt32(originalImage.Width * ((float)pictureBox.Height / originalImage.Height) + 0.5 + (2 * borderAllowance));
 			PositionPictureBox();
 		}
 
@@ -155,9 +155,9 @@ namespace Callalor.DDP.DesktopFoundationLayer
 					pictureBox.Left = (panel.Width / 2) - (pictureBox.Width / 2);
 					break;
 				case StatusbarPanelAlignment.right:
-					// Leaves a gap of 2*(multiple-1)+1 at the right edge: 1 with no border, 3 for
+					// Leaves a gap of 2*(borderAllowance-1)+1 at the right edge: 1 with no border, 3 for
 					// FixedSingle, 5 for Fixed3D.
-					pictureBox.Left = panel.Width - pictureBox.Width - (((multiple - 1) * 2) + 1);
+					pictureBox.Left = panel.Width - pictureBox.Width - (((borderAllowance - 1) * 2) + 1);
 					break;
 				default:
 					pictureBox.Left = 1;
