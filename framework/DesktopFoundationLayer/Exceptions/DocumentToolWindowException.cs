@@ -49,18 +49,18 @@ namespace Callalor.DDP.DesktopFoundationLayer.Exceptions
 			base.FormatException();
 		  // Custom text is used when it is non-empty. The two shorter constructors leave it null,
 		  // so they always get the default creation message.
-		  StringBuilder tmp =! string.IsNullOrEmpty(_msgText) ? new StringBuilder(_msgText) : new StringBuilder("An error occured while creating a Document or Tool Window.");
-		  tmp.AppendLine();
+		  StringBuilder message =! string.IsNullOrEmpty(_msgText) ? new StringBuilder(_msgText) : new StringBuilder("An error occured while creating a Document or Tool Window.");
+		  message.AppendLine();
         
         // The window name line is added only when a window was passed and its Name is non-empty.
         // Example: the name "Editor" appends the prefix text followed by "Editor".
         if (_windowObject != null && !string.IsNullOrEmpty(_windowObject.Name))
         {
-          tmp.Append("The name of the window object that causes the exception is: ");
-          tmp.AppendLine(_windowObject.Name);
+          message.Append("The name of the window object that causes the exception is: ");
+          message.AppendLine(_windowObject.Name);
         }
 		
-		messageText = tmp.ToString();
+		messageText = message.ToString();
 		}
 
   #endregion
