@@ -168,13 +168,13 @@ namespace Callalor.DDP.DesktopFoundationLayer
         protected override void LoadData()
         {
             XmlDocument restoreXMLInfo = new XmlDocument();
-            bool _shallSave = false;
+            bool shallSave = false;
 
             string s = _persistenceManager.RestoreXMLInfo(_persistGuid);
 
 			if(s == String.Empty)
 			{
-                _shallSave = true;
+                shallSave = true;
                 Assembly assembly = Assembly.GetExecutingAssembly();
                 using (Stream manifestResourceStream = assembly.GetManifestResourceStream("Callalor.DDP.DesktopFoundationLayer.LayoutControlDefaultSettings.xml"))
                 {
@@ -217,7 +217,7 @@ namespace Callalor.DDP.DesktopFoundationLayer
 
             // Written only after every node has parsed, so bad defaults throw before anything is
             // stored. Only the XML block is saved; the window count is not.
-            if (_shallSave)
+            if (shallSave)
             {
                 _persistenceManager.SaveXMLInfo(_persistGuid, restoreXMLInfo.InnerXml);
             }
