@@ -130,8 +130,7 @@ namespace Callalor.DDP.BaseConfigLoader
 			// Display starts at the innermost exception. For outer, inner and root, Count is 3 and
 			// _index is 2, so the root cause shows first and Previous walks outward.
 			_index = _exceptions.Count - 1;
-			Exception first = _exceptions[_index];
-			DisplayException(first);
+			DisplayException(_exceptions[_index]);
 
 			_btnPrevious.Enabled = (_exceptions.Count >1);
 			// Next is off because the last entry is already shown.
@@ -149,8 +148,7 @@ namespace Callalor.DDP.BaseConfigLoader
 			}
 
 			if(ex.Message != null) {
-				string[] lines = ex.Message.Split('\n');
-				_lblDescription.Lines = lines;
+				_lblDescription.Lines = ex.Message.Split('\n');
 			}
 
 			if(ex.StackTrace != null) {
@@ -449,8 +447,7 @@ namespace Callalor.DDP.BaseConfigLoader
 			// Previous moves toward index 0, the outermost exception.
 			if (_index > 0) {
 				_index--;
-				Exception previous = _exceptions[_index];
-				DisplayException(previous);
+				DisplayException(_exceptions[_index]);
 			}
 			if (_index == 0) {
 				_btnPrevious.Enabled = false;
@@ -463,8 +460,7 @@ namespace Callalor.DDP.BaseConfigLoader
 			// Next moves toward the innermost exception at the end of the list.
 			if (_index < _exceptions.Count - 1) {
 				_index++;
-				Exception previous = _exceptions[_index];
-				DisplayException(previous);
+				DisplayException(_exceptions[_index]);
 			}
 			if (_index == _exceptions.Count-1) {
 				_btnNext.Enabled = false;
