@@ -123,27 +123,27 @@ namespace Callalor.DDP.AboutBoxManager
                 AdvancedBtn.Enabled = (_advancedComponentInfos.Count > 0);
 
                 DDPAssemblyComponentInfo      mainComponent            = _aboutBoxManager.MainComponent;
-                string   fourthString = string.Empty;
+                string   infoText = string.Empty;
                 IBrandingManagerService  brandingManagerService;
 
                 if (mainComponent != null)
                 {
                     // alle 4 Infos lesen
-                    fourthString = string.Empty;
+                    infoText = string.Empty;
                     // Four info rows joined by CRLF with no trailing break, e.g. rows a, b, c, d
                     // give "a\r\nb\r\nc\r\nd".
-                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(0) + "\r\n";
-                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(1) + "\r\n";
-                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(2) + "\r\n";
-                    fourthString = fourthString + mainComponent.GetAboutBoxInfo(3);
-                    txtPredefined.Text = fourthString;
+                    infoText = infoText + mainComponent.GetAboutBoxInfo(0) + "\r\n";
+                    infoText = infoText + mainComponent.GetAboutBoxInfo(1) + "\r\n";
+                    infoText = infoText + mainComponent.GetAboutBoxInfo(2) + "\r\n";
+                    infoText = infoText + mainComponent.GetAboutBoxInfo(3);
+                    txtPredefined.Text = infoText;
  
                     // A null legal statement counts as empty and leaves the box for the fallback
                     // text below.
-                    string      str = mainComponent.LegalStatement ?? string.Empty;
-                    if (str != string.Empty)
+                    string      legalStatement = mainComponent.LegalStatement ?? string.Empty;
+                    if (legalStatement != string.Empty)
                     {
-                        richTextBox1.Text = str;
+                        richTextBox1.Text = legalStatement;
                     }
 
                     // Advanced and Copy are hidden when the service under this key is missing or
@@ -283,7 +283,7 @@ namespace Callalor.DDP.AboutBoxManager
             bool extraInfo = false;
             bool fileInfo  = false;
             bool restoreListSelection = false;
-            string      fourthString  = string.Empty;
+            string      infoText  = string.Empty;
 
             try
             {
@@ -300,13 +300,13 @@ namespace Callalor.DDP.AboutBoxManager
                     {
                         // write info (multiple rows)
 
-                        fourthString = string.Empty;
+                        infoText = string.Empty;
                         // Three rows here against four for the main component, again with no
                         // trailing line break.
-                        fourthString = fourthString + component.GetAboutBoxInfo(0) + "\r\n";
-                        fourthString = fourthString + component.GetAboutBoxInfo(1) + "\r\n";
-                        fourthString = fourthString + component.GetAboutBoxInfo(2);
-                        AddInfoTxt.Text = fourthString;
+                        infoText = infoText + component.GetAboutBoxInfo(0) + "\r\n";
+                        infoText = infoText + component.GetAboutBoxInfo(1) + "\r\n";
+                        infoText = infoText + component.GetAboutBoxInfo(2);
+                        AddInfoTxt.Text = infoText;
 
                         // display the icon
                         iconPic.Image = component.Icon;
@@ -324,7 +324,7 @@ namespace Callalor.DDP.AboutBoxManager
                                 // implements an interface named IExtraInfo is used.
                                 if (inspAssembly != null)
                                 {
-                                    System.Type   classInterface = null;
+                                    System.Type   extraInfoClass = null;
                                     bool     hasInterface   = false;
 
                                     Type[] aTypes = inspAssembly.GetTypes();
@@ -336,7 +336,7 @@ namespace Callalor.DDP.AboutBoxManager
                                             if (type.GetInterface("IExtraInfo") != null)
                                             {
                                                 hasInterface = true;
-                                                classInterface = type;
+                                                extraInfoClass = type;
                                                 break;
                                             }
                                         }
@@ -346,7 +346,7 @@ namespace Callalor.DDP.AboutBoxManager
                                     {
                                         // Needs a parameterless constructor; the type name is
                                         // matched ignoring case.
-                                        info = inspAssembly.CreateInstance(classInterface.FullName, true) as IExtraInfo;
+                                        info = inspAssembly.CreateInstance(extraInfoClass.FullName, true) as IExtraInfo;
                                         // Cached on the component, so later selections of it skip
                                         // loading and scanning the assembly.
                                         component.ExtraInfoInstance = info;
@@ -355,8 +355,8 @@ namespace Callalor.DDP.AboutBoxManager
                                     {
                                         // The resource string is a format with {0} for the class
                                         // name and {1} for the file.
-                                        string      caption = AboutBoxManager.LoadString("ExtraInfoError");
-                                        string      message = string.Format(caption, component.ExtraInfo, component.File);
+                                        string      format = AboutBoxManager.LoadString("ExtraInfoError");
+                                        string      message = string.Format(format, component.ExtraInfo, component.File);
 
                                         MessageBox.Show(message, AboutBoxManager.LoadString("AboutBoxErrorTitle"));
                                     }
@@ -422,8 +422,7 @@ namespace Callalor.DDP.AboutBoxManager
                     componentName    = component.GetAboutBoxInfo(0);
                     if (componentName == string.Empty)
                     {
-                        FileInfo    tempFileInfo = new FileInfo(component.File);
-                        componentName    = tempFileInfo.Name;
+                        componentName    = new FileInfo(component.File).Name;
                     }
                 }
                 else
@@ -433,8 +432,7 @@ namespace Callalor.DDP.AboutBoxManager
             }
             else
             {
-                FileInfo      tempFileInfo = new FileInfo(component.File);
-                componentName    = tempFileInfo.Name;
+                componentName    = new FileInfo(component.File).Name;
             }
 
             // The component first: Mono draws the new item inside Items.Add.
@@ -468,22 +466,22 @@ namespace Callalor.DDP.AboutBoxManager
 
                             DDPComponentInfo[]   components = loader.GetComponents();
 
-                            bool duplicate;
+                            bool isNew;
                             foreach (DDPComponentInfo component in components)
                             {
                                 // A component is added only when no entry already collected is
                                 // Equal to it, so components listed by several files appear once.
-                                duplicate = true;
+                                isNew = true;
                                 foreach (DDPComponentInfo controlComponent in componentList)
                                 {
                                     if (component.Equals(controlComponent))
                                     {
-                                        duplicate = false;
+                                        isNew = false;
                                         break;
                                     }
                                 }
 
-                                if (duplicate)
+                                if (isNew)
                                     componentList.Add(component);
                             }
                         }

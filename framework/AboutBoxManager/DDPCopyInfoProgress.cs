@@ -91,22 +91,22 @@ namespace Callalor.DDP.AboutBoxManager
             this._mainComponent = mainComponent;
         }
 
-        private static void AddCRLF(StringBuilder str)
+        private static void AddCRLF(StringBuilder strBld)
         {
-            str.Append("\r\n");
+            strBld.Append("\r\n");
         }
 
-        private static void AddHeader(bool newLineStart, string str, StringBuilder strBld)
+        private static void AddHeader(bool newLineStart, string header, StringBuilder strBld)
         {
             if (newLineStart)
             {
                 AddCRLF(strBld);
             }
-            strBld.Append(str);
+            strBld.Append(header);
             AddCRLF(strBld);
             // Underlines the header with as many '=' as it has characters, e.g. 14 under "Main
             // Component".
-            strBld.Append('=', str.Length);
+            strBld.Append('=', header.Length);
             AddCRLF(strBld);
         }
 
@@ -298,38 +298,37 @@ namespace Callalor.DDP.AboutBoxManager
                 maxLen += 3;
                 // 100 / file count per file, e.g. 8 files gives 12.5. With no files this is
                 // infinity, but the loop never runs.
-                double dStep = 1.0 / (((float) files.Length) / 100.0);
+                double dStep = 1.0 / (files.Length / 100.0);
                 double dBarValue = 0.0;
-                foreach (string str3 in files)
+                foreach (string file in files)
                 {
                     if (this.ThreadCancelled)
                     {
                         // Return, not break, so a cancel stops the whole listing mid-folder.
                         return;
                     }
-                    FileInfo info = new FileInfo(str3);
-                    string str4 = "File";
-                    str4 = str4.PadRight(maxLen, ' ');
-                    str4 = str4 + info.Name;
-                    this._strBld.Append(str4);
+                    FileInfo info = new FileInfo(file);
+                    string line = "File";
+                    line = line.PadRight(maxLen, ' ');
+                    line = line + info.Name;
+                    this._strBld.Append(line);
                     AddCRLF(this._strBld);
-                    str4 = "Size";
-                    str4 = str4.PadRight(maxLen, ' ');
+                    line = "Size";
+                    line = line.PadRight(maxLen, ' ');
                     // Size in bytes. Config files get no Version line.
-                    str4 = str4 + info.Length;
-                    this._strBld.Append(str4);
+                    line = line + info.Length;
+                    this._strBld.Append(line);
                     AddCRLF(this._strBld);
-                    str4 = "Date";
-                    str4 = str4.PadRight(maxLen, ' ');
-                    str4 = (str4 + info.LastWriteTime.ToShortDateString()) + " " + info.LastWriteTime.ToShortTimeString();
-                    this._strBld.Append(str4);
+                    line = "Date";
+                    line = line.PadRight(maxLen, ' ');
+                    line = (line + info.LastWriteTime.ToShortDateString()) + " " + info.LastWriteTime.ToShortTimeString();
+                    this._strBld.Append(line);
                     AddCRLF(this._strBld);
                     AddCRLF(this._strBld);
                     // The value is set before the increment, and Math.Round rounds half to even.
                     // With 8 files the bar reads 0, 12, 25, 38, 50, 62, 75, 88, and the last file
                     // shows 88, not 100.
-                    int val = Convert.ToInt32(Math.Round(dBarValue));
-                    this.SetSecondBarValue(val);
+                    this.SetSecondBarValue(Convert.ToInt32(Math.Round(dBarValue)));
                     dBarValue += dStep;
                 }
             }
@@ -366,38 +365,37 @@ namespace Callalor.DDP.AboutBoxManager
                 maxLen = Math.Max("Date".Length, maxLen);
                 maxLen = Math.Max("Version".Length, maxLen);
                 maxLen += 3;
-                double dStep = 1.0 / (((float) files.Length) / 100.0);
+                double dStep = 1.0 / (files.Length / 100.0);
                 double dBarValue = 0.0;
-                foreach (string str3 in files)
+                foreach (string file in files)
                 {
                     if (this.ThreadCancelled)
                     {
                         return;
                     }
-                    FileInfo info = new FileInfo(str3);
-                    FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(str3);
-                    string str4 = "File";
-                    str4 = str4.PadRight(maxLen, ' ');
-                    this._strBld.Append(str4);
+                    FileInfo info = new FileInfo(file);
+                    FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(file);
+                    string line = "File";
+                    line = line.PadRight(maxLen, ' ');
+                    this._strBld.Append(line);
                     this._strBld.Append(info.Name);
                     AddCRLF(this._strBld);
-                    str4 = "Version";
-                    str4 = str4.PadRight(maxLen, ' ');
-                    this._strBld.Append(str4);
+                    line = "Version";
+                    line = line.PadRight(maxLen, ' ');
+                    this._strBld.Append(line);
                     // FileVersion is null for files without a version resource. Appending null
                     // adds nothing, so the line shows only the label.
                     this._strBld.Append(versionInfo.FileVersion);
                     AddCRLF(this._strBld);
-                    str4 = "Date";
-                    str4 = str4.PadRight(maxLen, ' ');
-                    this._strBld.Append(str4);
+                    line = "Date";
+                    line = line.PadRight(maxLen, ' ');
+                    this._strBld.Append(line);
                     this._strBld.Append(info.LastWriteTime.ToShortDateString());
                     this._strBld.Append(" ");
                     this._strBld.Append(info.LastWriteTime.ToShortTimeString());
                     AddCRLF(this._strBld);
                     AddCRLF(this._strBld);
-                    int val = Convert.ToInt32(Math.Round(dBarValue));
-                    this.SetSecondBarValue(val);
+                    this.SetSecondBarValue(Convert.ToInt32(Math.Round(dBarValue)));
                     dBarValue += dStep;
                 }
             }
@@ -531,13 +529,13 @@ namespace Callalor.DDP.AboutBoxManager
                 Increment = 1
             };
             this._progressBar.SetBarProperties(0, barProperties);
-            BarProperties properties3 = new BarProperties {
+            BarProperties secondBarProperties = new BarProperties {
                 MinValue = 0,
                 MaxValue = 100,
                 Mode = BarMode.Step,
                 Increment = 1
             };
-            this._progressBar.SetBarProperties(1, properties3);
+            this._progressBar.SetBarProperties(1, secondBarProperties);
             Control control = this._progressBar.GetControl();
             control.Dock = DockStyle.Fill;
             this.panelProgress.Controls.Add(control);

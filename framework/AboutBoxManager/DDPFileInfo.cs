@@ -97,12 +97,12 @@ namespace Callalor.DDP.AboutBoxManager
         private void DrawItemHandler(object sender, DrawItemEventArgs e)
         {
             ListBox box = (ListBox) sender;
-            Color black = Color.Black;
+            Color brushColor = Color.Black;
             // Row height is 1.1 times the font height, truncated: a 13-pixel font gives 14.
             box.ItemHeight = (int) (e.Font.GetHeight() * 1.1);
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
             {
-                black = Color.White;
+                brushColor = Color.White;
             }
             int index = e.Index;
             if (index >= 0)
@@ -112,7 +112,7 @@ namespace Callalor.DDP.AboutBoxManager
                 // selected row.
                 if ((info != null) && !info.IsValid)
                 {
-                    black = Color.Red;
+                    brushColor = Color.Red;
                 }
             }
             // Index is -1 when the list has no items; only the background and focus rectangle are
@@ -120,7 +120,7 @@ namespace Callalor.DDP.AboutBoxManager
             string itemText = (index >= 0) ? box.GetItemText(box.Items[index]) : string.Empty;
             e.DrawBackground();
             e.DrawFocusRectangle();
-            using (Brush brush = new SolidBrush(black))
+            using (Brush brush = new SolidBrush(brushColor))
             {
                 e.Graphics.DrawString(itemText, e.Font, brush, e.Bounds);
             }
@@ -142,7 +142,7 @@ namespace Callalor.DDP.AboutBoxManager
                         {
                             // COM components show their ProgID, or OriginalFilename when it is
                             // null or empty.
-                            this.componentList.Items.Add(((DDPCOMComponentInfo) info).ProgID);
+                            this.componentList.Items.Add(progID);
                         }
                         else
                         {

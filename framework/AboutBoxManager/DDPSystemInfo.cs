@@ -167,8 +167,8 @@ namespace Callalor.DDP.AboutBoxManager
             // from an earlier call.
             _operatingSystemInfos.Clear();
 
-            ManagementObjectCollection osList = searcher.Get();
-            foreach (ManagementObject osys in osList)
+            ManagementObjectCollection queryResults = searcher.Get();
+            foreach (ManagementObject osys in queryResults)
             {
 				foreach( PropertyData prop in osys.Properties)
 				{
@@ -190,10 +190,10 @@ namespace Callalor.DDP.AboutBoxManager
 
             searcher = new ManagementObjectSearcher(mgrScope, query);
 
-            osList = searcher.Get();
+            queryResults = searcher.Get();
             _computerSystemInfos.Clear();
 
-            foreach (ManagementObject comp in osList)
+            foreach (ManagementObject comp in queryResults)
             {
                 foreach (PropertyData prop in comp.Properties)
                 {
@@ -211,12 +211,12 @@ namespace Callalor.DDP.AboutBoxManager
 
             searcher = new ManagementObjectSearcher(mgrScope, query);
 
-            osList = searcher.Get();
+            queryResults = searcher.Get();
             _processorInfos.Clear();
 
-            foreach (ManagementObject comp in osList)
+            foreach (ManagementObject processor in queryResults)
             {
-                foreach (PropertyData prop in comp.Properties)
+                foreach (PropertyData prop in processor.Properties)
                 {
                     if (!prop.IsArray)
                     {
@@ -297,12 +297,12 @@ namespace Callalor.DDP.AboutBoxManager
             strBld.Append("\r\n");
         }
 
-        private static void AddHeader(string str, StringBuilder strBld)
+        private static void AddHeader(string header, StringBuilder strBld)
         {
             AddCRLF(strBld);
-            strBld.Append(str); AddCRLF(strBld);
+            strBld.Append(header); AddCRLF(strBld);
             // The underline matches the header length, e.g. 15 '=' under "Win32_Processor".
-            strBld.Append('=',str.Length); AddCRLF(strBld);
+            strBld.Append('=',header.Length); AddCRLF(strBld);
         }
 
         /// <summary>
