@@ -111,7 +111,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
             aboutBoxInfos[3] = String.Empty;
             associatedFiles = new ArrayList();
 
-        } // eof AssemblyInfo()
+        } // eof AssemblyComponentInfo()
 
         #endregion
 
@@ -384,7 +384,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
         } // eof Equals()
 
         #endregion
-    } // eof class AssemblyInfo
+    } // eof class AssemblyComponentInfo
 
 
     /// <summary>
@@ -585,11 +585,11 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
 						// decides the report section.
 						if (newAssemblyInfo.Advanced == true)
 						{
-							_advancedComponentInfos.Add(newAssemblyInfo as ComponentInfo);
+							_advancedComponentInfos.Add(newAssemblyInfo);
 						}
 						else
 						{
-							_normalComponentInfos.Add(newAssemblyInfo as ComponentInfo);
+							_normalComponentInfos.Add(newAssemblyInfo);
 						}
 					}
 				} // eof foreach (AssemblyComponentInfo newAssemblyInfo in ccLoader.Components)
@@ -617,7 +617,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
 				AssemblyComponentInfo[] arComponentInfo = new AssemblyComponentInfo[count];
 				for (int i = 0; i < count; i++)
 				{
-					arComponentInfo[i] = (this._componentInfos[i] as AssemblyComponentInfo);
+					arComponentInfo[i] = this._componentInfos[i];
 				}
 				return arComponentInfo;
 			}  // eof get

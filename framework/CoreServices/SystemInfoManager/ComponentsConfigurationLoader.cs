@@ -177,17 +177,17 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
             string componentAssemblyFile = componentNode.Attributes.GetNamedItem("assembly").Value;
 
             string extraInfoName = string.Empty;
-            XmlNode aNode = componentNode.Attributes.GetNamedItem("type");
-            if (aNode != null)
+            XmlNode attributeNode = componentNode.Attributes.GetNamedItem("type");
+            if (attributeNode != null)
             {
-                extraInfoName = aNode.Value;
+                extraInfoName = attributeNode.Value;
             }
 
-            string advancedName = string.Empty;
-            aNode = componentNode.Attributes.GetNamedItem("advanced");
-            if (aNode != null)
+            string advancedValue = string.Empty;
+            attributeNode = componentNode.Attributes.GetNamedItem("advanced");
+            if (attributeNode != null)
             {
-                advancedName = aNode.Value;
+                advancedValue = attributeNode.Value;
             }
 
             // Load the assembly.
@@ -232,7 +232,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
             componentInfo.File = componentAssemblyFile;
             // "true" or "1" in any letter case means advanced; any other value, or no attribute,
             // means normal.
-            componentInfo.Advanced = (((advancedName.ToLower() == "true") || (advancedName.ToLower() == "1")) ? true : false);
+            componentInfo.Advanced = (((advancedValue.ToLower() == "true") || (advancedValue.ToLower() == "1")) ? true : false);
             componentInfo.ExtraInfo = extraInfoName;
 
             if (loadedAssembly != null)
@@ -348,7 +348,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 _validationErrors.Add("ERROR: " + args.Message);
                 _validationFailed = true;
             }
-        }// eof XMLValidationEventHandle()
+        }// eof XMLValidationEventHandler()
 
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 sb.Append(validationError);
             }
             return sb.ToString();
-        }// eof BuildXMLValidzationExceptionList()
+        }// eof BuildXMLValidationExceptionList()
 
 
         #endregion

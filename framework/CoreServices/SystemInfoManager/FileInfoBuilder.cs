@@ -102,8 +102,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 }
             }
 
-            string search_path = ifm.BinPath;
-            title = "Files in " + search_path;
+            title = "Files in " + ifm.BinPath;
             strFormatted.Append(title);
             strFormatted.Append("\r\n");
             title = string.Empty.PadRight(title.Length, '=');

@@ -68,7 +68,7 @@ namespace Callalor.DDP.CoreServices.SystemInfoManager
                 return 0;
             }
 
-            return ((float)this._currentIndex / (float)this._totalCount);
+            return ((float)this._currentIndex / this._totalCount);
         } // eof GetProgress()
 
 
