@@ -1319,10 +1319,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         {
             // The timer id stays 0 when performance logging is not initialized, and Stop is called
             // only when it is.
-            long i = 0;
+            long timerId = 0;
             if (PerformanceManager.IsInitialized)
             {
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "DockingManager", "");
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "DockingManager", "");
             }
 
             // Uses _langResMan, which StartUpSequence creates before calling this method.
@@ -1340,16 +1340,16 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
+                PerformanceManager.GetInstance().Stop(timerId);
             }
 		}
 
         private void InitializeTabbedMdiManager()
         {
-            long i = 0;
+            long timerId = 0;
             if (PerformanceManager.IsInitialized)
             {
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "TabbedMdiManager", "");
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "TabbedMdiManager", "");
             }
 
             _tabbedMDIManager = new ENGTabbedMDIManager(this);
@@ -1357,7 +1357,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
+                PerformanceManager.GetInstance().Stop(timerId);
             }
 
         }
@@ -2035,10 +2035,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         /// </summary>
         protected override void CreateFactory()
         {
-            long i = 0;
+            long timerId = 0;
             if (PerformanceManager.IsInitialized)
             {
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "CreateFactory", "");
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "CreateFactory", "");
             }
             //
             // Create the factory
@@ -2051,7 +2051,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             DesktopObjectFactory.Instance = factory;
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
+                PerformanceManager.GetInstance().Stop(timerId);
             }
         }
 
@@ -2064,10 +2064,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             // configuration loader that takes it, and every manager is created before the loader
             // is initialized. The window manager is created after the docking and tabbed MDI
             // managers, which StartUpSequence builds first.
-            long i = 0;
+            long timerId = 0;
             if (PerformanceManager.IsInitialized)
             {
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "FactoryHookManager", "");
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "FactoryHookManager", "");
             }
             // Create the hook manager
             //
@@ -2080,14 +2080,14 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "ActionManager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "ActionManager", "");
             }
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "NamespaceManager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "NamespaceManager", "");
             }
         
             // Create helper for maintaining the desktop object pool
@@ -2095,8 +2095,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "CustomiseManager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "CustomiseManager", "");
             }
         
             CreateResourceDescription("Callalor.DDP.EngineeringDesktop.EngineeringDesktopResources", Assembly.GetExecutingAssembly().GetName().Name);
@@ -2105,8 +2105,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "persistenceManager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "persistenceManager", "");
             }
 
             
@@ -2118,8 +2118,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "configuration file loader", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "configuration file loader", "");
             }
 
             // create the Assembly Manager
@@ -2148,8 +2148,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "desktop layout manager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "desktop layout manager", "");
             }
         
             // create the desktop layout manager
@@ -2157,14 +2157,14 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "ActionContainer Manager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "ActionContainer Manager", "");
             }
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "KeyStroke Manager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "KeyStroke Manager", "");
             }
 
             // We need this hook to listen the keyboard events. 
@@ -2175,8 +2175,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Initialize Managers #1", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Initialize Managers #1", "");
             }
 
             // Key information is loaded only after the keystroke manager is initialized.
@@ -2189,8 +2189,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Create remaining Managers", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Create remaining Managers", "");
             }
 
             // Create the desktop application manager
@@ -2213,8 +2213,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Initialize Managers #2", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Initialize Managers #2", "");
             }
             // When all managers are created, we can load the configuration file and have everything set-
             // up. Notice that we are initializing the manager we have created,
@@ -2225,13 +2225,13 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
            
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "load persisted KeyStroke information", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "load persisted KeyStroke information", "");
             }
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
-                i = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Window Manager", "");
+                PerformanceManager.GetInstance().Stop(timerId);
+                timerId = PerformanceManager.GetInstance().Start("EngineeringDesktop", "CreateManagers", "Window Manager", "");
             }
             // Create the window manager - must be created after desktop frame manager as it needs the mdi container
             this._windowManager = new ENGWindowManager(this, this._dockingManager, this._tabbedMDIManager);
@@ -2249,7 +2249,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             this._winListManager.Create();
             if (PerformanceManager.IsInitialized)
             {
-                PerformanceManager.GetInstance().Stop(i);
+                PerformanceManager.GetInstance().Stop(timerId);
             }
         }
 
