@@ -547,10 +547,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             // This is the same file name the parameterless constructor builds from
             // DesktopConfigurationName "ENG". It is read before any handler is installed, so
             // failures here are not caught by those handlers.
-            IConfigurationFileManager csfm = new DFLConfigurationFileManager("DDP.ENGAppSettings.xml");
+            IConfigurationFileManager configurationFileManager = new DFLConfigurationFileManager("DDP.ENGAppSettings.xml");
             bool suppressNativeUnhandledExceptionHandling = false;
 
-            string nativeExceptionKey = csfm.GetAppSetting("NativeExceptionHandling");
+            string nativeExceptionKey = configurationFileManager.GetAppSetting("NativeExceptionHandling");
             if (!string.IsNullOrEmpty(nativeExceptionKey))
             {
                 // Convert.ToBoolean accepts only "True" or "False", in any case. True means no
@@ -559,15 +559,15 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             }
 
             UnhandledExceptionEventHandler unhandledExceptionEventHandler = null;
-            AppDomain tmpCurrentDomain = AppDomain.CurrentDomain;
-            ENGFrameWindow EngFrameWindow = null;
+            AppDomain currentDomain = AppDomain.CurrentDomain;
+            ENGFrameWindow frameWindow = null;
             try
             {
                 if (!suppressNativeUnhandledExceptionHandling)
                 {
                     // Add the UnhandledException event handler
                     unhandledExceptionEventHandler = new System.UnhandledExceptionEventHandler(DFLFrameWindow.UnhandledExceptionHandler);
-                    tmpCurrentDomain.UnhandledException += unhandledExceptionEventHandler;
+                    currentDomain.UnhandledException += unhandledExceptionEventHandler;
 
                     // Add handler for exceptions thrown in the UI thread
                     // this is needed since Application.Run() installs it´s own try/catch block
@@ -577,9 +577,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     Application.ThreadException += _threadExceptionEventHandler;
                 }
 
-                EngFrameWindow = new ENGFrameWindow();
-                EngFrameWindow._ddpMainTickCount = ddpMainTickCount;
-                EngFrameWindow._ddpStartTickCount = ddpMainTickCount;
+                frameWindow = new ENGFrameWindow();
+                frameWindow._ddpMainTickCount = ddpMainTickCount;
+                frameWindow._ddpStartTickCount = ddpMainTickCount;
                 CommandLineHelper commandLineHelper = CommandLineHelper.GetInstance();
                 try
                 {
@@ -591,7 +591,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                         long ticks = Convert.ToInt64(commandArg, 16);
                         if (ticks > 0)
                         {
-                            EngFrameWindow._ddpStartTickCount = ticks;
+                            frameWindow._ddpStartTickCount = ticks;
                         }
                     }
                 }
@@ -607,7 +607,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     DFLFrameWindow.commandLineArguments = commandLineHelper.GetCommandLineArgs();
                 }
 
-                Application.Run(EngFrameWindow);
+                Application.Run(frameWindow);
 
             }
             catch (Exception e)
@@ -619,10 +619,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     throw;
                 }
                 Trace.WriteLine(e.Message);
-                if (EngFrameWindow != null)
+                if (frameWindow != null)
                 {
                     // Closes the splash before the crash is reported.
-                    EngFrameWindow.DestroySplashScreen();
+                    frameWindow.DestroySplashScreen();
                 }
                 DFLFrameWindow.NotifyCrashed(e);
             }
@@ -630,7 +630,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             {
                 if (unhandledExceptionEventHandler != null)
                 {
-                    tmpCurrentDomain.UnhandledException -= unhandledExceptionEventHandler;
+                    currentDomain.UnhandledException -= unhandledExceptionEventHandler;
                 }
                 if (_threadExceptionEventHandler != null)
                 {
@@ -2123,8 +2123,8 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             }
 
             // create the Assembly Manager
-            CommandLineHelper cmdHlp = CommandLineHelper.GetInstance();
-            this._assembliesManager = new DFLAssembliesManager(cmdHlp.ContainsCommandArg("CreateStartAssembly", true), "ENG");
+            CommandLineHelper commandLineHelper = CommandLineHelper.GetInstance();
+            this._assembliesManager = new DFLAssembliesManager(commandLineHelper.ContainsCommandArg("CreateStartAssembly", true), "ENG");
 
             // Create the configuration loader
             this.configurationFileLoader = new ENGConfigurationFileLoader(this.persistenceManager, SpecificLoadingSequenceFile, SpecificLoadingSequenceWildcard, this.EngConfigFile, !this._assembliesManager.UseMergedLoadingSequence);
@@ -2728,10 +2728,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     {
                         for (int i = 0; i < toolWindows.Count; i++)
                         {
-                            ENGToolWindow ewTW = toolWindows.GetAt(i) as ENGToolWindow;
-                            if (ewTW != null && ewTW.Docked == false)
+                            ENGToolWindow toolWindow = toolWindows.GetAt(i) as ENGToolWindow;
+                            if (toolWindow != null && toolWindow.Docked == false)
                             {
-                                if (ewTW.ContainsFocus)
+                                if (toolWindow.ContainsFocus)
                                 {
                                     return true;
                                 }
