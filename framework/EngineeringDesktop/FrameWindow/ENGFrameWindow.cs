@@ -167,10 +167,10 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             /// Handed boxed to the new window's thread. A null or empty perspectiveGUID means no
             /// startup perspective is forced.
             /// </summary>
-            public NewDesktopStartingData(string desktopId, string perpectiveGUID, bool persistenceFileCopied)
+            public NewDesktopStartingData(string desktopId, string perspectiveGUID, bool persistenceFileCopied)
             {
                 _desktopId = desktopId;
-                _perspectiveGUID = perpectiveGUID;
+                _perspectiveGUID = perspectiveGUID;
                 _persistenceFileCopied = persistenceFileCopied;
             }
 
@@ -2137,12 +2137,12 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 // Everything else the source desktop stored is removed, and the pruned result is
                 // written at once. The third key is the one SaveFrameSettings writes the frame
                 // settings under.
-                List<string> sectionsLeave = new List<string>();
-                sectionsLeave.Add("{027ACB65-CAFD-41a7-8D2F-0759E3BECACC}"); // restore tool windows
-                sectionsLeave.Add("44317D74-92ED-4c40-9962-AE31203722B6"); // restore customization
-                sectionsLeave.Add("0D0157BF-69A0-472f-96DA-6767299AF878"); // restore frame settings
+                List<string> sectionsToKeep = new List<string>();
+                sectionsToKeep.Add("{027ACB65-CAFD-41a7-8D2F-0759E3BECACC}"); // restore tool windows
+                sectionsToKeep.Add("44317D74-92ED-4c40-9962-AE31203722B6"); // restore customization
+                sectionsToKeep.Add("0D0157BF-69A0-472f-96DA-6767299AF878"); // restore frame settings
 
-                this.persistenceManager.RemoveAllSectionsExcept(sectionsLeave);
+                this.persistenceManager.RemoveAllSectionsExcept(sectionsToKeep);
                 ((IPersistenceManager)this.persistenceManager).Flush();
             }
 
