@@ -1383,23 +1383,23 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         /// </summary>
         /// <param name="text">
         /// The Key into Resource file containing base text, %1 will be replace by argument.
-        /// i.e. text = Destroying %1... , resource key in text is %1 -> arg0 is display in place of %1
+        /// i.e. text = Destroying %1... , resource key in text is %1 -> argument is display in place of %1
         /// </param>
-        /// <param name="arg0">
+        /// <param name="argument">
         /// The value to set for the string substitution %1 in text key
         /// </param>
-        private void SetProgressText(String text, String arg0)
+        private void SetProgressText(String text, String argument)
         {
-            // arg0 must not be null, and an empty arg0 leaves "%1" in place. Example:
+            // argument must not be null, and an empty argument leaves "%1" in place. Example:
             // "Initializing %1" with "MyApp" gives "Initializing MyApp...", and "Processing
             // Loading Sequence" gives "Processing Loading Sequence...".
             if (Splash != null)
             {
 
                 StringBuilder sb = new StringBuilder(text);
-                if (arg0.Length > 0)
+                if (argument.Length > 0)
                 {
-                    sb.Replace("%1", arg0);
+                    sb.Replace("%1", argument);
                 }
                 sb.Append("...");
                 if (Splash != null)
