@@ -1177,8 +1177,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             this._threadConstruct.IsBackground = true;
             // The id is generated on the UI thread and passed to the worker, which attaches it for
             // itself.
-            String threadParam = MultiDesktopServiceInstancesManager.GenerateIdForChildThread();
-            this._threadConstruct.Start(threadParam);
+            this._threadConstruct.Start(MultiDesktopServiceInstancesManager.GenerateIdForChildThread());
         }
 
         private void ExecSaveDefaultLayoutInThread(object param)
@@ -1229,8 +1228,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 this._threadSaveDefaultLayout = new Thread(this.ExecSaveDefaultLayoutInThread);
                 this._threadSaveDefaultLayout.Name = "Callalor.DDP.EngineeringDesktop.FrameWindow.ENGFrameWindow.StartSaveLayoutThread";
                 this._threadSaveDefaultLayout.IsBackground = true;
-                String threadParam = MultiDesktopServiceInstancesManager.GenerateIdForChildThread();
-                this._threadSaveDefaultLayout.Start(threadParam);
+                this._threadSaveDefaultLayout.Start(MultiDesktopServiceInstancesManager.GenerateIdForChildThread());
             }
         }
 
@@ -2014,8 +2012,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             // Update the splash screen when an application is being initialized
             if (args.DesktopApplication != null)
             {
-                string text = args.DesktopApplication.GetType().Name;
-                this.SetProgressText("Initializing %1", text);
+                this.SetProgressText("Initializing %1", args.DesktopApplication.GetType().Name);
             }
         }
 
