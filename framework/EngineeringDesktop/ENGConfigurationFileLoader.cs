@@ -21,7 +21,6 @@ namespace Callalor.DDP.EngineeringDesktop
 	using Callalor.DDP.DesktopServices.DesktopFrameManager;
 	using Callalor.DDP.DesktopServices.DesktopObjectPoolManager;
 	using Callalor.DDP.DesktopServices.DocumentWindowManager;
-	using Callalor.DDP.DesktopServices.PersistenceManager;
 	using Callalor.DDP.EngineeringDesktop.FrameWindow;
 	using Callalor.DDP.FoundationObjects.Exceptions;
 	using Callalor.DDP.FoundationObjects.Services;
@@ -291,7 +290,7 @@ namespace Callalor.DDP.EngineeringDesktop
 		/// </summary>
 		private XmlDocument ReadFrameSettings()
 		{
-			string settings = ((IPersistenceManager)_persistenceManager).RestoreXMLInfo(FrameSettingsSection);
+			string settings = _persistenceManager.RestoreXMLInfo(FrameSettingsSection);
 			if (string.IsNullOrEmpty(settings))
 			{
 				if (_defaultFrameSettings == null)

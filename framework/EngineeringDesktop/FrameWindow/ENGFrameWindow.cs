@@ -1587,7 +1587,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 if (this.persistenceManager != null)
                 {
                     _startupPerformanceLoggingHelper.StartDetailed("Flush persistence data");
-                    ((IPersistenceManager)this.persistenceManager).Flush();
+                    this.persistenceManager.Flush();
                 }
 
                 WindowManager.WindowCreatorManager.StartFocusHook();
@@ -1612,7 +1612,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 IPerspectiveManager perspectiveManager = ServiceManager.GetInstance().QueryService(PerspectiveManagerService.GUID) as IPerspectiveManager;
                 if (perspectiveManager != null)
                 {
-                    String lastActivePerspectiveID = ((IPersistenceManager)this.persistenceManager).RestoreParameterInfo(PerspectivesConstants.PersistenceSectionID,
+                    String lastActivePerspectiveID = this.persistenceManager.RestoreParameterInfo(PerspectivesConstants.PersistenceSectionID,
                         PerspectivesConstants.LastActivePerspectiveParamID, String.Empty);
 
                     if (String.IsNullOrEmpty(perspectiveManager.DefaultPerspective))
@@ -2140,7 +2140,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 sectionsToKeep.Add("0D0157BF-69A0-472f-96DA-6767299AF878"); // restore frame settings
 
                 this.persistenceManager.RemoveAllSectionsExcept(sectionsToKeep);
-                ((IPersistenceManager)this.persistenceManager).Flush();
+                this.persistenceManager.Flush();
             }
 
             if (PerformanceManager.IsInitialized)
@@ -2256,7 +2256,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
         /// </summary>
         private void ApplyScreenTipSettings()
         {
-            string settings = ((IPersistenceManager)this.persistenceManager).RestoreXMLInfo(DFLLayoutControl._persistGuid);
+            string settings = this.persistenceManager.RestoreXMLInfo(DFLLayoutControl._persistGuid);
             if (settings == string.Empty)
             {
                 return;
@@ -2344,7 +2344,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     this.SuspendFramePaint();
                     if (this._windowManager != null)
                     {
-                        ((IDocumentWindowManager)this._windowManager).Freeze = true;
+                        this._windowManager.Freeze = true;
                     }
                     // During startup the layout is not saved and persistence is not flushed, so a
                     // half-built layout never replaces the stored one.
@@ -2380,7 +2380,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     base.ShutDownSequence();
                     if (!this.IsInStartUpSequence && this.persistenceManager != null)
                     {
-                        ((IPersistenceManager)this.persistenceManager).Flush();
+                        this.persistenceManager.Flush();
                     }
                     PerformanceManager performanceManager = PerformanceManager.GetInstance();
                     performanceManager.Close();
@@ -2451,7 +2451,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                 : this.previousFormWindowState.ToString();
 
             IDocumentWindowManager documentWindowManager = ServiceManager.GetInstance().QueryService(DocumentWindowManagerService.GUID) as IDocumentWindowManager;
-            string persistedSettings = ((IPersistenceManager)this.persistenceManager).RestoreXMLInfo(frameSettingsKey);
+            string persistedSettings = this.persistenceManager.RestoreXMLInfo(frameSettingsKey);
             // With nothing persisted yet, the block is built from scratch. Example: tabbed MDI in
             // normal state at left 20, top 10, size 800 by 600 gives MDIStyle 0, WindowState
             // Normal and Position top='10' left='20' width='800' height='600'.
@@ -2513,7 +2513,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             // IgnoreUpdate brackets only this save, the same way it brackets FinalizeWindows
             // during startup.
             this.desktopFrameManager.IgnoreUpdate = true;
-            ((IPersistenceManager)this.persistenceManager).SaveXMLInfo(frameSettingsKey, frameSettings.GetXml());
+            this.persistenceManager.SaveXMLInfo(frameSettingsKey, frameSettings.GetXml());
             this.desktopFrameManager.IgnoreUpdate = false;
         }
         #endregion Shutdown
@@ -2548,7 +2548,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     // last left.
                     string persistenceKeyMdiStyle = "<MDI>";
 
-                    if (((IDocumentWindowManager)this._windowManager).MDIStyle == DocumentWindowMDIStyle.SimpleMDI)
+                    if (this._windowManager.MDIStyle == DocumentWindowMDIStyle.SimpleMDI)
                     {
                         persistenceKeyMdiStyle += "1</MDI>";
                     }
@@ -2569,13 +2569,13 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
 
                         this.HideToolBars();
 
-                        ((IDesktopFrameManager)this.desktopFrameManager).ShowFacadeWindow(true);
+                        this.desktopFrameManager.ShowFacadeWindow(true);
 
                         this.HideToolWindowsBeforeFullScreen();
 
                         ShowActiveStatusBar(true);
 
-                        ((IPersistenceManager)this.persistenceManager).SaveXMLInfo(ENGDesktopLayoutManager.LastLayoutID, persistenceKeyMdiStyle);
+                        this.persistenceManager.SaveXMLInfo(ENGDesktopLayoutManager.LastLayoutID, persistenceKeyMdiStyle);
 
                         // We must set the m_windowsManager.FullScreenMode to true, because we do not hide the toolbar, so that
                         // it will appear in the position where it was taken from when we return from fulscreenmode.
@@ -2586,9 +2586,9 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                         ((IDesktopLayoutManager)this._desktopLayoutManager).SaveCurrentLayout(ENGDesktopLayoutManager.LastFullScreenLayoutID);
                         this._inFullScreenMode = false;
 
-                        ((IDesktopFrameManager)this.desktopFrameManager).ShowFacadeWindow(true);
+                        this.desktopFrameManager.ShowFacadeWindow(true);
 
-                        ((IPersistenceManager)this.persistenceManager).SaveXMLInfo(ENGDesktopLayoutManager.LastFullScreenLayoutID, persistenceKeyMdiStyle);
+                        this.persistenceManager.SaveXMLInfo(ENGDesktopLayoutManager.LastFullScreenLayoutID, persistenceKeyMdiStyle);
                     }
                 }
                 catch (Exception e)
@@ -2597,7 +2597,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     // shown again before the exception is wrapped.
                     Cursor.Current = Cursors.Default;
                     this._inFullScreenMode = !changing2FullScreen;
-                    ((IDesktopFrameManager)this.desktopFrameManager).ShowFacadeWindow(false);
+                    this.desktopFrameManager.ShowFacadeWindow(false);
                     Win32APIHelper.ShowAllWindows();
                     throw new FullScreenChangeException(e);
                 }
@@ -2653,7 +2653,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     mdiStyleRestoreId = ENGDesktopLayoutManager.LastFullScreenLayoutID;
                 }
 
-                string persistenceKeyMdiStyle = ((IPersistenceManager)this.persistenceManager).RestoreXMLInfo(mdiStyleRestoreId);
+                string persistenceKeyMdiStyle = this.persistenceManager.RestoreXMLInfo(mdiStyleRestoreId);
                 // If nothing is persisted for this id, the MDI style stays as it is. Content other
                 // than "1" or "0" also leaves it unchanged.
                 if (persistenceKeyMdiStyle != string.Empty)
@@ -2662,18 +2662,18 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
                     persistenceObjectMdiStyle.LoadXml(persistenceKeyMdiStyle);
 
                     if (persistenceObjectMdiStyle.Content == "1"
-                        && (((IDocumentWindowManager)this._windowManager).MDIStyle != DocumentWindowMDIStyle.SimpleMDI))
+                        && (this._windowManager.MDIStyle != DocumentWindowMDIStyle.SimpleMDI))
                     {
-                        ((IDocumentWindowManager)this._windowManager).MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
+                        this._windowManager.MDIStyle = DocumentWindowMDIStyle.SimpleMDI;
                     }
                     else if (persistenceObjectMdiStyle.Content == "0"
-                        && (((IDocumentWindowManager)this._windowManager).MDIStyle != DocumentWindowMDIStyle.TabbedMDI))
+                        && (this._windowManager.MDIStyle != DocumentWindowMDIStyle.TabbedMDI))
                     {
-                        ((IDocumentWindowManager)this._windowManager).MDIStyle = DocumentWindowMDIStyle.TabbedMDI;
+                        this._windowManager.MDIStyle = DocumentWindowMDIStyle.TabbedMDI;
                     }
                 }
 
-                ((IDesktopFrameManager)this.desktopFrameManager).ShowFacadeWindow(false);
+                this.desktopFrameManager.ShowFacadeWindow(false);
                 Win32APIHelper.ShowAllWindows();
                 Cursor.Current = Cursors.Default;
                 // Posted rather than sent, so the focus is set after the current message has been
@@ -2682,7 +2682,7 @@ namespace Callalor.DDP.EngineeringDesktop.FrameWindow
             }
             catch (Exception e)
             {
-                ((IDesktopFrameManager)this.desktopFrameManager).ShowFacadeWindow(false);
+                this.desktopFrameManager.ShowFacadeWindow(false);
                 Win32APIHelper.ShowAllWindows();
                 Cursor.Current = Cursors.Default;
                 throw new FullScreenChangeException(e);
