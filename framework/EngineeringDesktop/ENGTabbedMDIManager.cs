@@ -102,27 +102,27 @@ namespace Callalor.DDP.EngineeringDesktop
     /// <param name="resourceManager">Language resource of the application</param>
     protected void TranslateText(BarItem barItem, ResourceManager resourceManager)
     {
-      // textValue and languageText are parallel arrays: index i pairs a resource key with the
+      // resourceKeys and defaultCaptions are parallel arrays: index i pairs a resource key with the
       // default English caption of the same entry. Both must keep the same length and order.
-      string[] textValue = {"mdisysmenu_close", "DocumentWindowMoveToPreviousTabGroup", "DocumentWindowMoveToNextTabGroup", "Cancel", 
+      string[] resourceKeys = {"mdisysmenu_close", "DocumentWindowMoveToPreviousTabGroup", "DocumentWindowMoveToNextTabGroup", "Cancel", 
                              "DocumentWindowNewHorizontalTabGroup", "DocumentWindowNewVerticalTabGroup"};
-      string[] languageText = {"&Close", "Move Previous","Move Next","C&ancel","New Hori&zontal Tab Group", "New &Vertical Tab Group"};
+      string[] defaultCaptions = {"&Close", "Move Previous","Move Next","C&ancel","New Hori&zontal Tab Group", "New &Vertical Tab Group"};
 
       // An item matches either by its default caption or by the text stored for that key on an
       // earlier popup, because after the first popup the item already shows the translated text.
-      for (int i = 0; i< languageText.Length; i++)
+      for (int i = 0; i< defaultCaptions.Length; i++)
       {
         //translate MDIsysMenu
-        if (barItem.Text == languageText[i] || (_currentTextForMenuEntries.Contains(textValue[i]) && barItem.Text == (string)_currentTextForMenuEntries[textValue[i]]))
+        if (barItem.Text == defaultCaptions[i] || (_currentTextForMenuEntries.Contains(resourceKeys[i]) && barItem.Text == (string)_currentTextForMenuEntries[resourceKeys[i]]))
         {
-          barItem.Text = resourceManager.GetString(textValue[i]);
+          barItem.Text = resourceManager.GetString(resourceKeys[i]);
           // Remove comes before Add because Hashtable.Add throws on a duplicate key. The table
           // keeps only the latest text for each key.
-          if (_currentTextForMenuEntries.Contains(textValue[i]))
+          if (_currentTextForMenuEntries.Contains(resourceKeys[i]))
           {
-            _currentTextForMenuEntries.Remove(textValue[i]);
+            _currentTextForMenuEntries.Remove(resourceKeys[i]);
           }
-          _currentTextForMenuEntries.Add(textValue[i], barItem.Text);
+          _currentTextForMenuEntries.Add(resourceKeys[i], barItem.Text);
         }
       }
     }
