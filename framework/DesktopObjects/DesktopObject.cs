@@ -152,7 +152,7 @@ namespace Callalor.DDP.DesktopObjects
 		protected internal void VerifyNotCreated()
 		{
 			if (IsCreated)
-				throw new DesktopObjectAlreadyCreatedException((Exception)null);
+				throw new DesktopObjectAlreadyCreatedException(null);
 		}
 
 		protected internal void VerifyCreated()
@@ -561,12 +561,12 @@ namespace Callalor.DDP.DesktopObjects
 				xmlWriter.WriteStartElement("CustomProperties");
 				// Hashtable order is unspecified, so the Property elements may come out in a
 				// different order on each save.
-				IDictionaryEnumerator _DictEnum = _customProperties.GetEnumerator();
-				while(_DictEnum.MoveNext())
+				IDictionaryEnumerator enumerator = _customProperties.GetEnumerator();
+				while(enumerator.MoveNext())
 				{
 					xmlWriter.WriteStartElement ("Property");
-					_xmlHelper.WriteAttribute("Key", xmlWriter, _DictEnum.Key as string, string.Empty);
-					_xmlHelper.WriteAttribute("Value", xmlWriter, _DictEnum.Value as string, string.Empty);
+					_xmlHelper.WriteAttribute("Key", xmlWriter, enumerator.Key as string, string.Empty);
+					_xmlHelper.WriteAttribute("Value", xmlWriter, enumerator.Value as string, string.Empty);
 					xmlWriter.WriteEndElement();
 				}
 				xmlWriter.WriteEndElement();
@@ -1029,7 +1029,7 @@ namespace Callalor.DDP.DesktopObjects
 				VerifyOwned();
 
 				// get our parent's name
-				string ownName = _parent.AccessPath;
+				string accessPath = _parent.AccessPath;
 
 				// get our child name
 				string childName = _parent.GetChildName(this);
@@ -1038,22 +1038,22 @@ namespace Callalor.DDP.DesktopObjects
 				// name (e.g. eg. for library methods which have a '[SYSTEM]' name, 
 				// instead of something else (e.g. object name) we
 				// concatenate the names using a '.'
-				if (ownName != string.Empty && childName.StartsWith("[") == false)
+				if (accessPath != string.Empty && childName.StartsWith("[") == false)
 				{
 					// For example, parent path "A" with child name "B" gives "A.B". Child name
 					// "[SYSTEM]" gives "A[SYSTEM]", and a parent with an empty path gives just
 					// "B".
-					ownName += ".";
+					accessPath += ".";
 				}
                     
 				// add our own name
-				ownName += childName;
+				accessPath += childName;
 
 				// remember the access path because creating the accesspath is 
 				// searching the whole tree up to the root - not very fast
-				_cachedAccessPath = ownName;
+				_cachedAccessPath = accessPath;
 
-				return ownName;
+				return accessPath;
 			}
 		}
 

@@ -168,16 +168,16 @@ namespace Callalor.DDP.DesktopObjects.Windows
       if (handler != null)
       {
         QueryCloseDocumentWindowEventArgs args = new QueryCloseDocumentWindowEventArgs(shutdown);
-        Delegate[] eventHandler = handler.GetInvocationList();
-        foreach (Delegate d in eventHandler)
+        Delegate[] invocationList = handler.GetInvocationList();
+        foreach (Delegate d in invocationList)
         {
           try
           {
             args.CancelClose = false;
-            object[] singleContainer = { this, args };
+            object[] handlerArgs = { this, args };
             // Called through reflection, so an exception thrown by a handler arrives wrapped in
             // TargetInvocationException.
-            d.Method.Invoke(d.Target, singleContainer);
+            d.Method.Invoke(d.Target, handlerArgs);
             if (args.CancelClose)
               return args.CancelClose;
           }
