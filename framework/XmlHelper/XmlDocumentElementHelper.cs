@@ -535,9 +535,9 @@ namespace Callalor.DDP.XmlHelper
         /// or defaultValue if no value was found.</returns>
         public BorderStyle ReadBorderStyleAttribute(string attribute, XmlElement currentElement, BorderStyle defaultValue)
         {
-            string colorValue = ReadStringAttribute(attribute, currentElement, string.Empty);
+            string borderStyleValue = ReadStringAttribute(attribute, currentElement, string.Empty);
             // A non-empty but unrecognised value gives BorderStyle.None, not defaultValue.
-            return !string.IsNullOrEmpty(colorValue) ? StringToBorderStyle(colorValue) : defaultValue;
+            return !string.IsNullOrEmpty(borderStyleValue) ? StringToBorderStyle(borderStyleValue) : defaultValue;
         }
 
         /// <summary>
@@ -654,9 +654,7 @@ namespace Callalor.DDP.XmlHelper
             string family = this.ReadStringAttribute("FontFamily", fontElement, defaultFamily.Name);
 
             // Complete
-            Font font = new Font(family, size, fontStyle);
-
-            return font;
+            return new Font(family, size, fontStyle);
         }
 
         /// <summary>

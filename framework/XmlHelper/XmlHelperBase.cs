@@ -54,9 +54,7 @@ namespace Callalor.DDP.XmlHelper
             // Unlike DeserializeImage, failures here are not wrapped, so a null array or non-image
             // bytes surface as the library's own exceptions.
             // The stream stays open: GDI+ reads a bitmap from it for the bitmap's whole life.
-            Image image = new Bitmap(new MemoryStream(imageBytes));
-
-            return image;
+            return new Bitmap(new MemoryStream(imageBytes));
         }
 
         /// <summary>
@@ -208,9 +206,8 @@ namespace Callalor.DDP.XmlHelper
         {
             // A value naming an existing file is loaded from disk. Anything else is taken as
             // Base64, so a mistyped path fails as a Base64 error rather than a file error.
-            Icon iconResult = File.Exists(iconString) ?
+            return File.Exists(iconString) ?
                     new Icon(iconString) : DeserializeIcon(iconString);
-            return iconResult;
         }
 
         /// <summary>
@@ -222,9 +219,8 @@ namespace Callalor.DDP.XmlHelper
         {
             // Same rule as StringToIcon: an existing file path wins, otherwise the text is decoded
             // as Base64.
-            Image imageResult = File.Exists(imageString) ?
+            return File.Exists(imageString) ?
                    Image.FromFile(imageString) : DeserializeImage(imageString);
-            return imageResult;
         }
 
         /// <summary>
@@ -434,7 +430,6 @@ namespace Callalor.DDP.XmlHelper
         /// <returns>The value as object.</returns>
         public object StringToBoolIntString(string valueasString)
         {
-            int result;
             object value;
 
             // The comparison is exact and case-sensitive, so "True" is neither a bool nor an int
@@ -454,8 +449,7 @@ namespace Callalor.DDP.XmlHelper
                     // Examples: "42" gives the int 42, while "1.5" (FormatException) and
                     // "3000000000" (OverflowException) come back unchanged as strings.
                     // Convert.ToInt32 turns null into 0.
-                    result = Convert.ToInt32(valueasString);
-                    value = result;
+                    value = Convert.ToInt32(valueasString);
                 }
                 catch (FormatException)
                 {
