@@ -200,7 +200,7 @@ namespace Callalor.DDP.WindowListControlLibrary
 		private void FindAndSetActive()
 		{
 			// Becomes true once an active item is found. If none is found, ActiveItem becomes -1.
-			bool noItemFound=false;
+			bool itemFound=false;
 			for(int n=0;n<_windowListControl.Count;n++)
 			{
 				WindowItemProperty wip=_windowListControl[n];
@@ -208,11 +208,11 @@ namespace Callalor.DDP.WindowListControlLibrary
 				if((docWindow!=null) && (docWindow.IsActiveDocumentWindow))
 				{
 					_windowListControl.ActiveItem=n;
-					noItemFound=true;
+					itemFound=true;
 					break;
 				}
 			}
-			if(!noItemFound) _windowListControl.ActiveItem=-1;
+			if(!itemFound) _windowListControl.ActiveItem=-1;
 		}
 
 		/// <summary> Extracts a color from an xml node</summary>
@@ -266,8 +266,7 @@ namespace Callalor.DDP.WindowListControlLibrary
 				name=fontNode.GetAttrValue("FontFamily");
 			
 			// No unit is given, so the size is in points.
-			Font answer=new Font(name,(float)size,style);
-			return answer;
+			return new Font(name,size,style);
 		}
 		/// <summary> Extracts EllipseEnd or EllipseMiddle from the config file</summary>
 		private static WindowListControl.EllipseStyle XmlExtractEllipseStyle(string node)

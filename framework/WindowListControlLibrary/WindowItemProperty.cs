@@ -31,9 +31,8 @@ namespace Callalor.DDP.WindowListControlLibrary
             // default values
             this.text = text;
             // Default is 8 pt regular Arial, used when the caller supplies no font.
-            Font displayFont = new Font(
+            this.displayFont = new Font(
                FontFamilyNameDefault, FontEmSizeDefault, FontStyleDefault, GraphicsUnitDefault);
-            this.displayFont = displayFont;
         }
 
         /// <summary>Constructor with font ref parameter</summary>
