@@ -1139,14 +1139,14 @@ namespace OEMFDTContainer.Controls
             // Description of Compare
             // Is used to compare strings to each other for sorting.
             //*******************************************************
-            public int Compare(object obj1, object obj2)
+            public int Compare(object x, object y)
             {
-                ListViewItem item1 = (ListViewItem)obj1;
-                ListViewItem item2 = (ListViewItem)obj2;
+                ListViewItem firstItem = (ListViewItem)x;
+                ListViewItem secondItem = (ListViewItem)y;
                 // Every row needs a subitem at m_column; rows built by SetDeviceTypeInList have
                 // four.
-                string str1 = item1.SubItems[m_column].Text;
-                string str2 = item2.SubItems[m_column].Text;
+                string firstText = firstItem.SubItems[m_column].Text;
+                string secondText = secondItem.SubItems[m_column].Text;
                 // Until a column has been clicked, every pair compares equal, as it also does when
                 // the header's Sort is None. Comparison ignores case.
                 if (m_colHead == null)
@@ -1156,10 +1156,10 @@ namespace OEMFDTContainer.Controls
                 switch (m_colHead.Sort)
                 {
                     case SortOrder.Ascending:
-                        return String.Compare(str1,str2,true);
+                        return String.Compare(firstText,secondText,true);
                     case SortOrder.Descending:
                         // Descending swaps the arguments instead of negating the result.
-                        return String.Compare(str2,str1,true);
+                        return String.Compare(secondText,firstText,true);
                     case SortOrder.None:
                         return 0;
                     default:

@@ -3355,23 +3355,23 @@ namespace OEMFDTContainer.Controls
 				m_column = column;
 			}
 
-			int IComparer.Compare(object obj1, object obj2)
+			int IComparer.Compare(object x, object y)
 			{
 				int retVal;
-				ListViewItem node1 = (ListViewItem)obj1;
-				ListViewItem node2 = (ListViewItem)obj2;
+				ListViewItem firstItem = (ListViewItem)x;
+				ListViewItem secondItem = (ListViewItem)y;
 
-				string tag1 = node1.SubItems[m_column].Text;
-				string tag2 = node2.SubItems[m_column].Text;
+				string firstText = firstItem.SubItems[m_column].Text;
+				string secondText = secondItem.SubItems[m_column].Text;
 
 				// Sort reverse if enabled
 				if (m_sortAscending)
 				{
-					retVal = string.Compare(tag1, tag2, true);
+					retVal = string.Compare(firstText, secondText, true);
 				}
 				else
 				{
-					retVal = string.Compare(tag2, tag1, true);
+					retVal = string.Compare(secondText, firstText, true);
 				}
 
 				return retVal;
