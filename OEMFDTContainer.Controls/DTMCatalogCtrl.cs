@@ -267,10 +267,10 @@ namespace OEMFDTContainer.Controls
         public OEMFDTContainer.Runtime.DTMCatalogData.DeviceTypeInfo GetSelectedDataInfo()
         {
             // Get the selected list view items
-            ListView.SelectedListViewItemCollection selectedItem = m_listViewDeviceType.SelectedItems;
+            ListView.SelectedListViewItemCollection selectedItems = m_listViewDeviceType.SelectedItems;
 
             // MultiSelect is false, so at most one item is selected, and its Tag is returned.
-            foreach(ListViewItem item in selectedItem)
+            foreach(ListViewItem item in selectedItems)
             {
                 return (DeviceTypeInfo)item.Tag;
             }
@@ -777,16 +777,16 @@ namespace OEMFDTContainer.Controls
                 ProtocolInfo info = (ProtocolInfo)filterInfo;
 
                 // Get device types
-                int cutReq = info.DevicesRequiringProtocol.Length;
-                int cutSup = info.DevicesSupportingProtocol.Length;
+                int requiringCount = info.DevicesRequiringProtocol.Length;
+                int supportingCount = info.DevicesSupportingProtocol.Length;
                 // Allocate the space
-                devTypes = new DeviceTypeInfo[cutReq+cutSup];
+                devTypes = new DeviceTypeInfo[requiringCount+supportingCount];
 
                 // Copy devices requiring protocol
-                Array.Copy(info.DevicesRequiringProtocol,0,devTypes,0,cutReq);
+                Array.Copy(info.DevicesRequiringProtocol,0,devTypes,0,requiringCount);
 
                 // Copy devices supporting
-                Array.Copy(info.DevicesSupportingProtocol,0,devTypes,cutReq,cutSup);
+                Array.Copy(info.DevicesSupportingProtocol,0,devTypes,requiringCount,supportingCount);
             }
             else if (myType == typeof(DTMInfo))
             {
