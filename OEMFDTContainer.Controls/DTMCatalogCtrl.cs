@@ -764,12 +764,12 @@ namespace OEMFDTContainer.Controls
             // empty.
             if (myType == typeof(DeviceVendorInfo)) 
             {
-                DeviceVendorInfo info = (DeviceVendorInfo)(filterInfo as DeviceVendorInfo);
+                DeviceVendorInfo info = filterInfo as DeviceVendorInfo;
                 devTypes = info.DeviceTypes;
             }
             else if (myType == typeof(DeviceClassificationInfo))
             {
-                DeviceClassificationInfo info = (DeviceClassificationInfo)(filterInfo as DeviceClassificationInfo);
+                DeviceClassificationInfo info = filterInfo as DeviceClassificationInfo;
                 devTypes = info.DeviceTypes;
             }
             else if (myType == typeof(ProtocolInfo))
