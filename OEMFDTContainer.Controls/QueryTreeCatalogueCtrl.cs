@@ -403,38 +403,38 @@ namespace OEMFDTContainer.Controls
         /// Exact type match; unknown types give an empty node text. Classification and DTM type
         /// names come from resources, e.g. classification ID 3 looks up "DeviceClassification_3".
         /// </summary>
-        private string GetTreeNodeName(object dataType)
+        private string GetTreeNodeName(object data)
         {
-            Type typeData = dataType.GetType();
-            if (typeData == typeof(DTMVendorInfo))
+            Type objectType = data.GetType();
+            if (objectType == typeof(DTMVendorInfo))
             {
-                return ((DTMVendorInfo)dataType).Name;
+                return ((DTMVendorInfo)data).Name;
             }
-            else if (typeData == typeof(DeviceVendorInfo))
+            else if (objectType == typeof(DeviceVendorInfo))
             {
-                return ((DeviceVendorInfo)dataType).Name;
+                return ((DeviceVendorInfo)data).Name;
             }
-            else if (typeData == typeof(DeviceClassificationInfo))
+            else if (objectType == typeof(DeviceClassificationInfo))
             {
-                string resString1 = string.Format(CultureInfo.InvariantCulture, "DeviceClassification_{0}", ((DeviceClassificationInfo)dataType).ClassificationID);
-                return this.GetResString(resString1);
+                string resourceId = string.Format(CultureInfo.InvariantCulture, "DeviceClassification_{0}", ((DeviceClassificationInfo)data).ClassificationID);
+                return this.GetResString(resourceId);
             }
-            else if (typeData == typeof(ProtocolInfo))
+            else if (objectType == typeof(ProtocolInfo))
             {
-                return ((ProtocolInfo)dataType).Name;
+                return ((ProtocolInfo)data).Name;
             }
-            else if (typeData == typeof(DTMInfo))
+            else if (objectType == typeof(DTMInfo))
             {
-                return ((DTMInfo)dataType).Name;
+                return ((DTMInfo)data).Name;
             }
-            else if (typeData == typeof(DeviceTypeInfo))
+            else if (objectType == typeof(DeviceTypeInfo))
             {
-                return ((DeviceTypeInfo)dataType).Name;
+                return ((DeviceTypeInfo)data).Name;
             }
-            else if (typeData == typeof(DTMTypeInfo))
+            else if (objectType == typeof(DTMTypeInfo))
             {
-                string resString2 = string.Format(CultureInfo.InvariantCulture, "DTMType_{0}", ((DTMTypeInfo)dataType).Type);
-                return this.GetResString(resString2);
+                string resourceId = string.Format(CultureInfo.InvariantCulture, "DTMType_{0}", ((DTMTypeInfo)data).Type);
+                return this.GetResString(resourceId);
             }
             else
             {
@@ -484,17 +484,17 @@ namespace OEMFDTContainer.Controls
                 int width = this.m_queryResultList.Width;
                 // The four shares add up to 100%. For example, width 400 gives 104, 52 and 52. The
                 // vendor column gets 192 minus the frame border width, e.g. 188 for a border of 4.
-                double fromWidth1 = width * 0.26;
-                double fromWidth2 = width * 0.13;
-                double fromWidth3 = width * 0.13;
-                double fromWidth4 = width * 0.48;
-                this.m_columnDevices.Width = (int)Math.Round(fromWidth1);
-                this.m_columnVersion.Width = (int)Math.Round(fromWidth2);
-                this.m_columnDate.Width = (int)Math.Round(fromWidth3);
+                double devicesWidth = width * 0.26;
+                double versionWidth = width * 0.13;
+                double dateWidth = width * 0.13;
+                double vendorWidth = width * 0.48;
+                this.m_columnDevices.Width = (int)Math.Round(devicesWidth);
+                this.m_columnVersion.Width = (int)Math.Round(versionWidth);
+                this.m_columnDate.Width = (int)Math.Round(dateWidth);
                 //Platform does have a surprising amount of graphical issues with the display of the data 
                 //if the spaces are removed from the strings. It looks much better with the border space (above) 
                 //added back into the vendor column. 
-                this.m_columnVendor.Width = (int)(Math.Round(fromWidth4 - SystemInformation.FrameBorderSize.Width));
+                this.m_columnVendor.Width = (int)(Math.Round(vendorWidth - SystemInformation.FrameBorderSize.Width));
             }
             finally
             {
@@ -620,9 +620,9 @@ namespace OEMFDTContainer.Controls
                 string nodeName = this.GetTreeNodeName(data);
                 TreeNode node = new TreeNode(nodeName, ImageQueryNode, ImageQueryNode);
                 int index = 0;
-                foreach (TreeNode tempNode in parentNode.Nodes)
+                foreach (TreeNode existingNode in parentNode.Nodes)
                 {
-                    int result = String.Compare(tempNode.Text, nodeName, true);
+                    int result = String.Compare(existingNode.Text, nodeName, true);
                     if (result > 0)
                     {
                         break;
