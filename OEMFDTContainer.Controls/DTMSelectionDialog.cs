@@ -154,10 +154,10 @@ namespace OEMFDTContainer.Controls
 
 			if ( m_columnHeaderText != null )
 			{
-				string[] stringArray = m_columnHeaderText.Split(',');
-				DeviceType.Text = stringArray[0];
-				Version.Text = stringArray[1];
-				Vendor.Text = stringArray[2];
+				string[] headerTexts = m_columnHeaderText.Split(',');
+				DeviceType.Text = headerTexts[0];
+				Version.Text = headerTexts[1];
+				Vendor.Text = headerTexts[2];
 			}
 
 			// Setup the local default values.
@@ -411,16 +411,16 @@ namespace OEMFDTContainer.Controls
 			int width = m_dtmListView.Width;
 
 			// Work out the columns width to 40%, 30% and 30% of the total width.
-			double colWidth1 = width * 0.4;
-			double colWidth2 = width * 0.3;
-			double colWidth3 = width * 0.3;
+			double deviceTypeWidth = width * 0.4;
+			double vendorWidth = width * 0.3;
+			double versionWidth = width * 0.3;
 
 			// The FramBorderSize has to be subtracted from matrix column width to get a better view of the Borders
 			int offset = SystemInformation.FrameBorderSize.Width;
 			// The border is subtracted from the first column only.
-			DeviceType.Width = (int) Math.Round( colWidth1 ) - offset;
-			Vendor.Width = (int) Math.Round( colWidth2 );
-			Version.Width = (int) Math.Round( colWidth3 );
+			DeviceType.Width = (int) Math.Round( deviceTypeWidth ) - offset;
+			Vendor.Width = (int) Math.Round( vendorWidth );
+			Version.Width = (int) Math.Round( versionWidth );
 			this.Refresh();
 		}//--------------------------------------------private void SetColumnWidths()
 
