@@ -331,12 +331,12 @@ namespace OEMFDTContainer.Controls
 				{
 					System.Collections.IList supportedList = new System.Collections.ArrayList();
 					System.Collections.IList requiredList = requiredProtocols;
-					foreach(BusProtocolInfo spi in supportedProtocols)
+					foreach(BusProtocolInfo supportedProtocol in supportedProtocols)
 					{
 						// Contains matches protocols by BusProtocolInfo's own equality.
-						if(requiredList.Contains(spi))
+						if(requiredList.Contains(supportedProtocol))
 						{
-							supportedList.Add(spi);
+							supportedList.Add(supportedProtocol);
 						}
 					}
 					// convert back
