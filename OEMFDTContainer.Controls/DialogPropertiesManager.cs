@@ -225,15 +225,15 @@ namespace OEMFDTContainer.Controls
         /// </summary>
         private void GetDeviceInfoProperties ( ref DeviceProperties deviceProperties, IDTMListItem dtmItem )
         {
-            DTMDeviceTypeInfo j_dtmDeviceTypeInfo = dtmItem.DTMDeviceTypeInfo;
-            deviceProperties.m_deviceDate = j_dtmDeviceTypeInfo.Date;
-            deviceProperties.m_deviceName = j_dtmDeviceTypeInfo.Name;
-            deviceProperties.m_deviceVendor = j_dtmDeviceTypeInfo.Vendor;
-            deviceProperties.m_deviceVersion = j_dtmDeviceTypeInfo.Version;
-            deviceProperties.m_deviceClassification = j_dtmDeviceTypeInfo.Classification.ToString();
-            deviceProperties.m_availableHelp = j_dtmDeviceTypeInfo.HelpInfos;
+            DTMDeviceTypeInfo dtmDeviceTypeInfo = dtmItem.DTMDeviceTypeInfo;
+            deviceProperties.m_deviceDate = dtmDeviceTypeInfo.Date;
+            deviceProperties.m_deviceName = dtmDeviceTypeInfo.Name;
+            deviceProperties.m_deviceVendor = dtmDeviceTypeInfo.Vendor;
+            deviceProperties.m_deviceVersion = dtmDeviceTypeInfo.Version;
+            deviceProperties.m_deviceClassification = dtmDeviceTypeInfo.Classification.ToString();
+            deviceProperties.m_availableHelp = dtmDeviceTypeInfo.HelpInfos;
             deviceProperties.m_deviceIcon = dtmItem.DeviceIcon;
-            deviceProperties.m_isBTM = j_dtmDeviceTypeInfo.DTMType == DTMType.BTM;
+            deviceProperties.m_isBTM = dtmDeviceTypeInfo.DTMType == DTMType.BTM;
         }
 
         /// <summary>
@@ -288,10 +288,10 @@ namespace OEMFDTContainer.Controls
         {
             string[] result;
             int length = data.Length;
-            int length2 = length / 3;
-            byte[] buffer = new byte[length2];
+            int byteCount = length / 3;
+            byte[] buffer = new byte[byteCount];
 
-            for ( int i = 0; i < length2; i++ )
+            for ( int i = 0; i < byteCount; i++ )
             {
                 string current = data.Substring( i * 3, 3 );
                 buffer[i] = byte.Parse( current );
