@@ -178,8 +178,8 @@ namespace OEMFDTContainer.Controls
 
             // These are string-resource keys. The tab is titled differently for a block than for a
             // device.
-            String text = deviceProperties.m_isBTM ? "Properties_Block" : "Properties_Device";
-            this.deviceInfoPage.Text = UtilityManager.LoadString(text);
+            String titleId = deviceProperties.m_isBTM ? "Properties_Block" : "Properties_Device";
+            this.deviceInfoPage.Text = UtilityManager.LoadString(titleId);
         }
 
         private void InitializeDocumentationPage(DeviceProperties deviceProperties)
