@@ -560,10 +560,10 @@ namespace OEMFDTContainer.Controls
 			{
 				IDataObject dataObj = eventArgs.Data;
 
-				bool isNValue = dataObj.GetDataPresent (NetworkViewTreeNode.Typeof);
+				bool isTreeNode = dataObj.GetDataPresent (NetworkViewTreeNode.Typeof);
 				bool isDeviceNode = dataObj.GetDataPresent (typeof (DTMDeviceTypeInfo));
 
-				if (isNValue || isDeviceNode)
+				if (isTreeNode || isDeviceNode)
 					eventArgs.Effect = DragDropEffects.All;
 				else 
 					eventArgs.Effect = DragDropEffects.None;
@@ -1466,8 +1466,8 @@ namespace OEMFDTContainer.Controls
 			IEnvironmentCommChannels commChannels = m_environment.EnvironmentCommChannels;
 			if (commChannels != null)
 			{
-				string lang = LoadString("NetworkViewControl_EnvironmentNodeLabel");
-				m_environmentNode = new TreeNode(lang, 1, 1);
+				string label = LoadString("NetworkViewControl_EnvironmentNodeLabel");
+				m_environmentNode = new TreeNode(label, 1, 1);
 				m_environmentNode.NodeFont = m_offlineFont;
 				this.m_rootNode.Nodes.Add (m_environmentNode);
 
@@ -1814,11 +1814,11 @@ namespace OEMFDTContainer.Controls
 		protected virtual void CustomizeAdditionalDocumentationMenu(IDTMListItem listItem, ContextMenu nodeMenu)
 		{
 			var helpInfos = listItem.DTMDeviceTypeInfo.HelpInfos;
-			bool retVal = helpInfos.Length != 0;
-			this.m_nodeMenuDocuSeparator.Visible = retVal;
-			this.m_nodeMenuDocumentation.Visible = retVal;
+			bool hasHelp = helpInfos.Length != 0;
+			this.m_nodeMenuDocuSeparator.Visible = hasHelp;
+			this.m_nodeMenuDocumentation.Visible = hasHelp;
 			m_nodeMenuDocumentation.MenuItems.Clear();
-			if (retVal)
+			if (hasHelp)
 			{
 				for (int i = 0; i < helpInfos.Length; i++)
 				{
@@ -2577,8 +2577,8 @@ namespace OEMFDTContainer.Controls
 			if (parentNodeId == null)
 			{
 				IDTMList dtmList = m_frameProject.DTMs;
-				IDTMListItem newNode = dtmList [nodeId];
-				if (newNode != null)
+				IDTMListItem listItem = dtmList [nodeId];
+				if (listItem != null)
 				{
 					this.RemoveAllChildrenWithSameId (nodeId, m_rootNode);
 				}
