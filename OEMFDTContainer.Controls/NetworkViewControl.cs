@@ -600,7 +600,7 @@ namespace OEMFDTContainer.Controls
 						if (dataObj.GetDataPresent (NetworkViewTreeNode.Typeof)) 
 						{
 							NetworkViewTreeNode sourceNode = (NetworkViewTreeNode) dataObj.GetData (typeof (NetworkViewTreeNode));
-							if (this.CheckForValidDrop((NetworkViewTreeNode) sourceNode, destNode))
+							if (this.CheckForValidDrop(sourceNode, destNode))
 								eventArgs.Effect = DragDropEffects.Move;
 						}
 						//(3) We're dragging from the device library
@@ -796,7 +796,7 @@ namespace OEMFDTContainer.Controls
 
 						// Cancel and devices without channels leave protocolSubindex empty and
 						// return above.
-						bool isNodeAdded = this.AddDTMToProjectAndTopology(true, dtmSelection.SelectedDevice, protocolSubindex, (NetworkViewTreeNode) selectedNode);
+						bool isNodeAdded = this.AddDTMToProjectAndTopology(true, dtmSelection.SelectedDevice, protocolSubindex, selectedNode);
 						if (isNodeAdded == false)
 						{
 							DisplayMessage(m_envGui, 

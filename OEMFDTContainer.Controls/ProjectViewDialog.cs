@@ -145,7 +145,7 @@ namespace OEMFDTContainer.Controls
             Cursor.Current = Cursors.Default;
             MessageBox.Show(this, message,
                 new StringBuilder("DTM Error: ").
-                    Append(dtmID as String).ToString(), 
+                    Append(dtmID).ToString(), 
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
             Cursor.Current = currentCursor;
         }
