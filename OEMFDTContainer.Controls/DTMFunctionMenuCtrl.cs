@@ -266,13 +266,13 @@ namespace OEMFDTContainer.Controls {
 				}
 			}
 
-			XmlNode tmpMenu = mainNode.SelectSingleNode( "MenuTemplate" );
-			if ( tmpMenu == null ) {
+			XmlNode menuTemplate = mainNode.SelectSingleNode( "MenuTemplate" );
+			if ( menuTemplate == null ) {
 				return;
 			}
 
 			// Non-element nodes such as comments and whitespace are skipped.
-			foreach ( XmlNode node in tmpMenu.ChildNodes) {
+			foreach ( XmlNode node in menuTemplate.ChildNodes) {
 				if ( node.GetType() == typeof( XmlElement ) ) {
 					XmlElement element = (XmlElement)node;
 					InsertTemplateElement(element, m_menu);
@@ -581,13 +581,13 @@ namespace OEMFDTContainer.Controls {
 			if ( typeof( DTMMenuItem ) == menu.GetType() ) {
 				DTMMenuItem dtmMenu = (DTMMenuItem)menu;
 
-				foreach (DtmStandardFunctionTemplate tmpData in m_stdNameList ) {
-					if ( tmpData.Id == dtmMenu.ApplID ) {
+				foreach (DtmStandardFunctionTemplate template in m_stdNameList ) {
+					if ( template.Id == dtmMenu.ApplID ) {
 						if ( dtmMenu.Tag != null ) {
-							dtmMenu.Tag.Help = tmpData.Help;
+							dtmMenu.Tag.Help = template.Help;
 						}
-						dtmMenu.Help = tmpData.Help;
-						dtmMenu.Text = tmpData.Caption;
+						dtmMenu.Help = template.Help;
+						dtmMenu.Text = template.Caption;
 						break;
 					}
 				}
@@ -653,14 +653,14 @@ namespace OEMFDTContainer.Controls {
 			}
 
 			Menu.MenuItemCollection children = menu.MenuItems;
-			int removeIndex = 0;
+			int hiddenCount = 0;
 			foreach (MenuItem item in children ) {
 				if ( item.Visible == false ) {
-					removeIndex++;
+					hiddenCount++;
 				}
 			}
 			if ( children.Count != 0 ) {
-				return removeIndex == children.Count;
+				return hiddenCount == children.Count;
 			}
 
 			// For the top ContextMenu, reports whether anything was removed.
