@@ -165,9 +165,7 @@ namespace OEMFDTContainer.Controls {
 
 			GenerateTemplateMenu();
 			
-			DtmFunctionsHelper dtmFuncs = m_functionDefinition.Functions;
-
-			InsertFunctions( m_menu, dtmFuncs, true );
+			InsertFunctions( m_menu, m_functionDefinition.Functions, true );
 			ReplaceTempAppEntries( m_menu );
 			RemoveUnnecessarySubmenus( m_menu );
 			RemoveUnnecessarySeparators( m_menu );

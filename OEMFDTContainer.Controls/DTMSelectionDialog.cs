@@ -453,8 +453,7 @@ namespace OEMFDTContainer.Controls
 			// top row.
 			btnOK.Enabled = (deviceCount != 0);
 			SetColumnWidths();
-			DialogResult result = base.ShowDialog( owner );
-			return result;
+			return base.ShowDialog( owner );
 		}
 
 

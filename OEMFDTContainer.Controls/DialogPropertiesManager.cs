@@ -336,8 +336,7 @@ namespace OEMFDTContainer.Controls
 
             if ( attribute != null )
             {
-                string[] stringArray = InflateData( attribute );
-                projectProperties.m_projectDescription = stringArray;
+                projectProperties.m_projectDescription = InflateData( attribute );
             }
         }
 
@@ -402,8 +401,7 @@ namespace OEMFDTContainer.Controls
 
         private void SaveProjectProperties ( ref ProjectProperties projectProperties, IFrameProject frameProject )
         {
-            string[] names = projectProperties.m_projectDescription;
-            string value = CompactData( names );
+            string value = CompactData( projectProperties.m_projectDescription );
 
             ICustomAttributes customAttributes = frameProject.CustomAttributes;
             // Overwrites an existing entry and adds one only when absent.

@@ -1312,10 +1312,8 @@ namespace OEMFDTContainer.Controls
 		/// </summary>
 		private bool AddDTMToProjectAndTopology(bool validateAdd, DTMCatalogData.DeviceTypeInfo info, string channelId, TreeNode parentNode)
 		{
-			bool retVal;
 			DTMDeviceTypeInfo internalInfo = new DTMDeviceTypeInfo (info);
-			retVal = AddDTMToProjectAndTopology (validateAdd, internalInfo, channelId, parentNode);
-			return retVal;
+			return AddDTMToProjectAndTopology (validateAdd, internalInfo, channelId, parentNode);
 		}
 
 		/// <summary>
@@ -2229,8 +2227,7 @@ namespace OEMFDTContainer.Controls
 			string pathSeparator = m_networkView.PathSeparator;
 			formatNodePath = formatNodePath.Replace (pathSeparator, "\n");
 			string[] pathComponents = formatNodePath.ToString ().Split (new Char [] {'\n'});
-			TreeNode retVal = this.FindNodeByIndex (pathComponents);
-			return retVal;
+			return this.FindNodeByIndex (pathComponents);
 		}
 
 		/// <summary>
@@ -3289,8 +3286,7 @@ namespace OEMFDTContainer.Controls
 		{
 			string message = LoadString(strId);
 
-			DTMDialog.ResultMessageEnum retVal = DisplayRawMessage(envGui, buttons, icon, message);
-			return retVal;
+			return DisplayRawMessage(envGui, buttons, icon, message);
 		}
 
 		public static DTMDialog.ResultMessageEnum DisplayRawMessage(
@@ -3322,8 +3318,7 @@ namespace OEMFDTContainer.Controls
 					title = icon.ToString();
 					break;
 			}
-			DTMDialog.ResultMessageEnum retVal = 
-				envGui.ShowDialog(
+			return envGui.ShowDialog(
 					string.Empty, 
 					message, 
 					title, 
@@ -3332,7 +3327,6 @@ namespace OEMFDTContainer.Controls
 					DTMDialog.DefaultMessageButtonsEnum.Second,
 					null, 
 					null);
-			return retVal;
 		}
 
 		public static string LoadString(string resId)

@@ -87,8 +87,7 @@ namespace OEMFDTContainer.Controls
 
         DTMCatalogData.DeviceTypeInfo IDTMCatalogueControl.GetCurrentlySelectedDevice()
         {
-            DTMCatalogData.DeviceTypeInfo info = this.GetSelectedDataInfo();
-            return info;
+            return this.GetSelectedDataInfo();
         }
 
         void IDTMCatalogueControl.Initialise()

@@ -33,8 +33,7 @@ namespace OEMFDTContainer.Controls.Misc
                 case 1:
                     return protList[0];
                 default:
-                    string finalProtString = String.Join(",", protList.ToArray());
-                    return finalProtString;
+                    return String.Join(",", protList.ToArray());
             }
         }
 
@@ -57,8 +56,7 @@ namespace OEMFDTContainer.Controls.Misc
                 case 1:
                     return protList[0];
                 default:
-                    string finalExpr = String.Join(" OR ", protList.ToArray());
-                    return finalExpr;
+                    return String.Join(" OR ", protList.ToArray());
             }
         }
 
