@@ -31,9 +31,8 @@ namespace Callalor.DDP.Tests.DesktopFoundationLayer
 			DFLDocumentWindow second = NewWindow("second");
 			foreach (DFLDocumentWindow window in new DFLDocumentWindow[] { first, second })
 			{
-				DFLDocumentWindow w = window;
-				w.DocumentWindowActivated += delegate { log.Add(w.Name + " activated"); };
-				w.DocumentWindowDeactivated += delegate { log.Add(w.Name + " deactivated"); };
+				window.DocumentWindowActivated += delegate { log.Add(window.Name + " activated"); };
+				window.DocumentWindowDeactivated += delegate { log.Add(window.Name + " deactivated"); };
 			}
 			events.DocumentWindowActivated += delegate(object sender, DocumentWindowManagerEventArgs args) { log.Add("manager: " + args.Source.Name + " activated"); };
 			events.DocumentWindowDeactivated += delegate(object sender, DocumentWindowManagerEventArgs args) { log.Add("manager: " + args.Source.Name + " deactivated"); };
